@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public partial class mvortex : MonoBehaviour
+{
+    public mvortex() => scrollSpeed = 0.01f;
+
+    public void Update()
+    {
+        // At 0.01, offset reaches 1 (one full tile) after 100 seconds.
+        var num = Time.time * scrollSpeed;
+        // Same value on both axes scrolls diagonally; offset grows unbounded with time.
+        renderer.material.mainTextureOffset = new Vector2(num, num);
+    }
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class CameraMap : MonoBehaviour {
+
+    public float offSetY;
+
+
+	// Use this for initialization
+	void Start () {
+
+
+	}
+	
+	// Update is called once per frame
+	void Update () {
+
+        // Follows the ship currently selected by World.shipToFollow, raised by offSetY.
+        Vector3 pos = World.instance.ships[World.instance.shipToFollow].physicShip.transform.position;
+        pos.y += offSetY;
+        gameObject.transform.position = pos;
+        // AngleAxis takes degrees, so this rotates by -90 * Deg2Rad, about 1.57 degrees, not 90.
+        gameObject.transform.rotation = World.instance.ships[World.instance.shipToFollow].modelWithoutRoll.transform.rotation * Quaternion.AngleAxis(-90 * Mathf.Deg2Rad, Vector3.right);
+        //rotation embeded to facilitate the position...,rendering suppress that !
+
+
+	}
+
+
+}

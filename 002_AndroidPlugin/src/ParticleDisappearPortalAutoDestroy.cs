@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Same timeout, but removal goes through Spawner.Destroy instead of DestroyImmediate.
+/// </summary>
+public class ParticleDisappearPortalAutoDestroy : MonoBehaviour {
+	
+	private float timeStart;
+	public float DELAY;
+
+
+	void Start () {
+		timeStart=Timer.getTime();
+		
+	}
+	
+	void Update () {
+		if(Timer.getTime()-timeStart>DELAY){
+			Spawner.Destroy( gameObject );
+		}
+	}
+}
