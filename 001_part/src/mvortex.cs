@@ -4,6 +4,8 @@ using UnityEngine;
 [Serializable]
 public partial class mvortex : MonoBehaviour
 {
+    public float scrollSpeed;
+
     public mvortex() => scrollSpeed = 0.01f;
 
     public void Update()

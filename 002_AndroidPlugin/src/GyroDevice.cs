@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Turns the device's sideways tilt into steer commands, sending a new steer amount only once the

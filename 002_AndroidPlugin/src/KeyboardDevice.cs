@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Keys map to actions; when several keys go down in one frame, the last check below decides the

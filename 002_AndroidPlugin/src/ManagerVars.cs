@@ -1,4 +1,3 @@
-using com.ootii.Cameras;
 using System;
 using UnityEngine;
 

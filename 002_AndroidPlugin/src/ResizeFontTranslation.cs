@@ -1,5 +1,4 @@
 using UnityEngine;
-using TranslationTable;
 
 public class ResizeFontTranslation : MonoBehaviour {
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Handlers for on-screen buttons; each stores the action and forwards it through send.

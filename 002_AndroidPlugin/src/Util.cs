@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Ionic.Zlib;
 
 public class Util : MonoBehaviour
 {
