@@ -66,9 +66,7 @@ public class AndroidEventHandler : AndroidPlugin.EventHandler {
 		}
 		ManagerInApp.instance.unstreamAndUpdateDatasByte(serverData);
 
-		int cloudStateKey = 0;
-		
-		GameServices.AppState.resolve(cloudStateKey, resolvedVersion, ManagerInApp.instance.streamAllDatasToBytes(false));
+		GameServices.resolveState(stateKey, resolvedVersion, ManagerInApp.instance.streamAllDatasToBytes(false));
 			}
 		
 	public override void GameServices_onStateLoaded(int statusCode, int stateKey, byte[] data) {
@@ -77,12 +75,12 @@ public class AndroidEventHandler : AndroidPlugin.EventHandler {
 		}
 		PluginScript.Instance.DataCloud(data);
 	}
-	public override void GameServices_onAchievementsLoaded (int statusCode, List<GameServices.Achievements.Achievement> data)
+	public override void GameServices_onAchievementsLoaded (int statusCode, List<GameServices.Achievement> data)
 	{
 		if(ManagerVars.isAmazon()) {
 			return;
 		}
-		foreach(AndroidPlugin.GameServices.Achievements.Achievement item in data) {
+		foreach(AndroidPlugin.GameServices.Achievement item in data) {
 			Debug.LogWarning(item.name);
 		}
 	}
@@ -93,6 +91,22 @@ public class AndroidEventHandler : AndroidPlugin.EventHandler {
 		}
 		ManagerInApp.instance.inAppReady=true;        
     }
+
+	public override void Inapp_onEmptyOrder() {
+		PluginScript.Instance.transaction(false, InAppType.InAppFailed, string.Empty);
+	}
+
+	public override void Inapp_onPurchaseOK(string itemId) {
+		PluginScript.Instance.transaction(true, InAppType.InAppBuyed, itemId);
+	}
+
+	public override void Inapp_onPurchaseNOK(string itemId) {
+		PluginScript.Instance.transaction(false, InAppType.InAppBuyed, itemId);
+	}
+
+	public override void Inapp_onPurchaseRefunded(string itemId) {
+		PluginScript.Instance.transaction(false, InAppType.InAppRefunded, itemId);
+	}
  
     public override void Inapp_onProductDetails(List<Inapp.ProductDetails> data)    {
         Debug.Log("Inapp_onProductDetails");

@@ -29,7 +29,7 @@ public class LODObject : MonoBehaviour {
 			if(i==LOD && models[i]!=null && !models[i].activeSelf)
 			{
 				models[i].SetActive(true);
-			}else if(models[i]!=null && models[i].activeSelf)
+			}else if(i!=LOD && models[i]!=null && models[i].activeSelf)
 			{
 				models[i].SetActive(false);
 			}

@@ -464,7 +464,8 @@ public class ManagerInApp: MonoBehaviour{
                 }
                 if (trackCloud.bestLap != bestLap){
                     datasBigger = true;
-                    if (trackCloud.bestLap > bestLap || trackCloud.bestLap == -1){
+                    //-1 means no time: it never replaces a real best lap
+                    if (bestLap != -1 && (trackCloud.bestLap > bestLap || trackCloud.bestLap == -1)){
                         trackCloud.bestLap = bestLap;
                     }
                 }
@@ -958,7 +959,7 @@ public class ManagerInApp: MonoBehaviour{
     public void checkInAppPrice(){
         bool ok = true;
         foreach (InApp a in PluginScript.Instance.listInApp){
-            if (string.IsNullOrEmpty(a.price)){
+            if (!string.IsNullOrEmpty(a.price)){
                 OnInAppPrice(a.identifier, a.price);
             }else{
                 ok = false;

@@ -68,7 +68,7 @@ public class Portal : MonoBehaviour
 	/// </summary>
 	void Update ()
 	{
-		if ( ManagerGame.instance.mode == ModeGame.MENU)return ;
+		if ( ManagerGame.instance.mode == Mode.MENU)return ;
 
 		if ( World.instance.ships[World.instance.shipToFollow].portal != this)return ;
 

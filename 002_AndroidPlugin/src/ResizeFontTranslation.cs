@@ -83,7 +83,7 @@ public class ResizeFontTranslation : MonoBehaviour {
 		{
 			transform.localScale = new Vector3(transform.localScale.x*(ItalianResize/100), transform.localScale.y*(ItalianResize/100), transform.localScale.z);
 		}
-		else if (TextManager.GetLang() == "zhcn")
+		else if (TextManager.GetLang() == "zh-rcn")
 		{
 			transform.localScale = new Vector3(transform.localScale.x*(ChineseResize/100), transform.localScale.y*(ChineseResize/100), transform.localScale.z);
 		}

@@ -50,7 +50,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject g in objects.ToArray()) g.destroyed = true;
+			foreach (GameObject g in objects.ToArray()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
 			objects.Clear();
 			toDestroy.Clear();
 			loads.Clear();
@@ -119,6 +119,8 @@ namespace UnityEngine
 					send(m, inv.method);
 				}
 			foreach (MonoBehaviour m in live().ToArray()) if (m.started && m.enabled && m) send(m, "LateUpdate");
+			foreach (GameObject g in objects.ToArray())
+				if (g && g.activeInHierarchy) foreach (Renderer r in g.GetComponents<Renderer>()) r.updateVisibility();
 			resume(typeof(WaitForEndOfFrame));
 			foreach (var d in toDestroy.Where(d => d.at <= Time.time).ToArray()) { toDestroy.Remove(d); d.obj.destroyNow(); }
 			Time.frameCount++;

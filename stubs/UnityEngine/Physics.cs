@@ -116,11 +116,11 @@ namespace UnityEngine
 				tMax = Mathf.Min(tMax, t2);
 				if (tMin > tMax) return false;
 			}
-			if (tMin > maxDistance) return false;
+			// A ray that starts inside the box does not hit it, as in Unity.
+			if (axis < 0 || tMin > maxDistance) return false;
 			distance = tMin;
 			Vector3 n = Vector3.zero;
-			if (axis >= 0) n[axis] = sign;
-			else n = -far;
+			n[axis] = sign;
 			normal = transform.TransformDirection(n).normalized;
 			return true;
 		}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: renderers, materials, shaders, textures, cameras, lights, particles and animation; they hold values and nothing is drawn.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -9,6 +10,19 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		Material current;
+
+		// Seen by an enabled camera: its position lies inside the camera's view. The loop updates it
+		// after LateUpdate and sends OnBecameVisible and OnBecameInvisible when it changes.
+		public bool isVisible { get; private set; }
+
+		internal void updateVisibility()
+		{
+			bool seen = enabled && Camera.all().Exists(c => c.sees(transform.position));
+			if (seen == isVisible) return;
+			isVisible = seen;
+			foreach (Component c in gameObject.components.ToArray())
+				if (c is MonoBehaviour) Loop.send(c, seen ? "OnBecameVisible" : "OnBecameInvisible");
+		}
 
 		public Material sharedMaterial
 		{
@@ -151,6 +165,21 @@ namespace UnityEngine
 					if (c.gameObject != null && c.isActiveAndEnabled && c.gameObject.tag == "MainCamera") return c;
 				return null;
 			}
+		}
+
+		public float farClipPlane = 1000f;
+
+		internal static List<Camera> all()
+		{
+			cameras.RemoveAll(c => !c);
+			return cameras.FindAll(c => c.gameObject != null && c.isActiveAndEnabled);
+		}
+
+		internal bool sees(Vector3 position)
+		{
+			Vector3 s = WorldToScreenPoint(position);
+			Rect p = pixelRect;
+			return s.z > 0.01f && s.z < farClipPlane && s.x >= p.x && s.x <= p.x + p.width && s.y >= p.y && s.y <= p.y + p.height;
 		}
 
 		// The viewport in pixels, clipped to the screen.

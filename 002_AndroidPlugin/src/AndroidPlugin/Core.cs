@@ -234,6 +234,24 @@ namespace AndroidPlugin{
 			AndroidJNI.CallStaticVoidMethod(cls, method, jArgs);
 		}
 
+		// Returns TRUE if the app runs from the Amazon store.
+		public static bool IsAmazon() {
+			AndroidJNI.AttachCurrentThread();
+			IntPtr cls = AndroidJNI.FindClass("up/Core");
+			IntPtr method = AndroidJNI.GetStaticMethodID(cls, "IsAmazon", "()Z");
+			jvalue[] jArgs = new jvalue[0];
+			return AndroidJNI.CallStaticBooleanMethod(cls, method, jArgs);
+		}
+
+		// Returns the device's country code.
+		public static string getCountry() {
+			AndroidJNI.AttachCurrentThread();
+			IntPtr cls = AndroidJNI.FindClass("up/Core");
+			IntPtr method = AndroidJNI.GetStaticMethodID(cls, "getCountry", "()Ljava/lang/String;");
+			jvalue[] jArgs = new jvalue[0];
+			return AndroidJNI.CallStaticStringMethod(cls, method, jArgs);
+		}
+
 
 	}//end class
 
@@ -248,6 +266,7 @@ namespace AndroidPlugin{
 		
 		//Evento para informar se o jogador deu Sign in.
 		public abstract void GameServices_onSignInFailed();
+		public abstract void GameServices_onSignInCanceled();
 		public abstract void GameServices_onSignInSucceeded();
 		/// <summary>
 		/// A conflict gives both the local and the server bytes; pass the merged bytes to
@@ -267,6 +286,13 @@ namespace AndroidPlugin{
 		public abstract void Inapp_onPurchaseOK(string /*itemId*/ itemId);
 		public abstract void Inapp_onPurchaseNOK(string /*itemId*/ itemId);
 		public abstract void Inapp_onPurchaseRefunded(string /*itemId*/ itemId);
+
+		//Inapp_onProductDetails is called with the products and their prices asked by loadProductDetails.
+		public abstract void Inapp_onProductDetails(System.Collections.Generic.List<Inapp.ProductDetails> /*data*/ data);
+
+		//Inapp_onPurchaseDetails is called with the purchases (bought or restored), Inapp_onPurchase with one.
+		public abstract void Inapp_onPurchaseDetails(System.Collections.Generic.List<Inapp.PurchaseDetails> /*data*/ data);
+		public abstract void Inapp_onPurchase(Inapp.PurchaseDetails /*data*/ data);
 
 	}
 

@@ -18,6 +18,20 @@ namespace AndroidPlugin{
 			public const string ITEM_REFUNDED = "android.test.refunded";
 			public const string ITEM_UNAVAILABLE = "android.test.item_unavailable";
 		}
+
+		// A product and its price, as the store gives them.
+		public class ProductDetails{
+			public string productId;
+			public string price;
+		}
+
+		// A purchase: purchaseState is the store's state code, purchaseToken is needed to consume it.
+		public class PurchaseDetails{
+			public bool verified;
+			public string purchaseState;
+			public string productId;
+			public string purchaseToken;
+		}
 		
 		// Used by Unity for internal testing pourposes.
 		public static void addFakeItem(string productId, string price) {
@@ -57,6 +71,26 @@ namespace AndroidPlugin{
 			IntPtr cls = AndroidJNI.FindClass("up/Inapp");
 			IntPtr method = AndroidJNI.GetStaticMethodID(cls, "requestRestoreTransactions", "()V");
 			jvalue[] jArgs = new jvalue[0];
+			AndroidJNI.CallStaticVoidMethod(cls, method, jArgs);
+		}
+
+		// Request the details (price) of the products.
+		// Event Inapp_onProductDetails will be launched with them.
+		public static void loadProductDetails() {
+			AndroidJNI.AttachCurrentThread();
+			IntPtr cls = AndroidJNI.FindClass("up/Inapp");
+			IntPtr method = AndroidJNI.GetStaticMethodID(cls, "loadProductDetails", "()V");
+			jvalue[] jArgs = new jvalue[0];
+			AndroidJNI.CallStaticVoidMethod(cls, method, jArgs);
+		}
+
+		// Consume a bought product by its purchase token, so it can be bought again.
+		public static void consumePurchase(string purchaseToken) {
+			AndroidJNI.AttachCurrentThread();
+			IntPtr cls = AndroidJNI.FindClass("up/Inapp");
+			IntPtr method = AndroidJNI.GetStaticMethodID(cls, "consumePurchase", "(Ljava/lang/String;)V");
+			jvalue[] jArgs = new jvalue[1];
+			jArgs[0].l = AndroidJNI.NewStringUTF(purchaseToken);
 			AndroidJNI.CallStaticVoidMethod(cls, method, jArgs);
 		}
 

@@ -116,6 +116,11 @@ namespace AndroidPlugin {
 			if (handler != null) handler.GameServices_onSignInSucceeded();
 		}
 		
+		public void GameServices_onSignInCanceled(string param) {
+			if (Core.DEBUG) Debug.Log(">> GameServices_onSignInCanceled : "+param);
+			if (handler != null) handler.GameServices_onSignInCanceled();
+		}
+		
 		public void GameServices_onStateConflict(string param)
 		{
 			if (Core.DEBUG) Debug.Log(">> GameServices_onStateConflict : "+param.Length);
@@ -202,6 +207,66 @@ namespace AndroidPlugin {
 		{
 			if (Core.DEBUG) Debug.Log(">> Inapp_onPurchaseRefunded : "+param);
 			if (handler != null) handler.Inapp_onPurchaseRefunded(param);
+		}
+
+		public void Inapp_onProductDetails(string param)
+		{
+			if (Core.DEBUG) Debug.Log(">> Inapp_onProductDetails : "+param.Length);
+			
+			List<Inapp.ProductDetails> productList = new List<Inapp.ProductDetails>();
+			
+			using (RawStreamReader reader = new RawStreamReader(param)) {
+				int productListSize = reader.ReadInt32();
+				for (int i=0; i<productListSize; i++) {
+					Inapp.ProductDetails product = new Inapp.ProductDetails();
+					product.productId = reader.ReadString();
+					product.price = reader.ReadString();
+					productList.Add(product);
+				}
+				reader.Close();
+				
+				if (handler != null) handler.Inapp_onProductDetails(productList);
+			}
+		}
+
+		public void Inapp_onPurchaseDetails(string param)
+		{
+			if (Core.DEBUG) Debug.Log(">> Inapp_onPurchaseDetails : "+param.Length);
+			
+			List<Inapp.PurchaseDetails> purchaseList = new List<Inapp.PurchaseDetails>();
+			
+			using (RawStreamReader reader = new RawStreamReader(param)) {
+				int purchaseListSize = reader.ReadInt32();
+				for (int i=0; i<purchaseListSize; i++) {
+					purchaseList.Add(readPurchase(reader));
+				}
+				reader.Close();
+				
+				if (handler != null) handler.Inapp_onPurchaseDetails(purchaseList);
+			}
+		}
+
+		public void Inapp_onPurchase(string param)
+		{
+			if (Core.DEBUG) Debug.Log(">> Inapp_onPurchase : "+param.Length);
+			
+			using (RawStreamReader reader = new RawStreamReader(param)) {
+				Inapp.PurchaseDetails purchase = readPurchase(reader);
+				reader.Close();
+				
+				if (handler != null) handler.Inapp_onPurchase(purchase);
+			}
+		}
+
+		// One purchase as Java writes it: verified, purchaseState, productId, purchaseToken.
+		static Inapp.PurchaseDetails readPurchase(RawStreamReader reader)
+		{
+			Inapp.PurchaseDetails purchase = new Inapp.PurchaseDetails();
+			purchase.verified = reader.ReadBoolean();
+			purchase.purchaseState = reader.ReadString();
+			purchase.productId = reader.ReadString();
+			purchase.purchaseToken = reader.ReadString();
+			return purchase;
 		}
 	}
 }

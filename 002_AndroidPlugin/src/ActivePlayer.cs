@@ -1,0 +1,6 @@
+/// <summary>
+/// The player an input device belongs to (InputDevice.player); it holds nothing more.
+/// </summary>
+public class ActivePlayer
+{
+}

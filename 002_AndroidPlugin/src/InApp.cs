@@ -1,0 +1,12 @@
+using System;
+
+/// <summary>
+/// One product of the store. price stays empty until the store has told it.
+/// </summary>
+[Serializable]
+public class InApp {
+	public string identifier;
+	public string price;
+	// Bought again and again (consumed once delivered).
+	public bool consumable;
+}

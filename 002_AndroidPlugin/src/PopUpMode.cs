@@ -1,0 +1,6 @@
+/// <summary>
+/// Which pop-up the menu is showing.
+/// </summary>
+public enum PopUpMode {
+	INAPPBUYERROR
+}

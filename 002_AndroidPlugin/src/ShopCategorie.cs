@@ -1,0 +1,10 @@
+/// <summary>
+/// The shop's categories; each holds one ListShopItems of ManagerInApp.
+/// </summary>
+public enum ShopCategorie {
+	SHIPS,
+	TRACK,
+	COLOR,
+	TAG,
+	BONUS
+}
