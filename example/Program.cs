@@ -47,5 +47,57 @@ static class Program
 		}
 	}
 
-	static int Race(int item) => Fail("no race yet");
+	// The track tile of item n, then play; Loading loads the game. Keys are held as a player would
+	// until the race is over (the qualification result panel, or the race terminated).
+	static int Race(int n)
+	{
+		TrackItemVisual tile = ManagerMenus2.instance.trackItemsVisual.FirstOrDefault(t => t.position == n);
+		if (tile == null) return Fail("no track item " + n);
+		tile.SendMessage("OnClick");
+		if (ManagerVars.trackItem == null || ManagerVars.trackItem.position != n)
+		{
+			Console.WriteLine("track item " + n + " is locked: the menu refuses it");
+			return 0;
+		}
+		Click("UI Root/panelCircuits/play");
+		if (!Loop.RunUntil(() => Loop.loadedScene == "game", 30f)) return Fail("the race never loaded");
+		Loop.Step(1);
+		TrackItem item = ManagerVars.trackItem;
+		Console.WriteLine("track item " + n + ": " + item.mode + " of track " + item.track + ", " + item.order + ", " + RaceManager.instance.numberOfLaps + " lap(s)");
+		bool ended = Loop.RunUntil(() => { Steer(); return World.instance.raceTerminated || ManagerUI.instance.panelOQualif.activeSelf; }, 300f);
+		Loop.RunSeconds(2f);
+		if (!ended) return Fail("the race never ended");
+
+		foreach (Ship s in World.instance.ships)
+			Console.WriteLine(string.Format("  {0,-6}{1,-7} lap {2} place {3} final {4} best lap {5} coins {6}+{7}", s.name, s.isPlayer ? " (you)" : "",
+				s.getNavigationSystem().lapNumber, s.getNavigationSystem().position, s.finalPosition, s.lapBestTime, s.coinsFound, s.coinsPosition));
+		Ship p = World.instance.player;
+		Console.WriteLine("race time " + p.raceTime + ", autopilot " + p.isAutoPilote + "; HUD lap " + ManagerHUD.instance.lap.text + ", place " + ManagerHUD.instance.position.text + ", lap time " + ManagerHUD.instance.lapTime.text);
+		ManagerUI ui = ManagerUI.instance;
+		if (ui.panelOQualif.activeSelf)
+			Console.WriteLine("qualification panel: rank " + ui.rankLabel.text + ", coins " + ui.coinsPositionLabel.text + " + " + ui.coinsFoundLabel.text + " = " + ui.coinsTotalLabel.text + ", lap " + ui.lapTimeLabel.text + ", best " + ui.bestLapLabel.text);
+		var inApp = ManagerInApp.instance;
+		Console.WriteLine("stored: reward " + item.raceRewards[p.SHIP_ASSOCIATED] + ", best lap " + item.bestLap + ", money " + inApp.getMoney() + " (saved " + PlayerPrefs.GetInt("money", 0) + ")");
+		Console.WriteLine("achievements: " + string.Join(", ", Enum.GetValues(typeof(ACH)).Cast<ACH>().Where(a => inApp.bitNumber(inApp.achs, (int)a))));
+		PlayerPrefs.Save(); // as Unity does when the application quits
+		return 0;
+	}
+
+	static bool left, right;
+
+	// Holds the arrow key toward the road ahead: the centre line a few points past the ship's next.
+	static void Steer()
+	{
+		Ship p = World.instance.player;
+		if (p == null || p.isAutoPilote) return;
+		Vector3 ahead = Track.instance.wayPointCurves[0].GetComponent<SplinePath>().sequence[p.getNavigationSystem().getWPPlus(8)];
+		Vector3 local = Quaternion.Inverse(p.getRotation()) * (ahead - p.getPosition());
+		float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
+		bool l = angle < -3, r = angle > 3;
+		// A respawn or a portal clears the steer: the player lets go of the key and presses it again.
+		if (left && l && p.getControls().steer <= 0) l = false;
+		if (right && r && p.getControls().steer >= 0) r = false;
+		if (l != left) Input.SetKey(KeyCode.LeftArrow, left = l);
+		if (r != right) Input.SetKey(KeyCode.RightArrow, right = r);
+	}
 }

@@ -49,8 +49,9 @@ public class CameraFOV : MonoBehaviour {
 	void Update () {
 		if (!running) return;
 
-		// Race time, so the ease holds while the game is paused.
-		float t = Timer.getTime() - timeStart;
+		// Race time, so the ease holds while the game is paused. The frame shows the ease at its
+		// end, so an ease started again every physics step (boosting) still moves on.
+		float t = Timer.getTime() - timeStart + Time.deltaTime;
 		float fov;
 
 		if (t < duration) {

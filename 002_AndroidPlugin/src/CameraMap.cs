@@ -18,8 +18,8 @@ public class CameraMap : MonoBehaviour {
         Vector3 pos = World.instance.ships[World.instance.shipToFollow].physicShip.transform.position;
         pos.y += offSetY;
         gameObject.transform.position = pos;
-        // AngleAxis takes degrees, so this rotates by -90 * Deg2Rad, about 1.57 degrees, not 90.
-        gameObject.transform.rotation = World.instance.ships[World.instance.shipToFollow].modelWithoutRoll.transform.rotation * Quaternion.AngleAxis(-90 * Mathf.Deg2Rad, Vector3.right);
+        // A quarter turn about the ship's right axis (AngleAxis takes degrees).
+        gameObject.transform.rotation = World.instance.ships[World.instance.shipToFollow].modelWithoutRoll.transform.rotation * Quaternion.AngleAxis(-90, Vector3.right);
         //rotation embeded to facilitate the position...,rendering suppress that !
 
 

@@ -201,10 +201,15 @@ public class ManagerAch : MonoBehaviour
 		 tremplins = new int[Track.instance.tremplins.Count];
 		 tremplinsTookThisLap = new bool[Track.instance.tremplins.Count];
 		 tremplinsTookThisRace = new int[Track.instance.tremplins.Count];
+		// Portals are counted in pairs, so each array has half the portal count; tookPortal
+		// indexes must stay below that. The player takes portals in qualifying too.
+		portals	= new int[Track.instance.portals.Count / 2];
+		portalsTookThisLap = new bool[Track.instance.portals.Count / 2];
+		portalsTookThisRace = new int[Track.instance.portals.Count / 2];
 
 
-		// In qualifying no race candidates are added and the portal arrays are not reallocated,
-		// while the lap lists and jump arrays are still reset.
+		// In qualifying no race candidates are added, while the lap lists, jump and portal arrays
+		// are still reset.
 		if(ManagerGame.instance.mode == Mode.QUALIF)
 			return;
 
@@ -221,12 +226,6 @@ public class ManagerAch : MonoBehaviour
 
 
 		raceAch.Add(new Ach(ACH._14_Ne_rater_aucun_portail_pendant_une_course_entiere,Ach_Type.RACE_TYPE));
-
-		// Portals are counted in pairs, so each array has half the portal count; tookPortal
-		// indexes must stay below that.
-		portals	= new int[Track.instance.portals.Count / 2];
-		portalsTookThisLap = new bool[Track.instance.portals.Count / 2];
-		portalsTookThisRace = new int[Track.instance.portals.Count / 2];
 		
 		
 	}
@@ -331,12 +330,8 @@ public class ManagerAch : MonoBehaviour
             instance.failAchModeRaceOrLap(ACH._20_Prendre_toutes_les_pieces_pendant_toute_une_course);
         }
        
-		foreach(Ach a in lapAch){
-			if(a.ok){
-				ach(a.ach);
-			}
-		}
-
+		// The lap candidates were judged by newLap at the last lap line; those left are the next
+		// lap's, which is never driven.
 
 
 		foreach(Ach a in raceAch){

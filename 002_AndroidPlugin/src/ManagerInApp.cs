@@ -952,6 +952,9 @@ public class ManagerInApp: MonoBehaviour{
 		}
 		else{
 			Debug.Log("INAPP NOT BUY !!"+identifier);
+			if (type == InAppType.InAppRefound){
+				RefundedAndroidInApp();
+			}
 			ManagerMenus2.instance.showPopUp(TextManager.GetText("INAPP_ERROR"), PopUpMode.INAPPBUYERROR, false);
 		}
     }

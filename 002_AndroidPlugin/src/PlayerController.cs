@@ -7,8 +7,9 @@ public class PlayerController : Controller
 {
 	/// <summary>
 	/// A press carries 32768 (full), a release 0. A steer amount adds up on the side the action
-	/// names, so the gyro's changes of tilt sum to its tilt and a 0 holds the steer; only its size
-	/// counts (the gyro sends its left changes negative). A positive steer turns left.
+	/// names, on the gyro's scale (a tilt of 1 sends 3000), so its changes of tilt sum to its tilt
+	/// and a 0 holds the steer; a press clamps to full. Only its size counts (the gyro sends its
+	/// left changes negative). A positive steer turns left.
 	/// </summary>
 	public void action(PlayerAction a, int value)
 	{
@@ -16,10 +17,10 @@ public class PlayerController : Controller
 
 		switch (a) {
 		case PlayerAction.PA_STEER_LEFT:
-			controls.steer = Mathf.Clamp(controls.steer + Mathf.Abs(value) / 32768f, -1f, 1f);
+			controls.steer = Mathf.Clamp(controls.steer + Mathf.Abs(value) / 3000f, -1f, 1f);
 			break;
 		case PlayerAction.PA_STEER_RIGHT:
-			controls.steer = Mathf.Clamp(controls.steer - Mathf.Abs(value) / 32768f, -1f, 1f);
+			controls.steer = Mathf.Clamp(controls.steer - Mathf.Abs(value) / 3000f, -1f, 1f);
 			break;
 		case PlayerAction.PA_STEER_LEFT_RELEASE:
 		case PlayerAction.PA_STEER_RIGHT_RELEASE:

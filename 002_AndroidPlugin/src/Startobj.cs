@@ -23,9 +23,8 @@ public class Startobj : MonoBehaviour {
 		}
 		
 		if (state == 1) {
-			// The channels are given on a 0 to 255 scale although Color expects 0 to 1, and this
-			// writes to the shared material, so every object using it changes.
-			centre.GetComponent<Renderer>().sharedMaterial.color = new Color (255, 69, 0, 0);
+			// Orange-red. This writes to the shared material, so every object using it changes.
+			centre.GetComponent<Renderer>().sharedMaterial.color = new Color (1f, 69 / 255f, 0f);
 		}
 		
 		if (state == 2) {

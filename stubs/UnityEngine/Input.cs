@@ -22,6 +22,14 @@ namespace UnityEngine
 
 		/// Called by the loop at the start of each frame: takes the keys held now, so that
 		/// GetKeyDown and GetKeyUp tell what changed since the frame before.
+		internal static void reset()
+		{
+			held.Clear();
+			current.Clear();
+			previous.Clear();
+			acceleration = Vector3.zero;
+		}
+
 		public static void NewFrame()
 		{
 			previous = current;

@@ -60,6 +60,7 @@ namespace UnityEngine
 			Time.reset();
 			Physics.reset();
 			Random.reset();
+			Input.reset();
 			PlayerPrefs.Reset();
 			AndroidJNI.Reset();
 			Application.LoadLevelHook = name => pendingScene = name;
@@ -83,8 +84,13 @@ namespace UnityEngine
 			return true;
 		}
 
-		static IEnumerable<MonoBehaviour> live() =>
-			objects.ToArray().Where(g => g && g.activeInHierarchy).SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>();
+		// An object that Destroy has marked to go at the end of the frame gets no more messages.
+		static IEnumerable<MonoBehaviour> live()
+		{
+			var dying = new HashSet<Object>(toDestroy.Where(d => d.at <= Time.time).Select(d => d.obj));
+			return objects.ToArray().Where(g => g && g.activeInHierarchy && !dying.Contains(g)).SelectMany(g => g.components.ToArray())
+				.OfType<MonoBehaviour>().Where(m => !dying.Contains(m));
+		}
 
 		static void frame()
 		{

@@ -253,13 +253,39 @@ namespace UnityEngine
 					Collider a = all[i], b = all[j];
 					Rigidbody rj = b.attachedRigidbody;
 					if ((ri == null && rj == null) || ri == rj || ignored.Contains((a, b))) continue;
-					if (a.bounds.Intersects(b.bounds)) now.Add((a, b));
+					if (a.bounds.Intersects(b.bounds) && overlap(a, b)) now.Add((a, b));
 				}
 			}
 			HashSet<(Collider, Collider)> before = touching;
 			touching = now;
 			foreach (var pair in now) notify(pair.Item1, pair.Item2, before.Contains(pair) ? "Stay" : "Enter");
 			foreach (var pair in before) if (!now.Contains(pair) && pair.Item1 && pair.Item2) notify(pair.Item1, pair.Item2, "Exit");
+		}
+
+		static Vector3[] corners(Collider c)
+		{
+			var w = new Vector3[8];
+			for (int i = 0; i < 8; i++)
+				w[i] = c.transform.TransformPoint(c.boxCenter + new Vector3(((i & 1) == 0 ? -0.5f : 0.5f) * c.boxSize.x, ((i & 2) == 0 ? -0.5f : 0.5f) * c.boxSize.y, ((i & 4) == 0 ? -0.5f : 0.5f) * c.boxSize.z));
+			return w;
+		}
+
+		/// The boxes as they are turned, not their bounds: no axis of either box, nor a cross of two, separates them.
+		static bool overlap(Collider a, Collider b)
+		{
+			Vector3[] ca = corners(a), cb = corners(b);
+			Vector3[] ea = { (ca[1] - ca[0]).normalized, (ca[2] - ca[0]).normalized, (ca[4] - ca[0]).normalized };
+			Vector3[] eb = { (cb[1] - cb[0]).normalized, (cb[2] - cb[0]).normalized, (cb[4] - cb[0]).normalized };
+			var axes = new List<Vector3>(ea.Concat(eb));
+			foreach (Vector3 u in ea) foreach (Vector3 v in eb) axes.Add(Vector3.Cross(u, v));
+			foreach (Vector3 axis in axes)
+			{
+				if (axis.sqrMagnitude < 1e-6f) continue;
+				float minA = ca.Min(p => Vector3.Dot(p, axis)), maxA = ca.Max(p => Vector3.Dot(p, axis));
+				float minB = cb.Min(p => Vector3.Dot(p, axis)), maxB = cb.Max(p => Vector3.Dot(p, axis));
+				if (maxA < minB || maxB < minA) return false;
+			}
+			return true;
 		}
 
 		static void notify(Collider a, Collider b, string phase)

@@ -10,6 +10,10 @@ public abstract class GameTest : IDisposable
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Loop.Reset();
 		Debug.quiet = true;
+		// The game's statics outlive a scene, as they outlive one in Unity: each test starts a new boot.
+		ManagerVars.sceneToLoad = string.Empty;
+		ManagerVars.fromMenu = false;
+		ManagerVars.trackItem = null;
 	}
 
 	public void Dispose() => Debug.quiet = false;

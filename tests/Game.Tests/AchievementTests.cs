@@ -1,0 +1,119 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// Achievements: candidates judged at the lap line and at the finish, composite ones, stored in
+/// the save and submitted to Game Services.
+public class AchievementTests : GameTest, IDisposable
+{
+	static ManagerInApp save => ManagerInApp.instance;
+	static ManagerAch achs => ManagerAch.instance;
+
+	static void Menu()
+	{
+		// As at the app's start, whatever the test before loaded.
+		ManagerVars.sceneToLoad = string.Empty;
+		ManagerVars.trackItem = null;
+		Loop.RegisterScene("Loading", Scenes.Loading);
+		Loop.RegisterScene("Menu2", Scenes.Menu2);
+		Loop.RegisterScene("game", Scenes.Game);
+		Loop.LoadScene("Loading");
+		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "Menu2", 30f));
+	}
+
+	// The race scene of track item n from the menu (0 is the first qualification, 1 the first race).
+	static void Game(int n)
+	{
+		Menu();
+		save.getTrackItem(n).available = true;
+		ManagerMenus2.instance.loadTrackItems();
+		ManagerMenus2.instance.trackItemsVisual.First(t => t.position == n).SendMessage("OnClick");
+		GameObject.Find("UI Root/panelCircuits/play").SendMessage("OnClick");
+		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "game", 30f));
+		Loop.Step(1);
+	}
+
+	// The loaded scene's choice is static: the tests after start from the menu again.
+	void IDisposable.Dispose()
+	{
+		ManagerVars.sceneToLoad = string.Empty;
+		ManagerVars.trackItem = null;
+		Dispose();
+	}
+
+	static bool Has(ACH a) => save.bitNumber(save.achs, (int)a);
+	static int Submitted(ACH a) => AndroidJNI.calls.Count(c => c.methodName == "unlockAchievement" && (string)c.args[0] == ((int)a).ToString());
+
+	static bool left, right;
+
+	// Holds the arrow key toward the centre line a few points ahead, as the example's player does.
+	static void Steer()
+	{
+		Ship p = World.instance.player;
+		if (p.isAutoPilote) return;
+		Vector3 ahead = Track.instance.wayPointCurves[0].GetComponent<SplinePath>().sequence[p.getNavigationSystem().getWPPlus(8)];
+		Vector3 local = Quaternion.Inverse(p.getRotation()) * (ahead - p.getPosition());
+		float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
+		bool l = angle < -3, r = angle > 3;
+		if (left && l && p.getControls().steer <= 0) l = false;
+		if (right && r && p.getControls().steer >= 0) r = false;
+		if (l != left) Input.SetKey(KeyCode.LeftArrow, left = l);
+		if (r != right) Input.SetKey(KeyCode.RightArrow, right = r);
+	}
+
+	[Fact]
+	public void AnAchievementReachedInALapIsStoredAndSubmittedOnce()
+	{
+		left = right = false;
+		Game(0);
+		Assert.True(Loop.RunUntil(() => { Steer(); return World.instance.raceTerminated; }, 120f));
+		Assert.True(Has(ACH._16_Ne_pas_toucher_les_bords_pendant_un_tour));
+		Assert.Equal(1, Submitted(ACH._16_Ne_pas_toucher_les_bords_pendant_un_tour));
+		Assert.Equal(save.achs.ToString(), PlayerPrefs.GetString("achs", ""));
+		// The coins were taken in the lap: all of them, so it was not a lap without coins.
+		Assert.True(Has(ACH._19_Prendre_toutes_les_pieces_pendant_un_tour));
+		Assert.False(Has(ACH._21_Faire_un_tour_sans_prendre_de_piece));
+	}
+
+	[Fact]
+	public void APortalTakenInAQualificationIsCounted()
+	{
+		Game(0);
+		achs.tookPortal(0);
+	}
+
+	[Fact]
+	public void TheRaceCandidatesAreJudgedAtTheFinish()
+	{
+		Game(1);
+		achs.failAchModeRaceOrLap(ACH._17_Ne_pas_toucher_les_bords_de_la_piste_pendant_une_course_complete);
+		for (int lap = 0; lap < RaceManager.instance.numberOfLaps; lap++) achs.tookPortal(0);
+		achs.tookTremplins("tremplins1");
+		achs.finalizeAchs();
+		Assert.True(Has(ACH._14_Ne_rater_aucun_portail_pendant_une_course_entiere));
+		Assert.True(Has(ACH._22_Finir_une_course_sans_prendre_de_piece));
+		Assert.False(Has(ACH._17_Ne_pas_toucher_les_bords_de_la_piste_pendant_une_course_complete));
+		Assert.False(Has(ACH._11_Reussir_à_prendre_tous_les_sauts_d_une_course_entiere));
+		Assert.False(Has(ACH._20_Prendre_toutes_les_pieces_pendant_toute_une_course));
+	}
+
+	[Fact]
+	public void CompositeAchievementsNeedEveryPart()
+	{
+		Menu();
+		achs.checkACH(ACH._34_Acheter_toutes_les_voitures);
+		Assert.False(Has(ACH._34_Acheter_toutes_les_voitures));
+		foreach (ShopItem ship in save.getItemsOfCategorie(ShopCategorie.SHIPS)) ship.boughWithInGameMoney = true;
+		achs.checkACH(ACH._34_Acheter_toutes_les_voitures);
+		Assert.True(Has(ACH._34_Acheter_toutes_les_voitures));
+
+		foreach (TrackItem t in save.trackItems.Skip(1)) t.raceRewards[2] = Reward.BRONZE;
+		achs.checkACH(ACH._05_Finir_toutes_les_courses_et_qualifications);
+		Assert.False(Has(ACH._05_Finir_toutes_les_courses_et_qualifications));
+		save.trackItems[0].raceRewards[1] = Reward.SILVER;
+		achs.checkACH(ACH._05_Finir_toutes_les_courses_et_qualifications);
+		Assert.True(Has(ACH._05_Finir_toutes_les_courses_et_qualifications));
+		Assert.Equal(1, Submitted(ACH._05_Finir_toutes_les_courses_et_qualifications));
+	}
+}

@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// The first race (track item 1) from the menu, as the example starts it; extra joins its scene.
+static class RaceScene
+{
+	static bool left, right;
+
+	public static Ship Start(DeviceTypee device = DeviceTypee.DT_KEYBOARD, Action extra = null, Action inMenu = null, Action countdown = null)
+	{
+		// No key held nor tilt from an earlier test.
+		foreach (KeyCode k in new[] { KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.Space }) Input.SetKey(k, false);
+		Input.acceleration = Vector3.zero;
+		left = right = false;
+		Loop.RegisterScene("Loading", Scenes.Loading);
+		Loop.RegisterScene("Menu2", Scenes.Menu2);
+		Loop.RegisterScene("game", () => { Scenes.Game(); extra?.Invoke(); });
+		Loop.LoadScene("Loading");
+		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "Menu2", 30f));
+		ManagerVars.inputs = device;
+		inMenu?.Invoke();
+		ManagerMenus2.instance.trackItemsVisual.First(t => t.position == 1).SendMessage("OnClick");
+		GameObject.Find("UI Root/panelCircuits/play").SendMessage("OnClick");
+		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "game", 30f));
+		Assert.True(Loop.RunUntil(() => { countdown?.Invoke(); return World.instance.isRacePhase(); }, 10f));
+		return World.instance.player;
+	}
+
+	/// Holds the arrow key toward the centre line a few points ahead, as the example's player does.
+	public static void Steer()
+	{
+		Ship p = World.instance.player;
+		Vector3 ahead = Track.instance.wayPointCurves[0].GetComponent<SplinePath>().sequence[p.getNavigationSystem().getWPPlus(8)];
+		Vector3 local = Quaternion.Inverse(p.getRotation()) * (ahead - p.getPosition());
+		float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
+		bool l = angle < -3, r = angle > 3;
+		if (left && l && p.getControls().steer <= 0) l = false;
+		if (right && r && p.getControls().steer >= 0) r = false;
+		if (l != left) Input.SetKey(KeyCode.LeftArrow, left = l);
+		if (r != right) Input.SetKey(KeyCode.RightArrow, right = r);
+	}
+
+	/// A trigger across the road at a waypoint of the race scene, named after its component (the ship
+	/// finds tunnel triggers by "Mountain" in the name).
+	public static T Across<T>(string waypoint) where T : Component
+	{
+		Transform wp = GameObject.Find("Waypoints/" + waypoint).transform;
+		var go = new GameObject(typeof(T).Name + waypoint);
+		go.transform.position = wp.position;
+		go.transform.rotation = wp.rotation;
+		var box = go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(70, 6, 3);
+		return go.AddComponent<T>();
+	}
+}
+
+/// Track pickups (job 12): boost pads, nitro, boost obstacles, coins, ramps and tunnels act on the
+/// ship that meets them.
+public class PickupTests : GameTest
+{
+	[Fact]
+	public void ALapTakesTheRingsNitroBoosterAndRamp()
+	{
+		Ship p = RaceScene.Start();
+		float jump = 0, last = 0;
+		bool flew = false;
+		Assert.True(Loop.RunUntil(() =>
+		{
+			RaceScene.Steer();
+			float v = p.physics.getLinearVelocity();
+			if (p.lastBooster == 0) jump = Mathf.Max(jump, v - last);
+			last = v;
+			flew |= p.physics.flying;
+			return flew && !p.physics.flying;
+		}, 20f));
+		Assert.Equal(Track.instance.getNumberOfRings(), p.coinsFound);
+		Assert.All(Track.instance.rings, r => Assert.False(r.gameObject.activeSelf));
+		Assert.All(World.instance.ships.Where(s => !s.isPlayer), s => Assert.Equal(0, s.coinsFound));
+		Assert.True(p.boostAmount >= Track.instance.nitros[0].boostAmount);
+		Assert.True(jump > 10, "the booster throws the ship forward");
+		Assert.True(ManagerAch.instance.allTremplinsThisLap());
+	}
+
+	[Fact]
+	public void PadsCountOnceInARowAndOnlyWhenAllowed()
+	{
+		Ship p = RaceScene.Start();
+		Collider body = p.physicShip.GetComponent<Collider>();
+		Booster booster = Track.instance.boosters[0];
+		Nitro nitro = Track.instance.nitros[0];
+		nitro.OnTriggerEnter(body);
+		nitro.OnTriggerEnter(body);
+		Assert.Equal(nitro.boostAmount, p.boostAmount);
+		booster.OnTriggerEnter(body);
+		Loop.Step(2);
+		float boosted = p.physics.getLinearVelocity();
+		Assert.True(boosted > 10);
+		booster.OnTriggerEnter(body);
+		Loop.Step(2);
+		Assert.True(p.physics.getLinearVelocity() < boosted + 2);
+
+		// With boosting off a pad still counts as taken, but throws no one.
+		Ship ai = World.instance.ships.First(s => !s.isPlayer);
+		ManagerGame.instance.useBooster = false;
+		float before = ai.physics.getLinearVelocity();
+		booster.OnTriggerEnter(ai.physicShip.GetComponent<Collider>());
+		Loop.Step(2);
+		Assert.Equal(booster.number, ai.lastBooster);
+		Assert.True(ai.physics.getLinearVelocity() < before + 2);
+	}
+
+	// A zone between the first two waypoints: sliding through it fills the bar, past its exit no more.
+	[Fact]
+	public void ABoostObstacleFillsTheBarOnlyBetweenItsEntryAndExit()
+	{
+		Ship p = RaceScene.Start();
+		BoostObstacle entry = RaceScene.Across<BoostObstacle>("WP_0"), exit = RaceScene.Across<BoostObstacle>("WP_1");
+		entry.enter = exit.exit = true;
+		exit.otherBV = entry;
+		entry.ships = new List<Ship>();
+		Assert.True(Loop.RunUntil(() => { RaceScene.Steer(); return p.bo == entry; }, 10f));
+		Assert.Contains(p, entry.ships);
+		Assert.True(Loop.RunUntil(() => { RaceScene.Steer(); return p.bo == null; }, 5f));
+		Assert.DoesNotContain(p, entry.ships);
+		float gained = p.boostAmount;
+		Assert.True(gained > 0, "sliding in the zone fills the bar");
+		Loop.RunUntil(() => { RaceScene.Steer(); return false; }, 0.5f);
+		Assert.Equal(gained, p.boostAmount);
+	}
+
+	// Red, orange, green; then the tunnel's entrance turns the lens flares off and its exit on.
+	[Fact]
+	public void TheStartLightsCountDownAndTunnelsSwitchTheFlares()
+	{
+		var light = new Material((Shader)null);
+		var shown = new List<Color>();
+		Ship p = RaceScene.Start(extra: () =>
+		{
+			GameObject.Find("Main Camera").AddComponent<FlareLayer>();
+			var lights = new GameObject("startLights").AddComponent<Startobj>();
+			lights.centre = new GameObject("centre");
+			lights.centre.AddComponent<Renderer>().sharedMaterial = light;
+			GameObject.Find("World").GetComponent<World>().startLights.Add(lights);
+		}, countdown: () => { if (!shown.Contains(light.color)) shown.Add(light.color); });
+		Assert.Equal(new[] { Color.red, new Color(1f, 69 / 255f, 0f), Color.green }, shown.Skip(shown.Count - 3));
+
+		RaceScene.Across<TriggerMountain>("WP_0").entrance = true;
+		RaceScene.Across<TriggerMountain>("WP_1");
+		var flares = Camera.main.GetComponent<FlareLayer>();
+		Assert.True(Loop.RunUntil(() => { RaceScene.Steer(); return !flares.enabled; }, 10f));
+		Assert.True(Loop.RunUntil(() => { RaceScene.Steer(); return flares.enabled; }, 5f));
+	}
+}

@@ -1,0 +1,203 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// The race, its computer drivers and the qualification, on the example's track (Scenes.Game),
+/// reached from the menu as the player does.
+public class RaceTests : GameTest
+{
+	static World world => World.instance;
+	static Ship player => World.instance.player;
+
+	// The scene of track item n (0 the first qualification, 1 the first race), opened in the save.
+	static void Game(int n, bool oneLap = false)
+	{
+		ManagerVars.sceneToLoad = string.Empty;
+		ManagerVars.inputs = DeviceTypee.DT_KEYBOARD;
+		Loop.RegisterScene("Loading", Scenes.Loading);
+		Loop.RegisterScene("Menu2", Scenes.Menu2);
+		Loop.RegisterScene("game", Scenes.Game);
+		Loop.LoadScene("Loading");
+		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "Menu2", 30f));
+		ManagerVars.instance.DEBUG_ONELAP = oneLap;
+		ManagerInApp.instance.getTrackItem(n).available = true;
+		ManagerMenus2.instance.loadTrackItems();
+		ManagerMenus2.instance.trackItemsVisual.First(t => t.position == n).SendMessage("OnClick");
+		GameObject.Find("UI Root/panelCircuits/play").SendMessage("OnClick");
+		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "game", 30f));
+		Loop.Step(1);
+		left = right = false;
+	}
+
+	static bool left, right;
+
+	// Holds the arrow key toward the centre line a few points ahead, as the example's player does.
+	static bool Drive(System.Func<bool> until, float seconds) => Loop.RunUntil(() =>
+	{
+		if (!player.isAutoPilote)
+		{
+			Vector3 ahead = Track.instance.wayPointCurves[0].GetComponent<SplinePath>().sequence[player.getNavigationSystem().getWPPlus(8)];
+			Vector3 local = Quaternion.Inverse(player.getRotation()) * (ahead - player.getPosition());
+			float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
+			bool l = angle < -3 && !(left && player.getControls().steer <= 0), r = angle > 3 && !(right && player.getControls().steer >= 0);
+			if (l != left) Input.SetKey(KeyCode.LeftArrow, left = l);
+			if (r != right) Input.SetKey(KeyCode.RightArrow, right = r);
+		}
+		return until();
+	}, seconds);
+
+	[Fact]
+	public void ARaceGoesFromTheGridToTheFinishAndStoresThePlayersResult()
+	{
+		Game(1, oneLap: true);
+		Assert.Equal(1, RaceManager.instance.numberOfLaps);
+		Vector3[] grid = world.ships.Select(s => s.getPosition()).ToArray();
+		Assert.True(Loop.RunUntil(() => world.isRacePhase(), 5f));
+		Assert.All(world.ships, s => Assert.True((s.getPosition() - grid[s.worldShipId]).magnitude < 1f));
+		Loop.RunSeconds(1f);
+		Assert.All(world.ships, s => Assert.True((s.getPosition() - grid[s.worldShipId]).magnitude > 5f));
+
+		// The first crossing of the lap line (from the grid behind it) starts lap 0, the next ends the race.
+		NavigationSystem nav = player.getNavigationSystem();
+		Vector3 line = GameObject.Find("lapLine").transform.position;
+		Assert.True(Drive(() => nav.lapNumber == 0, 10f));
+		Assert.True(player.getPosition().x - line.x > 0 && player.getPosition().x - line.x < 10f);
+		Assert.True(Drive(() => world.raceTerminated, 30f));
+		Assert.Equal(1, nav.lapNumber);
+
+		// Ranked by the distance covered; each keeps the place it had at the finish.
+		Ship[] order = world.ships.OrderByDescending(s => s.getNavigationSystem().distanceFromStart()).ToArray();
+		Assert.Equal(new[] { 1, 2, 3, 4 }, order.Select(s => s.getNavigationSystem().position));
+		Assert.All(world.ships, s => Assert.Equal(s.getNavigationSystem().position, s.finalPosition));
+
+		// The medal, the best lap and the coins are kept on the track item and in the save.
+		TrackItem item = ManagerVars.trackItem;
+		int place = player.finalPosition;
+		Assert.Equal((Reward)Mathf.Min(place - 1, 3), item.raceRewards[player.SHIP_ASSOCIATED]);
+		Assert.Equal(player.lapBestTime, item.bestLap);
+		Assert.Equal(player.lapBestTime, PlayerPrefs.GetFloat(item.getID() + "bestLap", 0));
+		Assert.Equal(RaceManager.instance.coinsPositions[place - 1], player.coinsPosition);
+		Assert.Equal(player.coinsPosition + player.coinsFound, ManagerInApp.instance.getMoney());
+		Assert.Equal(ManagerInApp.instance.getMoney(), PlayerPrefs.GetInt("money", -1));
+		Assert.False(SaveManager.instance.tutoRace);
+		Assert.Equal("1/1", ManagerHUD.instance.lap.text);
+
+		// The autopilot takes the player's ship on along the track.
+		Assert.True(player.isAutoPilote);
+		Assert.False(player.GetComponent<NavigationSystem>().enabled);
+		AIWaypointKine wp = player.getNavigationSystem().currentWayPoint;
+		Loop.RunSeconds(2f);
+		Assert.NotEqual(wp, player.getNavigationSystem().currentWayPoint);
+		Assert.Equal(1, player.getNavigationSystem().lapNumber);
+	}
+
+	[Fact]
+	public void ComputerShipsFollowTheWaypointsAndFinishTheirLap()
+	{
+		Game(1, oneLap: true);
+		// The player's ship stays on the grid, and the computer ships race on without waiting for it.
+		player.getParameters().accelerationFactor = 0;
+		Ship[] ais = world.ships.Where(s => !s.isPlayer).ToArray();
+		foreach (Ship s in ais) s.getAIDriverControllerKine().getParameters().waitForPlayer = false;
+		Assert.All(ais, s => Assert.Equal(s.getAIDriverControllerKine().AIDifficulty, s.getAIDriverControllerKine().getParameters().AIDifficulty));
+		Portal exit = Track.instance.portals.First(p => !p.entrance);
+		AIWaypointKine[] last = ais.Select(s => s.getNavigationSystem().currentWayPoint).ToArray();
+		Assert.True(Loop.RunUntil(() =>
+		{
+			for (int i = 0; i < ais.Length; i++)
+			{
+				AIWaypointKine w = ais[i].getNavigationSystem().currentWayPoint;
+				// Waypoints are met in order, or the portal skips to its exit's.
+				if (w != last[i]) Assert.True(last[i].next[0] == w.gameObject || w == exit.wp, ais[i].name + ": " + last[i].name + " to " + w.name);
+				last[i] = w;
+			}
+			return ais.All(s => s.getNavigationSystem().lapNumber == 1);
+		}, 40f));
+		Assert.False(world.raceTerminated);
+		Assert.Equal(4, player.getNavigationSystem().position);
+	}
+
+	[Fact]
+	public void AQualificationIsOneTimedLapWithItsRankAndCoinsOnThePanel()
+	{
+		Game(0);
+		Assert.Equal(1, RaceManager.instance.numberOfLaps);
+		Assert.False(ManagerGame.instance.usePortals);
+		Assert.All(world.ships.Where(s => !s.isPlayer), s => Assert.True(s.qualif && s.getAIDriverControllerKine().AIDifficulty == Difficulty.QUALIF));
+		world.raceDifficulty.timesForQualif = new[] { 5f, 20f, 30f };
+		ManagerUI ui = ManagerUI.instance;
+		Assert.True(Drive(() => ui.panelOQualif.activeSelf, 40f));
+
+		// Second against the times; the three rings are the coins, then cleared for the next lap.
+		float lap = player.lapBestTime;
+		Assert.Equal("2", ui.rankLabel.text);
+		Assert.Equal(new[] { "0", "3", "3", MathUtils.timerMinutesCenti(lap) }, new[] { ui.coinsPositionLabel.text, ui.coinsFoundLabel.text, ui.coinsTotalLabel.text, ui.lapTimeLabel.text });
+		Assert.Equal(0, player.coinsFound);
+		Assert.True(world.raceTerminated && player.isAutoPilote);
+
+		TrackItem item = ManagerVars.trackItem;
+		Assert.Equal(Reward.SILVER, item.raceRewards[player.SHIP_ASSOCIATED]);
+		Assert.Equal(lap, item.bestLap);
+		Assert.Equal(3, ManagerInApp.instance.getMoney());
+		Assert.False(SaveManager.instance.tutoQualif);
+	}
+
+	[Fact]
+	public void AQualificationLapIsRankedAgainstTheTimesCutToHundredths()
+	{
+		Game(0);
+		ManagerUI ui = ManagerUI.instance;
+		foreach (var (time, rank) in new[] { (13.5f, "1"), (14.004f, "1"), (14.5f, "2"), (17.99f, "3"), (18.5f, "4") })
+		{
+			ui.panelOQualif.SetActive(false);
+			player.lapTimeStart = Timer.getTime() - time;
+			player.getNavigationSystem().lapNumber = 1;
+			player.newLap();
+			Assert.Equal(rank, ui.rankLabel.text);
+		}
+	}
+
+	[Fact]
+	public void ALapCountsOnceAtTheLapLineAfterAWholeLapAndNotOnceTheRaceIsOver()
+	{
+		Game(1);
+		NavigationSystem nav = player.getNavigationSystem();
+		void at(float deg) { player.putTo(new Vector3(150 * Mathf.Sin(deg * Mathf.Deg2Rad), 0.6f, 150 * Mathf.Cos(deg * Mathf.Deg2Rad)), Quaternion.Euler(0, deg + 90, 0)); Loop.Step(3); }
+
+		// From the last waypoint over the line; back and over again counts nothing more.
+		at(337.5f);
+		at(352);
+		Assert.Equal(0, nav.lapNumber);
+		at(346);
+		at(352);
+		Assert.Equal(0, nav.lapNumber);
+		// Round the track, waypoint by waypoint, then over the line.
+		for (int k = 0; k < 16; k++) at(k * 22.5f);
+		Assert.Equal(0, nav.lapNumber);
+		at(352);
+		Assert.Equal(1, nav.lapNumber);
+
+		world.terminateRace();
+		for (int k = 0; k < 16; k++) at(k * 22.5f);
+		at(352);
+		Assert.Equal(1, nav.lapNumber);
+	}
+
+	[Fact]
+	public void ShipsAreRankedByTheDistanceTheyCovered()
+	{
+		Game(1);
+		Ship[] s = world.ships.ToArray();
+		Loop.Step(2);
+		// On the grid, the ship furthest ahead is first and the player, last on the grid, fourth.
+		Assert.Equal(new[] { 1, 2, 3, 4 }, s.Select(x => x.getNavigationSystem().position));
+		Vector3 ahead = s[0].getPosition() + s[0].getRotation() * Vector3.forward * 5;
+		player.putTo(ahead, s[0].getRotation());
+		Loop.Step(2);
+		Assert.Equal(new[] { 2, 3, 4, 1 }, s.Select(x => x.getNavigationSystem().position));
+		// A lap more counts before the place on the track.
+		s[2].getNavigationSystem().lapNumber++;
+		Loop.Step(2);
+		Assert.Equal(new[] { 3, 4, 1, 2 }, s.Select(x => x.getNavigationSystem().position));
+	}
+}
