@@ -129,6 +129,7 @@ public static partial class Scenes
 		hud.position = Make<UILabel>("position", hud.transform);
 		hud.gyro = Make<UILabel>("gyro", hud.transform);
 		hud.portal = Make<UISprite>("portal", hud.transform);
+		hud.portal.enabled = false;
 		var ui = Make<ManagerUI>("UI");
 		ui.panelOQualif = Make("panelOQualif", ui.transform);
 		Transform panel = ui.panelOQualif.transform;
@@ -223,6 +224,8 @@ public static partial class Scenes
 		p.visualParticlesOff = Make("visualParticlesOff", t);
 		p.volumetriqueRouge = Make("volumetriqueRouge", t);
 		p.volumetriquevert = Make("volumetriquevert", t);
+		// Built closed: the portal opens when the followed ship comes near.
+		foreach (GameObject open in new[] { p.visual, p.visualParticles, p.volumetriquevert }) open.SetActive(false);
 		p.sound = Make<AudioSource>("sound", t);
 		p.feu1 = Make("feu1", t, typeof(Renderer));
 		p.feu2 = Make("feu2", t, typeof(Renderer));

@@ -59,7 +59,7 @@ static class Program
 			Console.WriteLine("track item " + n + " is locked: the menu refuses it");
 			return 0;
 		}
-		Click("UI Root/panelCircuits/play");
+		Click("UI Root/PanelCircuits/play");
 		if (!Loop.RunUntil(() => Loop.loadedScene == "game", 30f)) return Fail("the race never loaded");
 		Loop.Step(1);
 		TrackItem item = ManagerVars.trackItem;
@@ -78,6 +78,7 @@ static class Program
 			Console.WriteLine("qualification panel: rank " + ui.rankLabel.text + ", coins " + ui.coinsPositionLabel.text + " + " + ui.coinsFoundLabel.text + " = " + ui.coinsTotalLabel.text + ", lap " + ui.lapTimeLabel.text + ", best " + ui.bestLapLabel.text);
 		var inApp = ManagerInApp.instance;
 		Console.WriteLine("stored: reward " + item.raceRewards[p.SHIP_ASSOCIATED] + ", best lap " + item.bestLap + ", money " + inApp.getMoney() + " (saved " + PlayerPrefs.GetInt("money", 0) + ")");
+		Console.WriteLine("last track item reached: " + inApp.getLastTrackItem() + (inApp.getTrackItem(n + 1)?.available == true ? ", item " + (n + 1) + " is open" : ""));
 		Console.WriteLine("achievements: " + string.Join(", ", Enum.GetValues(typeof(ACH)).Cast<ACH>().Where(a => inApp.bitNumber(inApp.achs, (int)a))));
 		PlayerPrefs.Save(); // as Unity does when the application quits
 		return 0;

@@ -46,14 +46,14 @@ public static partial class Scenes
 	};
 
 	// Each of the five tracks is driven as a qualification then a race, in normal then reverse order;
-	// position 0 is the first qualification and position 1 the first race, which a new save opens.
+	// position 1 is the first qualification, which a new save opens, and position 2 the first race.
 	static List<TrackItem> TrackList()
 	{
 		var list = new List<TrackItem>();
 		for (int track = 1; track <= 5; track++)
 			foreach (Order order in new[] { Order.NORMAL, Order.REVERSE })
 				foreach (Mode mode in new[] { Mode.QUALIF, Mode.RACE })
-					list.Add(new TrackItem { position = list.Count, track = track, mode = mode, order = order });
+					list.Add(new TrackItem { position = list.Count + 1, track = track, mode = mode, order = order });
 		return list;
 	}
 
@@ -81,7 +81,7 @@ public static partial class Scenes
 		var root = Make("UI Root", null, typeof(UIRoot));
 		var menus = Make<ManagerMenus2>("ManagerMenus2", root.transform);
 		var shop = Make<ManagerShop>("ManagerShop", root.transform);
-		menus.panelCircuits = Make("panelCircuits", root.transform);
+		menus.panelCircuits = Make("PanelCircuits", root.transform);
 		menus.panelShop = Make("panelShop", root.transform);
 		menus.panelShop.SetActive(false);
 		menus.actualPanel = menus.panelCircuits;

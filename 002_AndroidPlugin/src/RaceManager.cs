@@ -82,6 +82,16 @@ public class RaceManager : MonoBehaviour
 		}
 		item.firstTime = false;
 
+		// A place on the podium opens the next track item when its track is open, and makes it the
+		// last one reached (the menu selects it; ManagerVars.unlockTrack5 moves it on once bought).
+		TrackItem next = ManagerInApp.instance.getTrackItem(item.position + 1);
+		if (reward != Reward.NONE && next != null && ManagerInApp.instance.trackAvailable(next)) {
+			next.available = true;
+			if (ManagerInApp.instance.getLastTrackItem() < next.position) {
+				ManagerInApp.instance.setLastTrackItem(next.position, false);
+			}
+		}
+
 		if (ManagerInApp.instance.isBought(ShopItm.BONUS_MONEYX2)) {
 			coins *= 2;
 		}

@@ -22,14 +22,14 @@ public class AchievementTests : GameTest, IDisposable
 		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "Menu2", 30f));
 	}
 
-	// The race scene of track item n from the menu (0 is the first qualification, 1 the first race).
+	// The race scene of track item n from the menu (1 is the first qualification, 2 the first race).
 	static void Game(int n)
 	{
 		Menu();
 		save.getTrackItem(n).available = true;
 		ManagerMenus2.instance.loadTrackItems();
 		ManagerMenus2.instance.trackItemsVisual.First(t => t.position == n).SendMessage("OnClick");
-		GameObject.Find("UI Root/panelCircuits/play").SendMessage("OnClick");
+		GameObject.Find("UI Root/PanelCircuits/play").SendMessage("OnClick");
 		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "game", 30f));
 		Loop.Step(1);
 	}
@@ -66,7 +66,7 @@ public class AchievementTests : GameTest, IDisposable
 	public void AnAchievementReachedInALapIsStoredAndSubmittedOnce()
 	{
 		left = right = false;
-		Game(0);
+		Game(1);
 		Assert.True(Loop.RunUntil(() => { Steer(); return World.instance.raceTerminated; }, 120f));
 		Assert.True(Has(ACH._16_Ne_pas_toucher_les_bords_pendant_un_tour));
 		Assert.Equal(1, Submitted(ACH._16_Ne_pas_toucher_les_bords_pendant_un_tour));
@@ -79,14 +79,14 @@ public class AchievementTests : GameTest, IDisposable
 	[Fact]
 	public void APortalTakenInAQualificationIsCounted()
 	{
-		Game(0);
+		Game(1);
 		achs.tookPortal(0);
 	}
 
 	[Fact]
 	public void TheRaceCandidatesAreJudgedAtTheFinish()
 	{
-		Game(1);
+		Game(2);
 		achs.failAchModeRaceOrLap(ACH._17_Ne_pas_toucher_les_bords_de_la_piste_pendant_une_course_complete);
 		for (int lap = 0; lap < RaceManager.instance.numberOfLaps; lap++) achs.tookPortal(0);
 		achs.tookTremplins("tremplins1");

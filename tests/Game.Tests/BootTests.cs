@@ -20,7 +20,7 @@ public class BootTests : GameTest
 	// The menu's play button: Loading again, then the game scene for the selected track item.
 	void play()
 	{
-		GameObject.Find("UI Root/panelCircuits/play").SendMessage("OnClick");
+		GameObject.Find("UI Root/PanelCircuits/play").SendMessage("OnClick");
 		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "game", 30f));
 	}
 

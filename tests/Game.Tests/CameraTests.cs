@@ -11,7 +11,7 @@ public class CameraTests : GameTest
 		ManagerVars.sceneToLoad = "game";
 		ManagerVars.fromMenu = true;
 		Loop.Build(Scenes.Loading);
-		ManagerVars.trackItem = ManagerInApp.instance.trackItems[item];
+		ManagerVars.trackItem = ManagerInApp.instance.getTrackItem(item);
 		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "game", 30f));
 		Loop.Step(1);
 	}
@@ -25,7 +25,7 @@ public class CameraTests : GameTest
 	public void StartTravelEndsBehindThePlayerAndTheCamerasFollowTheShipToFollow()
 	{
 		CameraMap map = null;
-		Race(1, () => { map = new GameObject("mapCamera").AddComponent<CameraMap>(); map.offSetY = 50; });
+		Race(2, () => { map = new GameObject("mapCamera").AddComponent<CameraMap>(); map.offSetY = 50; });
 		ChaseCam chase = ManagerGame.instance.chaseCam;
 		CameraTravel travel = chase.GetComponent<CameraTravel>();
 		Transform cam = Camera.main.transform;
@@ -53,7 +53,7 @@ public class CameraTests : GameTest
 	[Fact]
 	public void FieldOfViewWidensWhileBoostingAndComesBackToTheGamesOne()
 	{
-		Race(1);
+		Race(2);
 		Ship player = World.instance.player;
 		Assert.True(Loop.RunUntil(() => World.instance.isRacePhase(), 10f));
 		player.boostAmount = 1f;
@@ -70,7 +70,7 @@ public class CameraTests : GameTest
 	[Fact]
 	public void FadeFromWhiteOnlyWhenTheLevelAllowsItAndSwitchesOffOnceClear()
 	{
-		Race(1);
+		Race(2);
 		FXAndLodShip fx = World.instance.player.getFxAndLodShip();
 		CameraFade fade = ManagerGame.instance.chaseCam.GetComponent<CameraFade>();
 		fx.cameraFadeFromWhiteEnabled = false;

@@ -66,7 +66,7 @@ public class LodTests : GameTest
 	[Fact]
 	public void LevelSetsTheLookAndSceneryAndShipsSwitchModelsByDistance()
 	{
-		CameraTests.Race(1, LodScene);
+		CameraTests.Race(2, LodScene);
 		// Started once World has set the player up, as the editor's script order would.
 		LODManager.instance.enabled = true;
 		Loop.Step(1);
@@ -129,7 +129,7 @@ public class LodTests : GameTest
 		EnviroSkinner skin = null;
 		Renderer lamp = null;
 		var ground = new List<Texture>[4];
-		CameraTests.Race(4, () =>
+		CameraTests.Race(5, () =>
 		{
 			skin = new GameObject("EnviroSkinner").AddComponent<EnviroSkinner>();
 			for (int t = 0; t < 4; t++) ground[t] = new List<Texture> { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// The first race (track item 1) from the menu, as the example starts it; extra joins its scene.
+/// The first race (track item 2) from the menu, as the example starts it; extra joins its scene.
 static class RaceScene
 {
 	static bool left, right;
@@ -22,8 +22,10 @@ static class RaceScene
 		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "Menu2", 30f));
 		ManagerVars.inputs = device;
 		inMenu?.Invoke();
-		ManagerMenus2.instance.trackItemsVisual.First(t => t.position == 1).SendMessage("OnClick");
-		GameObject.Find("UI Root/panelCircuits/play").SendMessage("OnClick");
+		ManagerInApp.instance.getTrackItem(2).available = true;
+		ManagerMenus2.instance.loadTrackItems();
+		ManagerMenus2.instance.trackItemsVisual.First(t => t.position == 2).SendMessage("OnClick");
+		GameObject.Find("UI Root/PanelCircuits/play").SendMessage("OnClick");
 		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "game", 30f));
 		Assert.True(Loop.RunUntil(() => { countdown?.Invoke(); return World.instance.isRacePhase(); }, 10f));
 		return World.instance.player;

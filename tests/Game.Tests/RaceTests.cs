@@ -9,7 +9,7 @@ public class RaceTests : GameTest
 	static World world => World.instance;
 	static Ship player => World.instance.player;
 
-	// The scene of track item n (0 the first qualification, 1 the first race), opened in the save.
+	// The scene of track item n (1 the first qualification, 2 the first race), opened in the save.
 	static void Game(int n, bool oneLap = false)
 	{
 		ManagerVars.sceneToLoad = string.Empty;
@@ -23,7 +23,7 @@ public class RaceTests : GameTest
 		ManagerInApp.instance.getTrackItem(n).available = true;
 		ManagerMenus2.instance.loadTrackItems();
 		ManagerMenus2.instance.trackItemsVisual.First(t => t.position == n).SendMessage("OnClick");
-		GameObject.Find("UI Root/panelCircuits/play").SendMessage("OnClick");
+		GameObject.Find("UI Root/PanelCircuits/play").SendMessage("OnClick");
 		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "game", 30f));
 		Loop.Step(1);
 		left = right = false;
@@ -49,7 +49,7 @@ public class RaceTests : GameTest
 	[Fact]
 	public void ARaceGoesFromTheGridToTheFinishAndStoresThePlayersResult()
 	{
-		Game(1, oneLap: true);
+		Game(2, oneLap: true);
 		Assert.Equal(1, RaceManager.instance.numberOfLaps);
 		Vector3[] grid = world.ships.Select(s => s.getPosition()).ToArray();
 		Assert.True(Loop.RunUntil(() => world.isRacePhase(), 5f));
@@ -94,7 +94,7 @@ public class RaceTests : GameTest
 	[Fact]
 	public void ComputerShipsFollowTheWaypointsAndFinishTheirLap()
 	{
-		Game(1, oneLap: true);
+		Game(2, oneLap: true);
 		// The player's ship stays on the grid, and the computer ships race on without waiting for it.
 		player.getParameters().accelerationFactor = 0;
 		Ship[] ais = world.ships.Where(s => !s.isPlayer).ToArray();
@@ -120,7 +120,7 @@ public class RaceTests : GameTest
 	[Fact]
 	public void AQualificationIsOneTimedLapWithItsRankAndCoinsOnThePanel()
 	{
-		Game(0);
+		Game(1);
 		Assert.Equal(1, RaceManager.instance.numberOfLaps);
 		Assert.False(ManagerGame.instance.usePortals);
 		Assert.All(world.ships.Where(s => !s.isPlayer), s => Assert.True(s.qualif && s.getAIDriverControllerKine().AIDifficulty == Difficulty.QUALIF));
@@ -140,12 +140,15 @@ public class RaceTests : GameTest
 		Assert.Equal(lap, item.bestLap);
 		Assert.Equal(3, ManagerInApp.instance.getMoney());
 		Assert.False(SaveManager.instance.tutoQualif);
+		// A place on the podium opens the race after it; it is now the last item reached.
+		Assert.True(ManagerInApp.instance.getTrackItem(2).available);
+		Assert.Equal(2, ManagerInApp.instance.getLastTrackItem());
 	}
 
 	[Fact]
 	public void AQualificationLapIsRankedAgainstTheTimesCutToHundredths()
 	{
-		Game(0);
+		Game(1);
 		ManagerUI ui = ManagerUI.instance;
 		foreach (var (time, rank) in new[] { (13.5f, "1"), (14.004f, "1"), (14.5f, "2"), (17.99f, "3"), (18.5f, "4") })
 		{
@@ -158,9 +161,27 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
-	public void ALapCountsOnceAtTheLapLineAfterAWholeLapAndNotOnceTheRaceIsOver()
+	public void APodiumOpensTheNextItemOnlyOnATrackAlreadyOpen()
 	{
 		Game(1);
+		ManagerInApp save = ManagerInApp.instance;
+		ManagerVars.trackItem = save.getTrackItem(2);
+		RaceManager.instance.saveResult(4, 0, 9f);
+		Assert.False(save.getTrackItem(3).available);
+		RaceManager.instance.saveResult(3, 0, 9f);
+		Assert.True(save.getTrackItem(3).available);
+		Assert.Equal(3, save.getLastTrackItem());
+		// Track 2 is not bought: winning the last item of track 1 leaves its first item closed.
+		ManagerVars.trackItem = save.getTrackItem(4);
+		RaceManager.instance.saveResult(1, 0, 9f);
+		Assert.False(save.getTrackItem(5).available);
+		Assert.Equal(3, save.getLastTrackItem());
+	}
+
+	[Fact]
+	public void ALapCountsOnceAtTheLapLineAfterAWholeLapAndNotOnceTheRaceIsOver()
+	{
+		Game(2);
 		NavigationSystem nav = player.getNavigationSystem();
 		void at(float deg) { player.putTo(new Vector3(150 * Mathf.Sin(deg * Mathf.Deg2Rad), 0.6f, 150 * Mathf.Cos(deg * Mathf.Deg2Rad)), Quaternion.Euler(0, deg + 90, 0)); Loop.Step(3); }
 
@@ -186,7 +207,7 @@ public class RaceTests : GameTest
 	[Fact]
 	public void ShipsAreRankedByTheDistanceTheyCovered()
 	{
-		Game(1);
+		Game(2);
 		Ship[] s = world.ships.ToArray();
 		Loop.Step(2);
 		// On the grid, the ship furthest ahead is first and the player, last on the grid, fourth.
