@@ -64,7 +64,7 @@ static class Program
 		Loop.Step(1);
 		TrackItem item = ManagerVars.trackItem;
 		Console.WriteLine("track item " + n + ": " + item.mode + " of track " + item.track + ", " + item.order + ", " + RaceManager.instance.numberOfLaps + " lap(s)");
-		bool ended = Loop.RunUntil(() => { Steer(); return World.instance.raceTerminated || ManagerUI.instance.panelOQualif.activeSelf; }, 300f);
+		bool ended = Loop.RunUntil(() => { Player.Steer(); return World.instance.raceTerminated || ManagerUI.instance.panelOQualif.activeSelf; }, 300f);
 		Loop.RunSeconds(2f);
 		if (!ended) return Fail("the race never ended");
 
@@ -82,23 +82,5 @@ static class Program
 		Console.WriteLine("achievements: " + string.Join(", ", Enum.GetValues(typeof(ACH)).Cast<ACH>().Where(a => inApp.bitNumber(inApp.achs, (int)a))));
 		PlayerPrefs.Save(); // as Unity does when the application quits
 		return 0;
-	}
-
-	static bool left, right;
-
-	// Holds the arrow key toward the road ahead: the centre line a few points past the ship's next.
-	static void Steer()
-	{
-		Ship p = World.instance.player;
-		if (p == null || p.isAutoPilote) return;
-		Vector3 ahead = Track.instance.wayPointCurves[0].GetComponent<SplinePath>().sequence[p.getNavigationSystem().getWPPlus(8)];
-		Vector3 local = Quaternion.Inverse(p.getRotation()) * (ahead - p.getPosition());
-		float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
-		bool l = angle < -3, r = angle > 3;
-		// A respawn or a portal clears the steer: the player lets go of the key and presses it again.
-		if (left && l && p.getControls().steer <= 0) l = false;
-		if (right && r && p.getControls().steer >= 0) r = false;
-		if (l != left) Input.SetKey(KeyCode.LeftArrow, left = l);
-		if (r != right) Input.SetKey(KeyCode.RightArrow, right = r);
 	}
 }

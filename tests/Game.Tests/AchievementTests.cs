@@ -45,29 +45,11 @@ public class AchievementTests : GameTest, IDisposable
 	static bool Has(ACH a) => save.bitNumber(save.achs, (int)a);
 	static int Submitted(ACH a) => AndroidJNI.calls.Count(c => c.methodName == "unlockAchievement" && (string)c.args[0] == ((int)a).ToString());
 
-	static bool left, right;
-
-	// Holds the arrow key toward the centre line a few points ahead, as the example's player does.
-	static void Steer()
-	{
-		Ship p = World.instance.player;
-		if (p.isAutoPilote) return;
-		Vector3 ahead = Track.instance.wayPointCurves[0].GetComponent<SplinePath>().sequence[p.getNavigationSystem().getWPPlus(8)];
-		Vector3 local = Quaternion.Inverse(p.getRotation()) * (ahead - p.getPosition());
-		float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
-		bool l = angle < -3, r = angle > 3;
-		if (left && l && p.getControls().steer <= 0) l = false;
-		if (right && r && p.getControls().steer >= 0) r = false;
-		if (l != left) Input.SetKey(KeyCode.LeftArrow, left = l);
-		if (r != right) Input.SetKey(KeyCode.RightArrow, right = r);
-	}
-
 	[Fact]
 	public void AnAchievementReachedInALapIsStoredAndSubmittedOnce()
 	{
-		left = right = false;
 		Game(1);
-		Assert.True(Loop.RunUntil(() => { Steer(); return World.instance.raceTerminated; }, 120f));
+		Assert.True(Loop.RunUntil(() => { Player.Steer(); return World.instance.raceTerminated; }, 120f));
 		Assert.True(Has(ACH._16_Ne_pas_toucher_les_bords_pendant_un_tour));
 		Assert.Equal(1, Submitted(ACH._16_Ne_pas_toucher_les_bords_pendant_un_tour));
 		Assert.Equal(save.achs.ToString(), PlayerPrefs.GetString("achs", ""));

@@ -7,14 +7,8 @@ using Xunit;
 /// The first race (track item 2) from the menu, as the example starts it; extra joins its scene.
 static class RaceScene
 {
-	static bool left, right;
-
 	public static Ship Start(DeviceTypee device = DeviceTypee.DT_KEYBOARD, Action extra = null, Action inMenu = null, Action countdown = null)
 	{
-		// No key held nor tilt from an earlier test.
-		foreach (KeyCode k in new[] { KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.Space }) Input.SetKey(k, false);
-		Input.acceleration = Vector3.zero;
-		left = right = false;
 		Loop.RegisterScene("Loading", Scenes.Loading);
 		Loop.RegisterScene("Menu2", Scenes.Menu2);
 		Loop.RegisterScene("game", () => { Scenes.Game(); extra?.Invoke(); });
@@ -29,20 +23,6 @@ static class RaceScene
 		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "game", 30f));
 		Assert.True(Loop.RunUntil(() => { countdown?.Invoke(); return World.instance.isRacePhase(); }, 10f));
 		return World.instance.player;
-	}
-
-	/// Holds the arrow key toward the centre line a few points ahead, as the example's player does.
-	public static void Steer()
-	{
-		Ship p = World.instance.player;
-		Vector3 ahead = Track.instance.wayPointCurves[0].GetComponent<SplinePath>().sequence[p.getNavigationSystem().getWPPlus(8)];
-		Vector3 local = Quaternion.Inverse(p.getRotation()) * (ahead - p.getPosition());
-		float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
-		bool l = angle < -3, r = angle > 3;
-		if (left && l && p.getControls().steer <= 0) l = false;
-		if (right && r && p.getControls().steer >= 0) r = false;
-		if (l != left) Input.SetKey(KeyCode.LeftArrow, left = l);
-		if (r != right) Input.SetKey(KeyCode.RightArrow, right = r);
 	}
 
 	/// A trigger across the road at a waypoint of the race scene, named after its component (the ship
@@ -72,7 +52,7 @@ public class PickupTests : GameTest
 		bool flew = false;
 		Assert.True(Loop.RunUntil(() =>
 		{
-			RaceScene.Steer();
+			Player.Steer();
 			float v = p.physics.getLinearVelocity();
 			if (p.lastBooster == 0) jump = Mathf.Max(jump, v - last);
 			last = v;
@@ -124,13 +104,13 @@ public class PickupTests : GameTest
 		entry.enter = exit.exit = true;
 		exit.otherBV = entry;
 		entry.ships = new List<Ship>();
-		Assert.True(Loop.RunUntil(() => { RaceScene.Steer(); return p.bo == entry; }, 10f));
+		Assert.True(Loop.RunUntil(() => { Player.Steer(); return p.bo == entry; }, 10f));
 		Assert.Contains(p, entry.ships);
-		Assert.True(Loop.RunUntil(() => { RaceScene.Steer(); return p.bo == null; }, 5f));
+		Assert.True(Loop.RunUntil(() => { Player.Steer(); return p.bo == null; }, 5f));
 		Assert.DoesNotContain(p, entry.ships);
 		float gained = p.boostAmount;
 		Assert.True(gained > 0, "sliding in the zone fills the bar");
-		Loop.RunUntil(() => { RaceScene.Steer(); return false; }, 0.5f);
+		Loop.RunUntil(() => { Player.Steer(); return false; }, 0.5f);
 		Assert.Equal(gained, p.boostAmount);
 	}
 
@@ -153,7 +133,7 @@ public class PickupTests : GameTest
 		RaceScene.Across<TriggerMountain>("WP_0").entrance = true;
 		RaceScene.Across<TriggerMountain>("WP_1");
 		var flares = Camera.main.GetComponent<FlareLayer>();
-		Assert.True(Loop.RunUntil(() => { RaceScene.Steer(); return !flares.enabled; }, 10f));
-		Assert.True(Loop.RunUntil(() => { RaceScene.Steer(); return flares.enabled; }, 5f));
+		Assert.True(Loop.RunUntil(() => { Player.Steer(); return !flares.enabled; }, 10f));
+		Assert.True(Loop.RunUntil(() => { Player.Steer(); return flares.enabled; }, 5f));
 	}
 }

@@ -18,7 +18,7 @@ public class PortalTests : GameTest
 		bool shown = false;
 		Assert.True(Loop.RunUntil(() =>
 		{
-			RaceScene.Steer();
+			Player.Steer();
 			UISprite hud = ManagerHUD.instance.portal;
 			if (p.portalEnabled && hud.enabled)
 			{

@@ -26,25 +26,10 @@ public class RaceTests : GameTest
 		GameObject.Find("UI Root/PanelCircuits/play").SendMessage("OnClick");
 		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "game", 30f));
 		Loop.Step(1);
-		left = right = false;
 	}
 
-	static bool left, right;
-
-	// Holds the arrow key toward the centre line a few points ahead, as the example's player does.
-	static bool Drive(System.Func<bool> until, float seconds) => Loop.RunUntil(() =>
-	{
-		if (!player.isAutoPilote)
-		{
-			Vector3 ahead = Track.instance.wayPointCurves[0].GetComponent<SplinePath>().sequence[player.getNavigationSystem().getWPPlus(8)];
-			Vector3 local = Quaternion.Inverse(player.getRotation()) * (ahead - player.getPosition());
-			float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
-			bool l = angle < -3 && !(left && player.getControls().steer <= 0), r = angle > 3 && !(right && player.getControls().steer >= 0);
-			if (l != left) Input.SetKey(KeyCode.LeftArrow, left = l);
-			if (r != right) Input.SetKey(KeyCode.RightArrow, right = r);
-		}
-		return until();
-	}, seconds);
+	// Holds the arrow keys as the example's player does.
+	static bool Drive(System.Func<bool> until, float seconds) => Loop.RunUntil(() => { Player.Steer(); return until(); }, seconds);
 
 	[Fact]
 	public void ARaceGoesFromTheGridToTheFinishAndStoresThePlayersResult()
