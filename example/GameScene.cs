@@ -1,6 +1,7 @@
 // The race scene, as the host builds it: a round track of 16 waypoints (radius 150) with the lap
 // line, three rings, a nitro, a booster before a pair of portals, a ramp; the player's ship and three
-// computer ships on the grid; the cameras, the HUD and the race managers. Art is left blank.
+// computer ships on the grid; the cameras, the HUD, the race managers, eight lamps round the track and
+// the level of detail manager. Art is left blank.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -118,6 +119,22 @@ public static partial class Scenes
 			world.grid.Add(slot.transform);
 		}
 		for (int k = 0; k < 4; k++) world.ships.Add(MakeShip("ship" + k, k == 3, k));
+		LevelOfDetail();
+	}
+
+	// Made after World and the ships: its Start reads the player.
+	static void LevelOfDetail()
+	{
+		var lm = Make<LODManager>("LODManager");
+		lm.atlas = lm.atlasUnlit = lm.atlasNoCull = Mat("atlas");
+		lm.trackMat12 = lm.trackMat34 = Mat("track");
+		lm.terrainLOD = Mat("terrainLOD");
+		lm.terrainsMat = new List<Material> { Mat("terrain") };
+		lm.mainLight = Make<Light>("sun");
+		lm.mainLightIntensityMax = 1f;
+		lm.shipsDistanceForLOD = new List<float> { 150, 50 };
+		lm.portals = new List<PortalCullingCube>();
+		lm.playerPortal = new List<PortalCullingCube>();
 	}
 
 	static void Hud()
@@ -152,11 +169,26 @@ public static partial class Scenes
 		sp.particlesCollisionBorder = Prefab("border", prefabs.transform, 2);
 		sp.particlesCollisionDown = Prefab("down", prefabs.transform, 1);
 		sp.debugCube = Make("debugCube", prefabs.transform);
-		Make<LODManager>("LODManager").enabled = false;
 		var enviro = Make<Enviro>("Enviro");
 		enviro.matRouge = Mat("rouge");
 		enviro.matVert = Mat("vert");
-		Make<CustoManager>("CustoManager");
+		enviro.enviroCommun = Make("enviroCommun", null, typeof(EnviroObjects));
+		enviro.enviroTrack = Make("enviroTrack", null, typeof(EnviroObjects));
+		enviro.terrain = Make("terrain", null, typeof(Renderer));
+		enviro.activeLensFlares = Make("lensFlares");
+		// The lamps, 20 m outside the centre line: a far model (LOD 0) and a lit near one.
+		for (int i = 0; i < 8; i++)
+		{
+			var lamp = Make("lamp" + i, enviro.enviroCommun.transform);
+			lamp.transform.position = OnCircle(i * 45, 20);
+			var lod = Make<LODObject>("cube", lamp.transform);
+			lod.models = new List<GameObject> { Make("far", lod.transform), Make("near", lod.transform, typeof(Light)) };
+			lod.distanceForLOD = new List<float> { 100, 40 };
+			enviro.enviroCommun.GetComponent<EnviroObjects>().lights.Add(lamp);
+		}
+		var custo = Make<CustoManager>("CustoManager");
+		custo.colors = new List<Color> { Color.blue };
+		custo.tags = new List<Texture> { null };
 	}
 
 	static void Cameras(ManagerGame game)
@@ -237,7 +269,7 @@ public static partial class Scenes
 	// player's waits for the autopilot).
 	static Ship MakeShip(string name, bool player, int model)
 	{
-		var root = Make(name, null, typeof(Ship), typeof(RayCastedShip), typeof(ShipParameters), typeof(ShipControl), typeof(FXAndLodShip));
+		var root = Make(name, null, typeof(Ship), typeof(RayCastedShip), typeof(ShipParameters), typeof(ShipControl), typeof(FXAndLodShip), typeof(shipLOD));
 		var ship = root.GetComponent<Ship>();
 		ship.isPlayer = player;
 		ship.SHIP_ASSOCIATED = player ? 0 : model;
@@ -286,6 +318,11 @@ public static partial class Scenes
 		fx.particleTransformCollisionDown = Make("particlesDown", root.transform).transform;
 		fx.bodyMat = Mat("body");
 		fx.body2Mat = Mat("body2");
+		fx.chromeMat = fx.vitresMat = fx.feuxMat = Mat("parts");
+		var models = root.GetComponent<shipLOD>();
+		models.LOD0Model = Make("lod0", ship.modelWithRoll.transform);
+		models.LOD1Model = Make("lod1", ship.modelWithRoll.transform);
+		models.LOD2Model = Make("lod2", ship.modelWithRoll.transform);
 
 		if (player)
 		{

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -27,6 +28,9 @@ public class ManagerGame : MonoBehaviour
 
 	public bool DEBUG_CHASE_PLAYER = false;
 
+	// Seconds of real time over which the level of detail test counts frames.
+	public float LODTestDELAY = 1f;
+
 	void Awake()
 	{
 		instance = this;
@@ -38,6 +42,31 @@ public class ManagerGame : MonoBehaviour
 		if (mode == Mode.QUALIF) {
 			usePortals = false;
 		}
+	}
+
+	/// <summary>
+	/// The level of detail test, at the race start on the loads Loading asks for it: frames are
+	/// counted over LODTestDELAY seconds of real time, the frame rate picks the level, which is
+	/// stored; other loads apply the stored level. The first frame lets the race's objects start
+	/// (LODManager's Start shows level 0, the one measured).
+	/// </summary>
+	IEnumerator Start()
+	{
+		yield return null;
+		bool test = ManagerVars.instance.weNeedToTestLOD;
+		if (test) {
+			int frames = 0;
+			float start = Time.realtimeSinceStartup;
+			while (Time.realtimeSinceStartup - start < LODTestDELAY) {
+				yield return null;
+				frames++;
+			}
+			float fps = frames / (Time.realtimeSinceStartup - start);
+			// Full detail (0) at 40 fps or more, 1 at 25 or more, else the lowest (2).
+			ManagerVars.instance.LOD = fps >= 40 ? 0 : fps >= 25 ? 1 : 2;
+		}
+		LODManager.instance.decreaseLOD(ManagerVars.instance.LOD);
+		LODManager.instance.endLODTest(test);
 	}
 
 	/// <summary>

@@ -58,6 +58,7 @@ namespace UnityEngine
 			pendingScene = null;
 			loadedScene = null;
 			Time.reset();
+			frameTime = 1f / 60f;
 			Physics.reset();
 			Random.reset();
 			Input.reset();

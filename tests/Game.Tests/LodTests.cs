@@ -23,53 +23,10 @@ public class LodTests : GameTest
 		return lod;
 	}
 
-	// What the race scene needs for the level of detail: scenery round the track, the terrain and
-	// lens flares, the manager's materials and light, three models a ship, the player's paint.
-	static void LodScene()
-	{
-		var enviro = GameObject.Find("Enviro").GetComponent<Enviro>();
-		var commun = (enviro.enviroCommun = new GameObject("enviroCommun", typeof(EnviroObjects))).GetComponent<EnviroObjects>();
-		enviro.enviroTrack = new GameObject("enviroTrack", typeof(EnviroObjects));
-		enviro.terrain = new GameObject("terrain", typeof(Renderer));
-		enviro.activeLensFlares = new GameObject("flares");
-		for (int i = 0; i < 8; i++)
-		{
-			var holder = new GameObject("light" + i);
-			holder.transform.position = Quaternion.Euler(0, i * 45, 0) * Vector3.forward * 170;
-			Scenery(holder.transform);
-			commun.lights.Add(holder);
-		}
-		var lm = GameObject.Find("LODManager").GetComponent<LODManager>();
-		lm.atlas = lm.atlasUnlit = lm.atlasNoCull = M("atlas");
-		lm.trackMat12 = lm.trackMat34 = M("track");
-		lm.terrainLOD = M("terrainLOD");
-		lm.terrainsMat = new List<Material> { M("terrain") };
-		lm.mainLight = new GameObject("sun").AddComponent<Light>();
-		lm.shipsDistanceForLOD = new List<float> { 150, 50 };
-		lm.portals = new List<PortalCullingCube>();
-		lm.playerPortal = new List<PortalCullingCube>();
-		for (int k = 0; k < 4; k++)
-		{
-			Transform ship = GameObject.Find("ship" + k).transform;
-			var models = ship.gameObject.AddComponent<shipLOD>();
-			models.LOD0Model = Child("lod0", ship);
-			models.LOD1Model = Child("lod1", ship);
-			models.LOD2Model = Child("lod2", ship);
-			var fx = ship.GetComponent<FXAndLodShip>();
-			fx.chromeMat = fx.vitresMat = fx.feuxMat = M("parts");
-		}
-		var custo = GameObject.Find("CustoManager").GetComponent<CustoManager>();
-		custo.colors = new List<Color> { Color.blue };
-		custo.tags = new List<Texture> { null };
-	}
-
 	[Fact]
 	public void LevelSetsTheLookAndSceneryAndShipsSwitchModelsByDistance()
 	{
-		CameraTests.Race(2, LodScene);
-		// Started once World has set the player up, as the editor's script order would.
-		LODManager.instance.enabled = true;
-		Loop.Step(1);
+		CameraTests.Race(2);
 		LODManager lm = LODManager.instance;
 		FXAndLodShip fx = World.instance.player.getFxAndLodShip();
 		Material terrain() => Enviro.instance.terrain.GetComponent<Renderer>().sharedMaterial;
@@ -114,13 +71,35 @@ public class LodTests : GameTest
 		Assert.Empty(Enviro.instance.enviroCommun.GetComponentsInChildren<Light>(true));
 		Assert.False(Enviro.instance.activeLensFlares.activeSelf || fx.reactors[0].gameObject.activeSelf);
 		Assert.All(Enviro.instance.enviroCommun.GetComponent<EnviroObjects>().lights, go => Assert.Equal(0, go.GetComponentInChildren<LODObject>().LOD));
+	}
 
-		// The end of the level test: the kept loading screen goes, the race fades in from black.
-		Assert.NotNull(GameObject.FindGameObjectWithTag("loadingToDestroy"));
-		lm.endLODTest(true);
-		Loop.Step(1);
+	// The first game load tests the level: 30 frames a second at the start pick level 1, stored; the
+	// kept loading screen then goes and the race fades in from black. The next load applies it.
+	[Fact]
+	public void TheFrameRateAtTheStartPicksAndStoresTheLevelTheNextLoadApplies()
+	{
+		Loop.frameTime = 1f / 30f;
+		try
+		{
+			CameraTests.Race(2);
+			Assert.Equal(0, LODManager.instance.LODLEVEL);
+			Assert.NotNull(GameObject.FindGameObjectWithTag("loadingToDestroy"));
+			Loop.RunSeconds(1.1f);
+		}
+		finally { Loop.frameTime = 1f / 60f; }
+		Assert.True(ManagerVars.instance.LOD == 1 && PlayerPrefs.GetInt("LOD", -1) == 1 && LODManager.instance.LODLEVEL == 1);
+		Assert.Equal("terrainLOD", Enviro.instance.terrain.GetComponent<Renderer>().sharedMaterial.name);
 		Assert.Null(GameObject.FindGameObjectWithTag("loadingToDestroy"));
-		Assert.InRange(ManagerGame.instance.chaseCam.GetComponent<CameraFade>().screenOverlayColor.a, 0.99f, 1f);
+		Assert.InRange(ManagerGame.instance.chaseCam.GetComponent<CameraFade>().screenOverlayColor.a, 0.95f, 1f);
+
+		// Back through the loading screen, as the menu's play does.
+		Loop.RegisterScene("Loading", Scenes.Loading);
+		Loop.LoadScene("Loading");
+		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "game", 30f));
+		Loop.Step(1);
+		Assert.False(ManagerVars.instance.weNeedToTestLOD);
+		Assert.Equal(1, LODManager.instance.LODLEVEL);
+		Assert.InRange(ManagerGame.instance.chaseCam.GetComponent<CameraFade>().screenOverlayColor.a, 0.95f, 1f);
 	}
 
 	[Fact]
