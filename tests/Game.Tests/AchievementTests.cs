@@ -5,41 +5,17 @@ using Xunit;
 
 /// Achievements: candidates judged at the lap line and at the finish, composite ones, stored in
 /// the save and submitted to Game Services.
-public class AchievementTests : GameTest, IDisposable
+public class AchievementTests : GameTest
 {
 	static ManagerInApp save => ManagerInApp.instance;
 	static ManagerAch achs => ManagerAch.instance;
 
-	static void Menu()
-	{
-		// As at the app's start, whatever the test before loaded.
-		ManagerVars.sceneToLoad = string.Empty;
-		ManagerVars.trackItem = null;
-		Loop.RegisterScene("Loading", Scenes.Loading);
-		Loop.RegisterScene("Menu2", Scenes.Menu2);
-		Loop.RegisterScene("game", Scenes.Game);
-		Loop.LoadScene("Loading");
-		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "Menu2", 30f));
-	}
-
 	// The race scene of track item n from the menu (1 is the first qualification, 2 the first race).
 	static void Game(int n)
 	{
-		Menu();
-		save.getTrackItem(n).available = true;
-		ManagerMenus2.instance.loadTrackItems();
-		ManagerMenus2.instance.trackItemsVisual.First(t => t.position == n).SendMessage("OnClick");
-		GameObject.Find("UI Root/PanelCircuits/play").SendMessage("OnClick");
-		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "game", 30f));
+		BootToMenu();
+		PlayFromMenu(n);
 		Loop.Step(1);
-	}
-
-	// The loaded scene's choice is static: the tests after start from the menu again.
-	void IDisposable.Dispose()
-	{
-		ManagerVars.sceneToLoad = string.Empty;
-		ManagerVars.trackItem = null;
-		Dispose();
 	}
 
 	static bool Has(ACH a) => save.bitNumber(save.achs, (int)a);
@@ -83,7 +59,7 @@ public class AchievementTests : GameTest, IDisposable
 	[Fact]
 	public void CompositeAchievementsNeedEveryPart()
 	{
-		Menu();
+		BootToMenu();
 		achs.checkACH(ACH._34_Acheter_toutes_les_voitures);
 		Assert.False(Has(ACH._34_Acheter_toutes_les_voitures));
 		foreach (ShopItem ship in save.getItemsOfCategorie(ShopCategorie.SHIPS)) ship.boughWithInGameMoney = true;

@@ -14,12 +14,7 @@ public class BridgeTests : GameTest
 
 	static void Boot()
 	{
-		// As at the app's start, whatever the test before loaded.
-		ManagerVars.sceneToLoad = string.Empty;
-		Loop.RegisterScene("Loading", Scenes.Loading);
-		Loop.RegisterScene("Menu2", Scenes.Menu2);
-		Loop.LoadScene("Loading");
-		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "Menu2", 30f));
+		BootToMenu();
 		Loop.Step(2);
 	}
 

@@ -9,18 +9,10 @@ static class RaceScene
 {
 	public static Ship Start(DeviceTypee device = DeviceTypee.DT_KEYBOARD, Action extra = null, Action inMenu = null, Action countdown = null)
 	{
-		Loop.RegisterScene("Loading", Scenes.Loading);
-		Loop.RegisterScene("Menu2", Scenes.Menu2);
-		Loop.RegisterScene("game", () => { Scenes.Game(); extra?.Invoke(); });
-		Loop.LoadScene("Loading");
-		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "Menu2", 30f));
+		GameTest.BootToMenu(() => { Scenes.Game(); extra?.Invoke(); });
 		ManagerVars.inputs = device;
 		inMenu?.Invoke();
-		ManagerInApp.instance.getTrackItem(2).available = true;
-		ManagerMenus2.instance.loadTrackItems();
-		ManagerMenus2.instance.trackItemsVisual.First(t => t.position == 2).SendMessage("OnClick");
-		GameObject.Find("UI Root/PanelCircuits/play").SendMessage("OnClick");
-		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "game", 30f));
+		GameTest.PlayFromMenu(2);
 		Assert.True(Loop.RunUntil(() => { countdown?.Invoke(); return World.instance.isRacePhase(); }, 10f));
 		return World.instance.player;
 	}

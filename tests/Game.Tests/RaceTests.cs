@@ -12,19 +12,10 @@ public class RaceTests : GameTest
 	// The scene of track item n (1 the first qualification, 2 the first race), opened in the save.
 	static void Game(int n, bool oneLap = false)
 	{
-		ManagerVars.sceneToLoad = string.Empty;
 		ManagerVars.inputs = DeviceTypee.DT_KEYBOARD;
-		Loop.RegisterScene("Loading", Scenes.Loading);
-		Loop.RegisterScene("Menu2", Scenes.Menu2);
-		Loop.RegisterScene("game", Scenes.Game);
-		Loop.LoadScene("Loading");
-		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "Menu2", 30f));
+		BootToMenu();
 		ManagerVars.instance.DEBUG_ONELAP = oneLap;
-		ManagerInApp.instance.getTrackItem(n).available = true;
-		ManagerMenus2.instance.loadTrackItems();
-		ManagerMenus2.instance.trackItemsVisual.First(t => t.position == n).SendMessage("OnClick");
-		GameObject.Find("UI Root/PanelCircuits/play").SendMessage("OnClick");
-		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "game", 30f));
+		PlayFromMenu(n);
 		Loop.Step(1);
 	}
 

@@ -15,10 +15,7 @@ public class ShopTests : GameTest
 		PlayerPrefs.Save();
 		Loop.Reset();
 		ManagerVars.trackItem = null;
-		Loop.RegisterScene("Loading", Scenes.Loading);
-		Loop.RegisterScene("Menu2", Scenes.Menu2);
-		Loop.LoadScene("Loading");
-		Assert.True(Loop.RunUntil(() => Loop.loadedScene == "Menu2", 30f));
+		BootToMenu();
 		Loop.Step(2);
 	}
 
