@@ -311,8 +311,9 @@ public class AIDriverControllerKine : NavigationSystem {
 
 		currentAngle = m_targetAngle;
 		
-		// Dead zone: small angles are zeroed so the ship does not jitter on straights.
-		if ( Mathf.Abs(currentAngle) < getParameters().steerAngleUnderIgnore ) {
+		// Dead zone on the waypoint angle (degrees): small angles are zeroed so the ship does not
+		// jitter on straights. The avoidance angles are in radians and pass as they are.
+		if ( !useObstacleAvoidanceWp && Mathf.Abs(currentAngle) < getParameters().steerAngleUnderIgnore ) {
 			currentAngle = 0;
 		}
 

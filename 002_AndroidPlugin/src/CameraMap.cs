@@ -18,8 +18,8 @@ public class CameraMap : MonoBehaviour {
         Vector3 pos = World.instance.ships[World.instance.shipToFollow].physicShip.transform.position;
         pos.y += offSetY;
         gameObject.transform.position = pos;
-        // A quarter turn about the ship's right axis (AngleAxis takes degrees).
-        gameObject.transform.rotation = World.instance.ships[World.instance.shipToFollow].modelWithoutRoll.transform.rotation * Quaternion.AngleAxis(-90, Vector3.right);
+        // A quarter turn about the ship's right axis, tipping forward down to look at the ship (AngleAxis takes degrees).
+        gameObject.transform.rotation = World.instance.ships[World.instance.shipToFollow].modelWithoutRoll.transform.rotation * Quaternion.AngleAxis(90, Vector3.right);
         //rotation embeded to facilitate the position...,rendering suppress that !
 
 

@@ -57,13 +57,13 @@ public class Loading : MonoBehaviour
 
 		if(ManagerVars.sceneToLoad == "game"){
 			if(ManagerVars.fromMenu){
-                // Position 0 shows qualifying hints and position 1 the first-race hint. Below 7
-                // only hints are shown; from 7 on, promotions are mixed in.
-                if (ManagerVars.trackItem.position == 0) {
+                // Track items count from 1: position 1 shows qualifying hints and position 2 the
+                // first-race hint. Below 8 only hints are shown; from 8 on, promotions are mixed in.
+                if (ManagerVars.trackItem.position == 1) {
 					help.text = TextManager.GetText(getRandomFirstQualif());
-				}else if(ManagerVars.trackItem.position == 1) {
+				}else if(ManagerVars.trackItem.position == 2) {
 					help.text = TextManager.GetText(getRandomFirstRace());
-				}else if(ManagerVars.trackItem.position < 7){
+				}else if(ManagerVars.trackItem.position < 8){
 					help.text = TextManager.GetText(getRandomHint());
 				} else {
 					help.text = TextManager.GetText(getRandomText());

@@ -112,6 +112,11 @@ public class ManagerSound : MonoBehaviour {
 		if (onlyIfFree && source.isPlaying) {
 			return;
 		}
+		// The short effects overlap, as a teleport's sound and the landing's that follows it.
+		if (channel < 0) {
+			source.PlayOneShot(sounds[(int)sound]);
+			return;
+		}
 		source.clip = sounds[(int)sound];
 		source.loop = loop;
 		source.panStereo = 0;

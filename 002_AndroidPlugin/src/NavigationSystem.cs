@@ -143,12 +143,15 @@ public class NavigationSystem : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Distance along the track to the next lap line crossing, from the waypoint passed last. Past
-	/// the line but not yet at the first waypoint, the ship is already in its next lap.
+	/// Distance along the track to the next lap line crossing, from the waypoint passed last: the
+	/// progress past it is taken toward the next waypoint, so a ship's offset across the track
+	/// counts for nothing. Past the line but not yet at the first waypoint, the ship is already in
+	/// its next lap.
 	/// </summary>
 	public float distanceToLapLine()
 	{
-		distanceToLL = currentWayPoint.distanceToEnd - Vector3.Distance(ship.getPosition(), currentWayPoint.transform.position);
+		Vector3 along = (currentWayPoint.next[0].transform.position - currentWayPoint.transform.position).normalized;
+		distanceToLL = currentWayPoint.distanceToEnd - Vector3.Dot(ship.getPosition() - currentWayPoint.transform.position, along);
 		if (!crossedFirstWP) {
 			distanceToLL += curve.lapLength;
 		}

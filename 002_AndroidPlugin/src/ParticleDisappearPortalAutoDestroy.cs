@@ -9,7 +9,8 @@ public class ParticleDisappearPortalAutoDestroy : MonoBehaviour {
 	public float DELAY;
 
 
-	void Start () {
+	// Each time the pool hands it out again, its delay starts anew.
+	void OnEnable () {
 		timeStart=Timer.getTime();
 		
 	}

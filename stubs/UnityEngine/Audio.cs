@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine: AudioSource, which keeps its settings and a playing flag; no sound is made.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class AudioSource : Behaviour
@@ -15,8 +17,12 @@ namespace UnityEngine
 
 		public bool isPlaying => playing;
 
+		// The clips PlayOneShot started, in order: one-shots overlap, cutting neither the clip nor each other.
+		public readonly List<AudioClip> oneShots = new List<AudioClip>();
+
 		public void Play() => playing = true;
 		public void Stop() => playing = false;
+		public void PlayOneShot(AudioClip clip) => oneShots.Add(clip);
 	}
 
 	// A sound asset; it holds only its name.

@@ -38,7 +38,9 @@ public class AchievementTests : GameTest
 	public void APortalTakenInAQualificationIsCounted()
 	{
 		Game(1);
+		Assert.False(achs.allPortalsThisLap());
 		achs.tookPortal(0);
+		Assert.True(achs.allPortalsThisLap());
 	}
 
 	[Fact]

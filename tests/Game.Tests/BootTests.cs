@@ -73,13 +73,13 @@ public class BootTests : GameTest
 		ManagerVars.fromMenu = true;
 		for (int i = 0; i < 20; i++)
 		{
-			Assert.Contains(shown(0), firstQualif);
-			Assert.Equal(hints[0], shown(1));
-			Assert.Contains(shown(6), hints);
+			Assert.Contains(shown(1), firstQualif);
+			Assert.Equal(hints[0], shown(2));
+			Assert.Contains(shown(7), hints);
 		}
-		Assert.Contains(Enumerable.Range(0, 40).Select(_ => shown(7)), pubs.Contains);
+		Assert.Contains(Enumerable.Range(0, 40).Select(_ => shown(8)), pubs.Contains);
 		ManagerVars.sceneToLoad = "menu2";
-		shown(7);
+		shown(8);
 		Assert.False(screen.help.enabled);
 	}
 

@@ -45,9 +45,9 @@ public class CameraTests : GameTest
 		chase.FORCESHIPNUMBER = 1;
 		Loop.RunSeconds(0.5f);
 		Assert.True(from(cam.position, behind(other)) < 0.01f);
-		// The map camera: above the followed ship, a quarter turn from its heading.
+		// The map camera: above the followed ship, looking down at it.
 		Assert.True(from(map.transform.position, other.physicShip.transform.position + Vector3.up * 50) < 0.01f);
-		Assert.Equal(0f, Vector3.Dot(map.transform.forward, other.modelWithoutRoll.transform.forward), 3);
+		Assert.Equal(1f, Vector3.Dot(map.transform.forward, -other.modelWithoutRoll.transform.up), 3);
 	}
 
 	[Fact]

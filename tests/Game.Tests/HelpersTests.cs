@@ -22,6 +22,23 @@ public class HelpersTests : GameTest
 	}
 
 	[Fact]
+	public void APooledPortalParticleGoesBackAfterItsDelayEachTimeItIsHandedOut()
+	{
+		var prefab = new GameObject("portalParticles");
+		prefab.SetActive(false);
+		prefab.AddComponent<ParticleDisappearPortalAutoDestroy>().DELAY = 1f;
+		Spawner.InitPrefab(prefab, 1);
+		GameObject copy = Spawner.Instantiate(prefab);
+		Loop.RunSeconds(1.1f);
+		Assert.False(copy.activeSelf);
+		Assert.Same(copy, Spawner.Instantiate(prefab));
+		Loop.RunSeconds(0.5f);
+		Assert.True(copy.activeSelf);
+		Loop.RunSeconds(0.6f);
+		Assert.False(copy.activeSelf);
+	}
+
+	[Fact]
 	public void UIViewportFitsTheCameraRectBetweenItsMarkers()
 	{
 		Camera view = null;

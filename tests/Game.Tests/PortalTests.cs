@@ -37,8 +37,14 @@ public class PortalTests : GameTest
 	public void ABoostedShipIsTakenThroughToTheOtherPortal()
 	{
 		RaceScene.Start();
+		AudioClip[] clips = ManagerSound.instance.sounds;
+		clips[(int)SoundType.SFX_PORTAIL] = new AudioClip();
+		clips[(int)SoundType.SFX_RECEPTION] = new AudioClip();
 		Seen seen = FirstLap();
 		Assert.True(seen.through && seen.green && seen.opened);
+		// The portal's sound is heard, not cut by the landing's that follows it.
+		Assert.Contains(clips[(int)SoundType.SFX_PORTAIL], ManagerSound.instance.effects.oneShots);
+		Assert.Contains(clips[(int)SoundType.SFX_RECEPTION], ManagerSound.instance.effects.oneShots);
 		Loop.Step(1);
 		Assert.False(entry.visual.activeSelf);
 		Assert.True(entry.volumetriqueRouge.activeSelf);

@@ -93,6 +93,18 @@ public class RaceTests : GameTest
 		Assert.Equal(4, player.getNavigationSystem().position);
 	}
 
+	// Waypoint steering is held within 0.5; only the avoidance of a ship seen ahead goes past it.
+	[Fact]
+	public void AComputerShipSwervesFromAShipAheadOfIt()
+	{
+		Game(2);
+		Assert.True(Loop.RunUntil(() => world.isRacePhase(), 5f));
+		player.getParameters().accelerationFactor = 0;
+		Ship ai = world.ships[0];
+		player.putTo(ai.getPosition() + ai.getRotation() * new Vector3(1.5f, 0, 8), ai.getRotation());
+		Assert.True(Loop.RunUntil(() => ai.getAIDriverControllerKine().steerInput < -0.5f, 0.2f));
+	}
+
 	[Fact]
 	public void AQualificationIsOneTimedLapWithItsRankAndCoinsOnThePanel()
 	{
@@ -196,5 +208,15 @@ public class RaceTests : GameTest
 		s[2].getNavigationSystem().lapNumber++;
 		Loop.Step(2);
 		Assert.Equal(new[] { 3, 4, 1, 2 }, s.Select(x => x.getNavigationSystem().position));
+		// Only the distance along the track counts, not the offset across it.
+		NavigationSystem nav = player.getNavigationSystem();
+		Vector3 wp = nav.currentWayPoint.transform.position;
+		Vector3 along = (nav.currentWayPoint.next[0].transform.position - wp).normalized;
+		player.putTo(wp + along * 3, s[0].getRotation());
+		Loop.Step(2);
+		float onTheLine = nav.distanceToLL;
+		player.putTo(wp + along * 3 + Vector3.Cross(Vector3.up, along) * 20, s[0].getRotation());
+		Loop.Step(2);
+		Assert.Equal(onTheLine, nav.distanceToLL, 2);
 	}
 }

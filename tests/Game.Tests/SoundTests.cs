@@ -51,7 +51,7 @@ public class SoundTests : GameTest
 		sound.playMotor(1, 1f);
 		sound.playMusicFadeInAt(MusicType.InGame1, 0f, true, 0f);
 		Loop.Step(2);
-		Assert.False(sound.effects.isPlaying || sound.channels[0].isPlaying || sound.channels[3].isPlaying || sound.channels[6].isPlaying || sound.music.isPlaying);
+		Assert.False(sound.effects.oneShots.Count > 0 || sound.channels[0].isPlaying || sound.channels[3].isPlaying || sound.channels[6].isPlaying || sound.music.isPlaying);
 
 		// The setting is kept for the next launch.
 		PlayerPrefs.Save();
