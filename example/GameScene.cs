@@ -272,7 +272,7 @@ public static partial class Scenes
 		var root = Make(name, null, typeof(Ship), typeof(RayCastedShip), typeof(ShipParameters), typeof(ShipControl), typeof(FXAndLodShip), typeof(shipLOD));
 		var ship = root.GetComponent<Ship>();
 		ship.isPlayer = player;
-		ship.SHIP_ASSOCIATED = player ? 0 : model;
+		ship.SHIP_ASSOCIATED = model; // the player's is the ship selected in the shop (World)
 		var phys = Make("physicShip", root.transform, typeof(Rigidbody), typeof(BoxCollider), typeof(PhysicShipBind));
 		phys.layer = LayerMask.NameToLayer("ships");
 		phys.GetComponent<Rigidbody>().useGravity = false;

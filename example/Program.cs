@@ -37,7 +37,7 @@ static class Program
 			Console.WriteLine(string.Format("  {0,2} {1,-7} {2,-8} {3,-24} {4,-7} {5}{6}", t.position, t.mode.text, t.order.text, t.nameTrack.spriteName,
 				t.locker.activeSelf ? "locked" : "open", t.reward.enabled ? t.reward.spriteName.Split('.')[0] : "no medal",
 				t.bg.spriteName.Contains("_on") ? "  <- selected" : ""));
-		menus.showPanel(menus.panelShop, true, true, true);
+		Click("UI Root/PanelCircuits/shop");
 		foreach (ShopCategorie c in Enum.GetValues(typeof(ShopCategorie)))
 		{
 			Click("UI Root/panelShop/" + c);

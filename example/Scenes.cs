@@ -42,7 +42,8 @@ public static partial class Scenes
 			Item(ShopItm.TAG_NONE, ShopCategorie.TAG, 0, true, true), Item(ShopItm.ALLTAG, ShopCategorie.TAG, 0, false, false) } },
 		new ListShopItems { categorie = ShopCategorie.BONUS, items = new List<ShopItem> {
 			Item(ShopItm.BONUS_BOOST_START, ShopCategorie.BONUS, 500, true, false), Item(ShopItm.BONUS_PORTAL_ALWAYS, ShopCategorie.BONUS, 800, true, false),
-			Item(ShopItm.BONUS_POLEPOSITION, ShopCategorie.BONUS, 600, true, false), Item(ShopItm.BONUS_MONEYX2, ShopCategorie.BONUS, 0, false, false) } },
+			Item(ShopItm.BONUS_POLEPOSITION, ShopCategorie.BONUS, 600, true, false), Item(ShopItm.BONUS_MONEYX2, ShopCategorie.BONUS, 0, false, false),
+			Item(ShopItm.EVERYTHING, ShopCategorie.BONUS, 0, false, false) } },
 	};
 
 	// Each of the five tracks is driven as a qualification then a race, in normal then reverse order;
@@ -92,9 +93,11 @@ public static partial class Scenes
 		Button(Make("popUpOk", menus.popUp.transform), "hidePopUp").target = menus.gameObject;
 		menus.popUp.SetActive(false);
 		menus.buttonGameServicesAndroid = Make("buttonGameServicesAndroid", root.transform);
-		Button(menus.buttonGameServicesAndroid, "sign");
+		Button(menus.buttonGameServicesAndroid, "sign").target = PluginScript.Instance.gameObject;
 		menus.buttonGameServicesAndroidLogged = Make("buttonGameServicesAndroidLogged", root.transform);
 		Button(Make("play", menus.panelCircuits.transform), "play").target = menus.gameObject;
+		Button(Make("shop", menus.panelCircuits.transform), "showShop").target = menus.gameObject;
+		Button(Make("back", menus.panelShop.transform), "showCircuits").target = menus.gameObject;
 
 		var tiles = new List<TrackItemVisual>();
 		for (int i = 0; i < 20; i++)

@@ -9,4 +9,6 @@ public class InApp {
 	public string price;
 	// Bought again and again (consumed once delivered).
 	public bool consumable;
+	// The shop item it grants (ManagerInApp.OnInApp maps the identifier back to it).
+	public ShopItm item;
 }

@@ -103,6 +103,15 @@ public class ManagerMenus2 : MonoBehaviour {
 		}
 	}
 
+	// The shop button, and the shop's back button to the track list.
+	void showShop() {
+		showPanel(panelShop, true, true, true);
+	}
+
+	void showCircuits() {
+		showPanel(panelCircuits, true, true, true);
+	}
+
 	// The play button: Loading loads the game scene for the selected track item.
 	void play() {
 		ManagerVars.sceneToLoad = "game";

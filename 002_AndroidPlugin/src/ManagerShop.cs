@@ -52,7 +52,7 @@ public class ManagerShop : MonoBehaviour {
 
 	/// <summary>
 	/// A tile was clicked: an owned item is selected (if it can be), another one is bought with
-	/// in-game money when there is enough.
+	/// in-game money when there is enough, or asked of the store when it is sold for real money.
 	/// </summary>
 	void clickItem(GameObject tile) {
 		ShopItem item = ManagerInApp.instance.getShopItem(tile.GetComponent<ShopItemVisual>().ID);
@@ -63,7 +63,11 @@ public class ManagerShop : MonoBehaviour {
 			}
 			return;
 		}
-		if (!item.buyableWithInGameMoney || !ManagerInApp.instance.canBuy(item)) {
+		if (!item.buyableWithInGameMoney) {
+			PluginScript.Instance.requestPurchase(item.ID);
+			return;
+		}
+		if (!ManagerInApp.instance.canBuy(item)) {
 			Debug.Log("SHOP: cannot buy " + item.ID);
 			return;
 		}

@@ -14,14 +14,14 @@ public class PluginScript : MonoBehaviour
 
 	// The game's products on the store.
 	public List<InApp> listInApp = new List<InApp> {
-		new InApp { identifier = "com.renrivan.game.rfr.track1234" },
-		new InApp { identifier = "com.renrivan.game.rfr.shipvermont" },
-		new InApp { identifier = "com.renrivan.game.rfr.brentwood" },
-		new InApp { identifier = "com.renrivan.game.rfr.leiston" },
-		new InApp { identifier = "com.renrivan.game.rfr.allcolors" },
-		new InApp { identifier = "com.renrivan.game.rfr.alltags" },
-		new InApp { identifier = "com.renrivan.game.rfr.bonusmoney" },
-		new InApp { identifier = "com.renrivan.game.rfr.everything" }
+		new InApp { identifier = "com.renrivan.game.rfr.track1234", item = ShopItm.TRACK1234 },
+		new InApp { identifier = "com.renrivan.game.rfr.shipvermont", item = ShopItm.SHIP_VERMONT },
+		new InApp { identifier = "com.renrivan.game.rfr.brentwood", item = ShopItm.SHIP_BRENTWOOD },
+		new InApp { identifier = "com.renrivan.game.rfr.leiston", item = ShopItm.SHIP_LEISTON },
+		new InApp { identifier = "com.renrivan.game.rfr.allcolors", item = ShopItm.ALLCOLOR },
+		new InApp { identifier = "com.renrivan.game.rfr.alltags", item = ShopItm.ALLTAG },
+		new InApp { identifier = "com.renrivan.game.rfr.bonusmoney", item = ShopItm.BONUS_MONEYX2 },
+		new InApp { identifier = "com.renrivan.game.rfr.everything", item = ShopItm.EVERYTHING }
 	};
 	// A purchase whose verified flag equals testInapp is left out (AndroidEventHandler).
 	public bool testInapp = false;
@@ -115,6 +115,18 @@ public class PluginScript : MonoBehaviour
 		{
 			InAppPrice(productId, price);
 		}
+	}
+
+	// Asks the store for the product of a shop item; the purchase comes back through transaction.
+	public void requestPurchase(ShopItm item)
+	{
+		InApp product = listInApp.Find(a => a.item == item);
+		if (product == null)
+		{
+			Debug.Log("INAPP: no product for " + item);
+			return;
+		}
+		Inapp.requestPurchase(product.identifier);
 	}
 
 	public void transaction(bool buy, InAppType type, string productId)

@@ -97,6 +97,7 @@ public class RaceManager : MonoBehaviour
 		}
 		ManagerInApp.instance.addMoney(coins, false);
 		ManagerInApp.instance.saveOnlyValueAtEndLapOrEndRace();
+		ManagerInApp.instance.saveToCloud();
 
 		ManagerAch.instance.checkACH(ACH._05_Finir_toutes_les_courses_et_qualifications);
 		ManagerAch.instance.checkACH(ACH._06_Finir_premier_de_toutes_les_courses_avec_toutes_les_voitures);
@@ -106,7 +107,8 @@ public class RaceManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The ship that has covered the most distance is first.
+	/// The ship that has covered the most distance is first. A player who is not first fails the
+	/// lap staying first.
 	/// </summary>
 	private void rank()
 	{
@@ -114,6 +116,9 @@ public class RaceManager : MonoBehaviour
 		order.Sort((a, b) => b.getNavigationSystem().distanceFromStart().CompareTo(a.getNavigationSystem().distanceFromStart()));
 		for (int i = 0; i < order.Count; i++) {
 			order[i].getNavigationSystem().position = i + 1;
+		}
+		if (getPlayer().getNavigationSystem().position != 1) {
+			ManagerAch.instance.failAchModeRaceOrLap(ACH._08_Faire_un_tour_en_restant_tout_le_temps_premier);
 		}
 	}
 }

@@ -54,6 +54,8 @@ public class World : MonoBehaviour
 			if (ships[i].isPlayer) {
 				player = ships[i];
 				shipToFollow = i;
+				// The player races the ship selected in the shop.
+				player.SHIP_ASSOCIATED = ManagerInApp.instance.getSelectedShip().ID - ShopItm.SHIP_BEAUMONT;
 			}
 		}
 

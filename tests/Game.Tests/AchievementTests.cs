@@ -43,6 +43,27 @@ public class AchievementTests : GameTest
 		Assert.True(achs.allPortalsThisLap());
 	}
 
+	// The player is put just ahead of, or just behind, the ship leading the grid.
+	[Fact]
+	public void ALapStayingFirstIsLostWithTheLead()
+	{
+		Game(2);
+		Ship leader = World.instance.ships[0];
+		void place(float ahead)
+		{
+			World.instance.player.putTo(leader.getPosition() + leader.getRotation() * Vector3.forward * ahead, leader.getRotation());
+			Loop.Step(2);
+		}
+		place(5);
+		achs.newLap();
+		place(-5);
+		place(5);
+		achs.newLap();
+		Assert.False(Has(ACH._08_Faire_un_tour_en_restant_tout_le_temps_premier));
+		achs.newLap();
+		Assert.True(Has(ACH._08_Faire_un_tour_en_restant_tout_le_temps_premier));
+	}
+
 	[Fact]
 	public void TheRaceCandidatesAreJudgedAtTheFinish()
 	{

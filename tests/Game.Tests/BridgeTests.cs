@@ -47,6 +47,8 @@ public class BridgeTests : GameTest
 
 		Java("Inapp_onProductDetails", Payload(1, "com.renrivan.game.rfr.everything", "4,99 €"));
 		Assert.Equal("4,99 €", PluginScript.Instance.listInApp.Find(p => p.identifier.EndsWith("everything")).price);
+		ManagerMenus2.instance.buttonGameServicesAndroid.SendMessage("OnClick");
+		Assert.Equal(new[] { "up/GameServices.signIn()V ()" }, Calls("signIn"));
 		Java("GameServices_onSignInSucceeded");
 		Assert.True(ManagerMenus2.instance.buttonGameServicesAndroidLogged.activeSelf);
 		Assert.Equal(2, Calls("loadFromCloud").Length);
@@ -57,11 +59,18 @@ public class BridgeTests : GameTest
 	{
 		Boot();
 		Loop.RunSeconds(1f);
+		// The Vermont tile, sold for real money, asks the store for its product.
+		GameObject.Find("UI Root/PanelCircuits/shop").SendMessage("OnClick");
+		GameObject.Find("UI Root/panelShop/SHIPS").SendMessage("OnClick");
+		ShopItemVisual tile = ManagerShop.instance.itemsVisual.First(t => t.ID == ShopItm.SHIP_VERMONT);
+		tile.SendMessage("OnClick");
+		Assert.Equal(new[] { "up/Inapp.requestPurchase(Ljava/lang/String;)V (\"" + Vermont + "\")" }, Calls("requestPurchase"));
 		Assert.False(shop.isBought(ShopItm.SHIP_VERMONT));
 		Assert.Empty(Calls("kryp"));
 
 		Java("Inapp_onPurchaseOk", Vermont);
 		Assert.True(shop.getShopItem(ShopItm.SHIP_VERMONT).boughtWithRealMoney);
+		Assert.True(tile.bought.enabled);
 		Assert.Equal(new[] { "up/Core.kryp(Ljava/lang/String;)Ljava/lang/String; (\"removeads\")" }, Calls("kryp"));
 		Assert.Contains("up/GameServices.unlockAchievement(Ljava/lang/String;)V (\"30\")", Calls("unlockAchievement"));
 		// The stand-in's Java gives no licence key, so ads stay.
@@ -107,6 +116,13 @@ public class BridgeTests : GameTest
 		Assert.False(shop.isBought(ShopItm.ALLTAG));
 		Assert.False(shop.isBought(ShopItm.SHIP_LEISTON));
 		Assert.Equal(new[] { "up/Inapp.consumePurchase(Ljava/lang/String;)V (\"token1\")" }, Calls("consumePurchase"));
+
+		// "Everything" grants its items, and the purchase after it is handled too.
+		Java("Inapp_onPurchaseDetails", Payload(2,
+			true, "1", "com.renrivan.game.rfr.everything", "token4",
+			true, "1", "com.renrivan.game.rfr.bonusmoney", "token5"));
+		Assert.True(shop.isBought(ShopItm.SHIP_LEISTON) && shop.isBought(ShopItm.ALLTAG) && shop.isBought(ShopItm.TRACK5));
+		Assert.Contains("up/Inapp.consumePurchase(Ljava/lang/String;)V (\"token5\")", Calls("consumePurchase"));
 	}
 
 	// The cloud save with another achievements field (the fourth).

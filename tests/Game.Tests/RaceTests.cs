@@ -10,11 +10,12 @@ public class RaceTests : GameTest
 	static Ship player => World.instance.player;
 
 	// The scene of track item n (1 the first qualification, 2 the first race), opened in the save.
-	static void Game(int n, bool oneLap = false)
+	static void Game(int n, bool oneLap = false, System.Action inMenu = null)
 	{
 		ManagerVars.inputs = DeviceTypee.DT_KEYBOARD;
 		BootToMenu();
 		ManagerVars.instance.DEBUG_ONELAP = oneLap;
+		inMenu?.Invoke();
 		PlayFromMenu(n);
 		Loop.Step(1);
 	}
@@ -25,7 +26,16 @@ public class RaceTests : GameTest
 	[Fact]
 	public void ARaceGoesFromTheGridToTheFinishAndStoresThePlayersResult()
 	{
-		Game(2, oneLap: true);
+		// Brentwood, bought and selected in the shop, is the ship the player races.
+		ManagerInApp save = null;
+		Game(2, oneLap: true, () =>
+		{
+			save = ManagerInApp.instance;
+			save.addMoney(save.getShopItem(ShopItm.SHIP_BRENTWOOD).price);
+			save.buy(ShopItm.SHIP_BRENTWOOD);
+			save.select(ShopItm.SHIP_BRENTWOOD, ShopCategorie.SHIPS);
+		});
+		Assert.Equal(1, player.SHIP_ASSOCIATED);
 		Assert.Equal(1, RaceManager.instance.numberOfLaps);
 		Vector3[] grid = world.ships.Select(s => s.getPosition()).ToArray();
 		Assert.True(Loop.RunUntil(() => world.isRacePhase(), 5f));
@@ -46,15 +56,17 @@ public class RaceTests : GameTest
 		Assert.Equal(new[] { 1, 2, 3, 4 }, order.Select(s => s.getNavigationSystem().position));
 		Assert.All(world.ships, s => Assert.Equal(s.getNavigationSystem().position, s.finalPosition));
 
-		// The medal, the best lap and the coins are kept on the track item and in the save.
+		// The medal (in Brentwood's place), the best lap and the coins are kept on the track item, in
+		// the save and in the cloud.
 		TrackItem item = ManagerVars.trackItem;
 		int place = player.finalPosition;
-		Assert.Equal((Reward)Mathf.Min(place - 1, 3), item.raceRewards[player.SHIP_ASSOCIATED]);
+		Assert.Equal((Reward)Mathf.Min(place - 1, 3), item.raceRewards[1]);
 		Assert.Equal(player.lapBestTime, item.bestLap);
 		Assert.Equal(player.lapBestTime, PlayerPrefs.GetFloat(item.getID() + "bestLap", 0));
 		Assert.Equal(RaceManager.instance.coinsPositions[place - 1], player.coinsPosition);
 		Assert.Equal(player.coinsPosition + player.coinsFound, ManagerInApp.instance.getMoney());
 		Assert.Equal(ManagerInApp.instance.getMoney(), PlayerPrefs.GetInt("money", -1));
+		Assert.Single(AndroidJNI.calls, c => c.methodName == "saveToCloud");
 		Assert.False(SaveManager.instance.tutoRace);
 		Assert.Equal("1/1", ManagerHUD.instance.lap.text);
 

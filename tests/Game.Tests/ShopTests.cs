@@ -65,6 +65,9 @@ public class ShopTests : GameTest
 	public void ShopBuysWithEnoughMoneyAndRefusesOtherwise()
 	{
 		Boot();
+		var menus = ManagerMenus2.instance;
+		Click(GameObject.Find("UI Root/PanelCircuits/shop"));
+		Assert.True(menus.panelShop.activeSelf && !menus.panelCircuits.activeSelf);
 		InApp.addMoney(4000);
 		Click(ShopTile(ShopCategorie.SHIPS, ShopItm.SHIP_BRENTWOOD).gameObject);
 		Assert.Equal(1000, InApp.getMoney());
@@ -72,13 +75,13 @@ public class ShopTests : GameTest
 		Assert.True(InApp.getShopItem(ShopItm.SHIP_BRENTWOOD).boughWithInGameMoney);
 		Assert.True(ShopTile(ShopCategorie.SHIPS, ShopItm.SHIP_BRENTWOOD).bought.enabled);
 
-		// Too dear, then a real-money item: both refused, the money kept.
+		// Too dear: refused, the money kept.
 		Click(ShopTile(ShopCategorie.SHIPS, ShopItm.SHIP_LEISTON).gameObject);
-		InApp.addMoney(20000);
-		Click(ShopTile(ShopCategorie.SHIPS, ShopItm.SHIP_VERMONT).gameObject);
-		Assert.Equal(21000, InApp.getMoney());
+		Assert.Equal(1000, InApp.getMoney());
 		Assert.False(InApp.isBought(ShopItm.SHIP_LEISTON));
-		Assert.False(InApp.isBought(ShopItm.SHIP_VERMONT));
+
+		Click(GameObject.Find("UI Root/panelShop/back"));
+		Assert.True(menus.panelCircuits.activeSelf && !menus.panelShop.activeSelf);
 	}
 
 	[Fact]
