@@ -141,11 +141,13 @@ public class AIDriverControllerKine : NavigationSystem {
 
 	void handleAcceleration() {
 		m_currentSpeed = Mathf.Round(physicShip.GetComponent<Rigidbody>().velocity.magnitude);
-		// Waiting is only re-evaluated while this ship's position value is below the player's;
-		// otherwise waitForPlayer keeps its last value.
+		// Waiting is re-evaluated while this ship is ahead of the player; once behind it no longer
+		// waits.
 		if (ship.getNavigationSystem().position < RaceManager.instance.getPlayer().getNavigationSystem().position) {
 			float DistanceToPlayer = ship.getNavigationSystem().distanceFromStart() - RaceManager.instance.getPlayer().getNavigationSystem().distanceFromStart();
 			waitForPlayer = getParameters().getWaitForPlayerPercentChances(DistanceToPlayer);
+		} else {
+			waitForPlayer = false;
 		}
 		
 		waitingForPlayer(waitForPlayer);
@@ -377,9 +379,10 @@ public class AIDriverControllerKine : NavigationSystem {
 			checkIfBonusIsStillInFront();
 		}
 
-		// A bonus chase is dropped while airborne.
+		// A bonus chase is dropped while airborne; the ship steers for its waypoint again.
 		if ( bonusGoTo && ship.physics.flying ) {
 			bonusGoTo = false;
+			pathWaypointActual = pathActual.sequence[pathWaypointActualNumber];
 		}
 
 	}
@@ -401,6 +404,7 @@ public class AIDriverControllerKine : NavigationSystem {
 			// do nothing
 		} else {
 			bonusGoTo = false;
+			pathWaypointActual = pathActual.sequence[pathWaypointActualNumber];
 		}
 	}
 
@@ -418,13 +422,14 @@ public class AIDriverControllerKine : NavigationSystem {
 	}
 	
 	/// <summary>
-	/// True when every waypoint within useBoostStraightLineDistance (XZ path length, wrapping past
-	/// the end) stays within the max angle of the ship's heading.
+	/// True when every waypoint within useBoostStraightLineDistance (XZ path length from the
+	/// waypoint before the current one, wrapping past the end) stays within the max angle of the
+	/// ship's heading.
 	/// </summary>
 	bool straightLine() {
 		float sum = 0;
 		int waypoint = pathWaypointActualNumber;
-		int waypoint_ = 0;
+		int waypoint_ = waypoint == 0 ? pathActual.sequence.Count - 1 : waypoint - 1;
 		Vector2 previous = new Vector2();
 
 		while ( sum < getParameters().useBoostStraightLineDistance ) {
@@ -783,8 +788,9 @@ public class AIDriverControllerKine : NavigationSystem {
 		// A line is drawn even when forcing is being cleared. Forcing cancels any bonus chase.
 		forcingPathChoosen = Random.Range(0,3);
 		forcingPath = forcePath;
-		if ( forcingPath ) {
+		if ( forcingPath && bonusGoTo ) {
 			bonusGoTo = false;
+			pathWaypointActual = pathActual.sequence[pathWaypointActualNumber];
 		}
 	}
 

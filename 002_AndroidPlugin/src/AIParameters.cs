@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 public class AIParameters : MonoBehaviour
 {
@@ -120,7 +121,7 @@ public class AIParameters : MonoBehaviour
 		XmlWriterSettings xmlWriterSettings = new XmlWriterSettings();
 		// Lets Close() also release the file stream that XmlWriter.Create opened on fileName.
 		xmlWriterSettings.CloseOutput = true;
-		XmlWriter xWriter = XmlWriter.Create(fileName, xmlWriterSettings);
+		using XmlWriter xWriter = XmlWriter.Create(fileName, xmlWriterSettings);
 		xWriter.WriteStartDocument();
 		xWriter.WriteStartElement("root");
 		
@@ -131,31 +132,31 @@ public class AIParameters : MonoBehaviour
 		xWriter.WriteElementString("usePortal", usePortal.ToString());
 		xWriter.WriteElementString("accelerateForPortals", accelerateForPortals.ToString());
 		xWriter.WriteElementString("overrideSpeedFactor", overrideSpeedFactor.ToString());
-		xWriter.WriteElementString("overridedSpeedFactor", overridedSpeedFactor.ToString());
+		xWriter.WriteElementString("overridedSpeedFactor", overridedSpeedFactor.ToString(CultureInfo.InvariantCulture));
 		xWriter.WriteElementString("overrideAmountOfBoostAtStart", overrideAmountOfBoostAtStart.ToString());
-		xWriter.WriteElementString("overridedAmountOfBoostAtStart", overridedAmountOfBoostAtStart.ToString());
-		xWriter.WriteElementString("bonusDistance", bonusDistance.ToString());
-		xWriter.WriteElementString("bonusDistanceAngleRatio", bonusDistanceAngleRatio.ToString());
-		xWriter.WriteElementString("useBoostStraightLineDistance", useBoostStraightLineDistance.ToString());
-		xWriter.WriteElementString("useBoostStraightLineAngleMaxForThisDistance", useBoostStraightLineAngleMaxForThisDistance.ToString());
-		xWriter.WriteElementString("useBoostStraightLineIfSpeedUnder", useBoostStraightLineIfSpeedUnder.ToString());
-		xWriter.WriteElementString("useBoostIfUnderThisSpeedAnyway", useBoostIfUnderThisSpeedAnyway.ToString());
-		xWriter.WriteElementString("useBoostIfLastLapAndDistanceToLLInferiorTo", useBoostIfLastLapAndDistanceToLLInferiorTo.ToString());
-		xWriter.WriteElementString("steerAngleUnderIgnore", steerAngleUnderIgnore.ToString());
-		xWriter.WriteElementString("delayBetweenTwoBoosts", delayBetweenTwoBoosts.ToString());
-		xWriter.WriteElementString("boostAmountMinForPreferBooster", boostAmountMinForPreferBooster.ToString());
+		xWriter.WriteElementString("overridedAmountOfBoostAtStart", overridedAmountOfBoostAtStart.ToString(CultureInfo.InvariantCulture));
+		xWriter.WriteElementString("bonusDistance", bonusDistance.ToString(CultureInfo.InvariantCulture));
+		xWriter.WriteElementString("bonusDistanceAngleRatio", bonusDistanceAngleRatio.ToString(CultureInfo.InvariantCulture));
+		xWriter.WriteElementString("useBoostStraightLineDistance", useBoostStraightLineDistance.ToString(CultureInfo.InvariantCulture));
+		xWriter.WriteElementString("useBoostStraightLineAngleMaxForThisDistance", useBoostStraightLineAngleMaxForThisDistance.ToString(CultureInfo.InvariantCulture));
+		xWriter.WriteElementString("useBoostStraightLineIfSpeedUnder", useBoostStraightLineIfSpeedUnder.ToString(CultureInfo.InvariantCulture));
+		xWriter.WriteElementString("useBoostIfUnderThisSpeedAnyway", useBoostIfUnderThisSpeedAnyway.ToString(CultureInfo.InvariantCulture));
+		xWriter.WriteElementString("useBoostIfLastLapAndDistanceToLLInferiorTo", useBoostIfLastLapAndDistanceToLLInferiorTo.ToString(CultureInfo.InvariantCulture));
+		xWriter.WriteElementString("steerAngleUnderIgnore", steerAngleUnderIgnore.ToString(CultureInfo.InvariantCulture));
+		xWriter.WriteElementString("delayBetweenTwoBoosts", delayBetweenTwoBoosts.ToString(CultureInfo.InvariantCulture));
+		xWriter.WriteElementString("boostAmountMinForPreferBooster", boostAmountMinForPreferBooster.ToString(CultureInfo.InvariantCulture));
 
-		xWriter.WriteElementString("changePathDelayMin", changePathDelayMin.ToString());
-		xWriter.WriteElementString("changePathDelayMax", changePathDelayMax.ToString());
-		xWriter.WriteElementString("changePathMinChange", changePathMinChange.ToString());
-		xWriter.WriteElementString("changePathMaxChange", changePathMaxChange.ToString());
+		xWriter.WriteElementString("changePathDelayMin", changePathDelayMin.ToString(CultureInfo.InvariantCulture));
+		xWriter.WriteElementString("changePathDelayMax", changePathDelayMax.ToString(CultureInfo.InvariantCulture));
+		xWriter.WriteElementString("changePathMinChange", changePathMinChange.ToString(CultureInfo.InvariantCulture));
+		xWriter.WriteElementString("changePathMaxChange", changePathMaxChange.ToString(CultureInfo.InvariantCulture));
 
 		xWriter.WriteElementString("waitForPlayer", waitForPlayer.ToString());
 		// Writes one distance and chance pair per entry using indexed element names; read() takes
-		// them by position, not by these names.
+		// them by position, as many as there are.
 		for(int i = 0; i < waitForPlayerDistance.Count; i++ ){
 			xWriter.WriteElementString("waitForPlayerDistance"+i, waitForPlayerDistance[i].ToString());
-			xWriter.WriteElementString("waitForPlayerPercentChances"+i, waitForPlayerPercentChances[i].ToString());
+			xWriter.WriteElementString("waitForPlayerPercentChances"+i, waitForPlayerPercentChances[i].ToString(CultureInfo.InvariantCulture));
 		}
 
 		xWriter.WriteEndElement();
@@ -190,45 +191,35 @@ public class AIParameters : MonoBehaviour
 		usePortal = Boolean.Parse(root.ChildNodes[4].InnerText);
 		accelerateForPortals = Boolean.Parse(root.ChildNodes[5].InnerText);
 		overrideSpeedFactor = Boolean.Parse(root.ChildNodes[6].InnerText);
-		// float.Parse and ToString in write() both use the current culture, so a file saved under
-		// a comma-decimal culture fails or misreads under a dot-decimal one.
-		overridedSpeedFactor = float.Parse(root.ChildNodes[7].InnerText);
+		// Numbers are read in the invariant culture that write() uses, whatever the device's culture.
+		overridedSpeedFactor = float.Parse(root.ChildNodes[7].InnerText, CultureInfo.InvariantCulture);
 		overrideAmountOfBoostAtStart = Boolean.Parse(root.ChildNodes[8].InnerText);
-		overridedAmountOfBoostAtStart = float.Parse(root.ChildNodes[9].InnerText);
-		bonusDistance = float.Parse(root.ChildNodes[10].InnerText);
-		bonusDistanceAngleRatio = float.Parse(root.ChildNodes[11].InnerText);
-		useBoostStraightLineDistance = float.Parse(root.ChildNodes[12].InnerText);
-		useBoostStraightLineAngleMaxForThisDistance = float.Parse(root.ChildNodes[13].InnerText);
-		useBoostStraightLineIfSpeedUnder = float.Parse(root.ChildNodes[14].InnerText);
-		useBoostIfUnderThisSpeedAnyway = float.Parse(root.ChildNodes[15].InnerText);
-		useBoostIfLastLapAndDistanceToLLInferiorTo = float.Parse(root.ChildNodes[16].InnerText);
-		steerAngleUnderIgnore = float.Parse(root.ChildNodes[17].InnerText);
-		delayBetweenTwoBoosts = float.Parse(root.ChildNodes[18].InnerText);
-		boostAmountMinForPreferBooster = float.Parse(root.ChildNodes[19].InnerText);
+		overridedAmountOfBoostAtStart = float.Parse(root.ChildNodes[9].InnerText, CultureInfo.InvariantCulture);
+		bonusDistance = float.Parse(root.ChildNodes[10].InnerText, CultureInfo.InvariantCulture);
+		bonusDistanceAngleRatio = float.Parse(root.ChildNodes[11].InnerText, CultureInfo.InvariantCulture);
+		useBoostStraightLineDistance = float.Parse(root.ChildNodes[12].InnerText, CultureInfo.InvariantCulture);
+		useBoostStraightLineAngleMaxForThisDistance = float.Parse(root.ChildNodes[13].InnerText, CultureInfo.InvariantCulture);
+		useBoostStraightLineIfSpeedUnder = float.Parse(root.ChildNodes[14].InnerText, CultureInfo.InvariantCulture);
+		useBoostIfUnderThisSpeedAnyway = float.Parse(root.ChildNodes[15].InnerText, CultureInfo.InvariantCulture);
+		useBoostIfLastLapAndDistanceToLLInferiorTo = float.Parse(root.ChildNodes[16].InnerText, CultureInfo.InvariantCulture);
+		steerAngleUnderIgnore = float.Parse(root.ChildNodes[17].InnerText, CultureInfo.InvariantCulture);
+		delayBetweenTwoBoosts = float.Parse(root.ChildNodes[18].InnerText, CultureInfo.InvariantCulture);
+		boostAmountMinForPreferBooster = float.Parse(root.ChildNodes[19].InnerText, CultureInfo.InvariantCulture);
 		
-		changePathDelayMin = float.Parse(root.ChildNodes[20].InnerText);
-		changePathDelayMax = float.Parse(root.ChildNodes[21].InnerText);
-		changePathMinChange = float.Parse(root.ChildNodes[22].InnerText);
-		changePathMaxChange = float.Parse(root.ChildNodes[23].InnerText);
+		changePathDelayMin = float.Parse(root.ChildNodes[20].InnerText, CultureInfo.InvariantCulture);
+		changePathDelayMax = float.Parse(root.ChildNodes[21].InnerText, CultureInfo.InvariantCulture);
+		changePathMinChange = float.Parse(root.ChildNodes[22].InnerText, CultureInfo.InvariantCulture);
+		changePathMaxChange = float.Parse(root.ChildNodes[23].InnerText, CultureInfo.InvariantCulture);
 		waitForPlayer = Boolean.Parse(root.ChildNodes[24].InnerText);
 
 
-		// Exactly five distance and chance pairs are read; a file with fewer throws on a missing
-		// node, extra pairs are ignored, and both lists must already hold at least five entries.
-		waitForPlayerDistance[0] = int.Parse(root.ChildNodes[25].InnerText);
-		waitForPlayerPercentChances[0] = float.Parse(root.ChildNodes[26].InnerText);
-
-		waitForPlayerDistance[1] = int.Parse(root.ChildNodes[27].InnerText);
-		waitForPlayerPercentChances[1] = float.Parse(root.ChildNodes[28].InnerText);
-
-		waitForPlayerDistance[2] = int.Parse(root.ChildNodes[29].InnerText);
-		waitForPlayerPercentChances[2] = float.Parse(root.ChildNodes[30].InnerText);
-
-		waitForPlayerDistance[3] = int.Parse(root.ChildNodes[31].InnerText);
-		waitForPlayerPercentChances[3] = float.Parse(root.ChildNodes[32].InnerText);
-
-		waitForPlayerDistance[4] = int.Parse(root.ChildNodes[33].InnerText);
-		waitForPlayerPercentChances[4] = float.Parse(root.ChildNodes[34].InnerText);
+		// As many distance and chance pairs are read as write() wrote, from slot 25 to the end.
+		waitForPlayerDistance = new List<int>();
+		waitForPlayerPercentChances = new List<float>();
+		for (int i = 25; i + 1 < root.ChildNodes.Count; i += 2) {
+			waitForPlayerDistance.Add(int.Parse(root.ChildNodes[i].InnerText));
+			waitForPlayerPercentChances.Add(float.Parse(root.ChildNodes[i + 1].InnerText, CultureInfo.InvariantCulture));
+		}
 
 		
 	}

@@ -63,8 +63,8 @@ public GameObject target;
 			Debug.Log("param "+i+" = "+split[i]);
 		}
 		if (split.Length == 4) {
-			Debug.Log("Load Icon URL : " + url);
 			url = split[1];
+			Debug.Log("Load Icon URL : " + url);
 			idAppOfDay = split[2];
 			url2click = split[3];
 			

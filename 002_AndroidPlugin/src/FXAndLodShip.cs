@@ -402,6 +402,9 @@ public class FXAndLodShip : MonoBehaviour {
 			collisionLeft[i].transform.localRotation= Quaternion.identity;
 			collisionLeft[i].transform.localPosition= new Vector3(  0, 0, 0);
 		}
+		// The emptied roots are not the pool's any more.
+		Destroy(particles);
+		Destroy(particles2);
 
 		// Ground sparks are created only for the player ship.
 		if(ship.isPlayer){

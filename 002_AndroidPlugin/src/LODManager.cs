@@ -180,9 +180,11 @@ public class LODManager : MonoBehaviour
 	{
 		if(!mainLightFade) return;
 		float t = (Timer.getTime()-mainLightFadeTimeStart)/mainLightFadeDELAY;
-		// On the frame where t passes 1 the intensity is still set once with t above 1 before the
-		// fade stops.
-		if (t > 1) mainLightFade = false;
+		// On the frame where t passes 1 the fade ends on its final intensity.
+		if (t > 1) {
+			mainLightFade = false;
+			t = 1;
+		}
 		if (!mainLightFadeIn) t = 1 - t;
 		mainLight.intensity = mainLightIntensityMin + (mainLightIntensityMax - mainLightIntensityMin) * t;
 	}

@@ -57,7 +57,7 @@ public class ManagerInApp: MonoBehaviour{
     public bool canBuySomething(){
 		foreach(ListShopItems list in items){
 			foreach(ShopItem item in list.items){
-				if(item.price < money && item.buyableWithInGameMoney && !item.boughtWithRealMoney && !item.boughWithInGameMoney){
+				if(item.price <= money && item.buyableWithInGameMoney && !item.boughtWithRealMoney && !item.boughWithInGameMoney){
 					return true;
 				}
 			}
@@ -318,7 +318,7 @@ public class ManagerInApp: MonoBehaviour{
                 }
             }
             s += ">";
-            s += item.bestLap.ToString();
+            s += item.bestLap.ToString(System.Globalization.CultureInfo.InvariantCulture);
             if (item == trackItems[trackItems.Count - 1]){
             }else{
                 s += "|";
@@ -431,7 +431,7 @@ public class ManagerInApp: MonoBehaviour{
                     Debug.Log("CLOUD : trackitem number :" + position + " available=" + available + " first time=" + firstTimeTrack);
                 }
 
-                float bestLap = float.Parse(trackItemsArray[i].Split('>')[7]);
+                float bestLap = float.Parse(trackItemsArray[i].Split('>')[7], System.Globalization.CultureInfo.InvariantCulture);
 
                 TrackItem trackCloud = getTrackItem(position);
 

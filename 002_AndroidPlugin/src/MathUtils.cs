@@ -101,16 +101,17 @@ using UnityEngine;
 		}
 
 		/// <summary>
-		/// Truncates to whole seconds and appends the fraction with an invariant-culture dot; 65.37
-		/// gives "01:05.37". When the fraction rounds up, ".99" can become "1.00" and the text
-		/// gains an extra character.
+		/// Rounds to hundredths, then appends the fraction to the whole seconds with an
+		/// invariant-culture dot; 65.37 gives "01:05.37" and 59.996 gives "01:00.00".
 		/// </summary>
 		public static string timerMinutesCenti(float time) {
+			time = Mathf.Round(time * 100) / 100;
 			double remainder = time % 1;
 			return ""+ timerMinutes((int) time) + remainder.ToString(".00", System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public static string timerSecondesCenti(float time) {
+			time = Mathf.Round(time * 100) / 100;
 			double remainder = time % 1;
 			return ""+ timerSecondes((int)time) + remainder.ToString(".00", System.Globalization.CultureInfo.InvariantCulture);
 		}

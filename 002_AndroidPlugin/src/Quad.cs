@@ -75,14 +75,13 @@ public class Quad
 		return p [i];
 	}
 
-	// Get the point at index i
+	// Get the point at index i, pulled by distance along the edge: corners 0 and 3 toward p1-p0,
+	// corners 1 and 2 toward p0-p1
 	public Vector3 getPLess(int i, float distance) {
-		// Corners 0 and 3 shift along p1-p0, corners 1 and 2 along p0-p1. The result is normalised
-		// and scaled, so it is a direction of the given length, not a point on the track.
 		if (i == 0 || i == 3) {
-			return Vector3.Normalize (p [i] + (p [1] - p [0])) * distance;
+			return p [i] + Vector3.Normalize (p [1] - p [0]) * distance;
 		} else {
-			return Vector3.Normalize (p [i] + (p [0] - p [1])) * distance;
+			return p [i] + Vector3.Normalize (p [0] - p [1]) * distance;
 		}
 	}
 	

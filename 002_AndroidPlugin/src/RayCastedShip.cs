@@ -593,8 +593,12 @@ public class RayCastedShip : MonoBehaviour {
         int bitmask;
         bitmask = 1 << LayerMask.NameToLayer("tremplins") | 1 << LayerMask.NameToLayer("trackPhysic");
 
-        Physics.Raycast(ray, out hit, rayCastDistanceUp, bitmask);
-        // If the raycast misses, hit stays default (distance 0), so distance becomes -8.
+        // A miss falls back to the three-ray solve, which handles a ship off the track.
+        if (!Physics.Raycast(ray, out hit, rayCastDistanceUp, bitmask))
+        {
+            ForceUpPosition();
+            return;
+        }
         distance = hit.distance - 8;
         
         lastDistanceRay0 = distance;
@@ -623,9 +627,8 @@ public class RayCastedShip : MonoBehaviour {
                 float extraForce = 2.0f * (Mathf.Sin(Mathf.PI * 1f + 2f * Mathf.PI * springFactor * 1f * simulateSpringSpeed) * simulateSpringAmplitude * Mathf.Pow(1.0f - springFactor, 1.0f));
                 if (extraForce < 0.0f)
                     extraForce = 0.0f;
-                // The loop adds the lift three times to the same point, so the one-ray path gets
-                // three times the bounce of the three-ray path.
-                lR2 += ship.physicShip.GetComponent<Rigidbody>().transform.up * extraForce;
+                // One point takes the lift once, as each of the three-ray path's points does.
+                lR2 = lR + ship.physicShip.GetComponent<Rigidbody>().transform.up * extraForce;
             }
         }
         forceUpPosition = lR2;
@@ -1002,9 +1005,9 @@ public class RayCastedShip : MonoBehaviour {
 
 			Quaternion qNewRotation = Quaternion.LookRotation(vFacingDirection, ship.physicShip.GetComponent<Rigidbody>().transform.up);
 			if (inCollisionRight)
-				qNewRotation = qNewRotation * Quaternion.AngleAxis(-40f * Mathf.Deg2Rad, ship.physicShip.GetComponent<Rigidbody>().transform.up);
+				qNewRotation = qNewRotation * Quaternion.AngleAxis(-40f, ship.physicShip.GetComponent<Rigidbody>().transform.up);
 			else
-				qNewRotation = qNewRotation * Quaternion.AngleAxis(40f * Mathf.Deg2Rad, ship.physicShip.GetComponent<Rigidbody>().transform.up);
+				qNewRotation = qNewRotation * Quaternion.AngleAxis(40f, ship.physicShip.GetComponent<Rigidbody>().transform.up);
 		    
 
 			// The wall realigns and pushes the ship only when the player is not steering.
@@ -1113,16 +1116,13 @@ public class RayCastedShip : MonoBehaviour {
         else if(collision.gameObject.name.Contains("Ship"))
         {
             collidingWithShip = true;
+            if(ship.isPlayer)
+                ship.onCollisionWithOppStay(collision.contacts[0]);
         }
         else if (collision.gameObject.name.Contains("tremplins"))
         {
             Debug.Log("collidingwithtremplins !!");
             collidingWithTremplins = true;
-        }
-        else if (collision.gameObject.name.Contains("Ship"))
-        {
-            if(ship.isPlayer)
-                ship.onCollisionWithOppStay(collision.contacts[0]);
         }
     }
     public void onTriggerEnter(Collider other)

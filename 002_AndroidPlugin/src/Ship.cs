@@ -1062,6 +1062,7 @@ public class Ship : MonoBehaviour
 	public void hidePortal(Portal portal) {
 		portalEnabled = false;
 		if (this.portal == null) {
+			this.portal = portal;
 			return;
 		}
 
@@ -1249,6 +1250,7 @@ public class Ship : MonoBehaviour
 
 			if ((angle > turnMax && angularSpeedLocal.y > 0)  || (angle < -turnMax && angularSpeedLocal.y < 0) ) {
 				angularSpeedLocal.y = 0;
+				physics.setAngularVelocityFromLocal (angularSpeedLocal);
 			}
 
 		// Leaving the allowed angle only switches to the replace mode when forceDirectionFromWP is
@@ -1465,6 +1467,7 @@ public class Ship : MonoBehaviour
 			// stop.
 			if (stopFrottementCoRoutine) {
 				StopCoroutine ("stopFrottementSound");
+				stopFrottementCoRoutine = false;
 				ManagerSound.instance.playSound (SoundType.SFX_FROTTEMENT,right ? 0.5f : -0.5f , 3);
 			} else {
 				ManagerSound.instance.playSound (SoundType.SFX_FROTTEMENT,false, true, 3);
@@ -1500,6 +1503,7 @@ public class Ship : MonoBehaviour
 		stopFrottementCoRoutine = true;
 		yield return new WaitForSeconds(0.5f);
 		ManagerSound.instance.stopSound(3);
+		stopFrottementCoRoutine = false;
 	}
 
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 [ExecuteInEditMode]
 public class ShipParameters : MonoBehaviour {
@@ -92,83 +93,83 @@ public class ShipParameters : MonoBehaviour {
 
 
 	/// <summary>
-	/// Writes one child element per value in a fixed order. read() ignores element names and goes
-	/// by position only, so the order here and the indices in read() must change together.
+	/// Writes one child element per value in a fixed order. read() goes by position, counting only
+	/// the steer pairs by name, so the order here and the indices in read() must change together.
 	/// </summary>
 	public void write(string fileName) {
 		XmlWriterSettings ws = new XmlWriterSettings();
 		ws.CloseOutput = true;
-		XmlWriter xmlWriter = XmlWriter.Create(fileName, ws);
+		using XmlWriter xmlWriter = XmlWriter.Create(fileName, ws);
 		xmlWriter.WriteStartDocument();
 		xmlWriter.WriteStartElement("root");
 		
-		// "" + float uses the current culture's number format. float.Parse in read() uses the
-		// same, so a file reads back correctly only under a matching culture.
-		xmlWriter.WriteElementString("accelerationFactor",""+accelerationFactor);
-		xmlWriter.WriteElementString("boostFactorBooster", "" + boostFactorBooster);
-		xmlWriter.WriteElementString("boostFactorNitro", "" + boostFactorNitro);
-		xmlWriter.WriteElementString("boostDecreaseFactor", "" + boostDecreaseFactor);
-		xmlWriter.WriteElementString("dragGivenToLinear", "" + dragGivenToLinear);
-		xmlWriter.WriteElementString("dragLinearFactor", "" + dragLinearFactor);
-		xmlWriter.WriteElementString("dragAngularFactor", "" + dragAngularFactor);
-		xmlWriter.WriteElementString("speedFactor", "" + speedFactor);
-		xmlWriter.WriteElementString("steerFactorFlying", "" + steerFactorFlying);
-		xmlWriter.WriteElementString("steerAccumulatorStepsMax", "" + steerAccumulatorStepsMax);
-		xmlWriter.WriteElementString("steerAccumulatorGiveRatioOnOne", "" + steerAccumulatorGiveRatioOnOne);
+		// Numbers are written in the invariant culture, as read() parses them, so a file reads back
+		// the same under any device culture.
+		xmlWriter.WriteElementString("accelerationFactor",accelerationFactor.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("boostFactorBooster", boostFactorBooster.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("boostFactorNitro", boostFactorNitro.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("boostDecreaseFactor", boostDecreaseFactor.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("dragGivenToLinear", dragGivenToLinear.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("dragLinearFactor", dragLinearFactor.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("dragAngularFactor", dragAngularFactor.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("speedFactor", speedFactor.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("steerFactorFlying", steerFactorFlying.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("steerAccumulatorStepsMax", steerAccumulatorStepsMax.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("steerAccumulatorGiveRatioOnOne", steerAccumulatorGiveRatioOnOne.ToString(CultureInfo.InvariantCulture));
 
 		// Writes one speed/value pair per entry of steerFactorSpeed. steerFactorValues needs at
 		// least as many entries.
 		for (int i = 0; i < steerFactorSpeed.Count; i++) {
 			xmlWriter.WriteElementString("steerFactorSpeed" + i, "" + steerFactorSpeed[i]);
-			xmlWriter.WriteElementString("steerFactorValues" + i, "" + steerFactorValues[i]);
+			xmlWriter.WriteElementString("steerFactorValues" + i, steerFactorValues[i].ToString(CultureInfo.InvariantCulture));
 
 		}
 
 		// bool is written as "True" or "False", which bool.Parse accepts.
 		xmlWriter.WriteElementString("trajectoryCorrector", "" + trajectoryCorrector);
-		xmlWriter.WriteElementString("trajectoryCorrectorThresholdDegrees", "" + trajectoryCorrectorThresholdDegrees);
-		xmlWriter.WriteElementString("trajectoryCorrectorForce", "" + trajectoryCorrectorForce);
+		xmlWriter.WriteElementString("trajectoryCorrectorThresholdDegrees", trajectoryCorrectorThresholdDegrees.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("trajectoryCorrectorForce", trajectoryCorrectorForce.ToString(CultureInfo.InvariantCulture));
 
 		xmlWriter.WriteElementString("checkDirectionAutorized", "" + checkDirectionAutorized);
-		xmlWriter.WriteElementString("checkDirectionAutorizedAngleMaxDeg", "" + checkDirectionAutorizedAngleMaxDeg);
-		xmlWriter.WriteElementString("checkDirectionAutorizedAnglePut", "" + checkDirectionAutorizedAnglePut);
+		xmlWriter.WriteElementString("checkDirectionAutorizedAngleMaxDeg", checkDirectionAutorizedAngleMaxDeg.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("checkDirectionAutorizedAnglePut", checkDirectionAutorizedAnglePut.ToString(CultureInfo.InvariantCulture));
 
 		xmlWriter.WriteElementString("forceDirection", "" + forceDirection);
 
-		xmlWriter.WriteElementString("hitWallSpeedPenaltyPerCycle", "" + hitWallSpeedPenaltyPerCycle);
-		xmlWriter.WriteElementString("hitWallPenaltyMinSpeed", "" + hitWallPenaltyMinSpeed);
-		xmlWriter.WriteElementString("hitWallAngleMinForForceTorque", "" + hitWallAngleMinForForceTorque);
-		xmlWriter.WriteElementString("hitWallForceTorque", "" + hitWallForceTorque);
+		xmlWriter.WriteElementString("hitWallSpeedPenaltyPerCycle", hitWallSpeedPenaltyPerCycle.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("hitWallPenaltyMinSpeed", hitWallPenaltyMinSpeed.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("hitWallAngleMinForForceTorque", hitWallAngleMinForForceTorque.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("hitWallForceTorque", hitWallForceTorque.ToString(CultureInfo.InvariantCulture));
 		
-		xmlWriter.WriteElementString("angleWithNormalMiniForJump", "" + angleWithNormalMiniForJump);
-		xmlWriter.WriteElementString("gravityFactor", "" + gravityFactor);
+		xmlWriter.WriteElementString("angleWithNormalMiniForJump", angleWithNormalMiniForJump.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("gravityFactor", gravityFactor.ToString(CultureInfo.InvariantCulture));
 
 		xmlWriter.WriteElementString("FAKEBOOST", "" + FAKEBOOST);
-		xmlWriter.WriteElementString("amountOfBoostAtStart", "" + amountOfBoostAtStart);
+		xmlWriter.WriteElementString("amountOfBoostAtStart", amountOfBoostAtStart.ToString(CultureInfo.InvariantCulture));
 		
-		xmlWriter.WriteElementString("springsStiffness", "" + springsStiffness);
-		xmlWriter.WriteElementString("springsDamping", "" + springsDamping);
-		xmlWriter.WriteElementString("springsMass", "" + springsMass);
+		xmlWriter.WriteElementString("springsStiffness", springsStiffness.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("springsDamping", springsDamping.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("springsMass", springsMass.ToString(CultureInfo.InvariantCulture));
 
-		xmlWriter.WriteElementString("maxAngularVelocityWhenFlying", "" + maxAngularVelocityWhenFlying);
-		xmlWriter.WriteElementString("maxAngularVelocityOnRoad", "" + maxAngularVelocityOnRoad);
+		xmlWriter.WriteElementString("maxAngularVelocityWhenFlying", maxAngularVelocityWhenFlying.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("maxAngularVelocityOnRoad", maxAngularVelocityOnRoad.ToString(CultureInfo.InvariantCulture));
 
-		xmlWriter.WriteElementString("visual_maxRoll", "" + visual_maxRoll);
+		xmlWriter.WriteElementString("visual_maxRoll", visual_maxRoll.ToString(CultureInfo.InvariantCulture));
 
-		xmlWriter.WriteElementString("steerAddWhenColliding", "" + steerAddWhenColliding);
-		xmlWriter.WriteElementString("steerAddWhenCollidingFront", "" + steerAddWhenCollidingFront);
+		xmlWriter.WriteElementString("steerAddWhenColliding", steerAddWhenColliding.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("steerAddWhenCollidingFront", steerAddWhenCollidingFront.ToString(CultureInfo.InvariantCulture));
 		
 		
 		
-		xmlWriter.WriteElementString("hitWallMinSpeed", "" + hitWallMinSpeed);
-		xmlWriter.WriteElementString("hitWallTimeToSecondSpeed", "" + hitWallTimeToSecondSpeed);
-		xmlWriter.WriteElementString("hitWallSecondSpeed", "" + hitWallSecondSpeed);
+		xmlWriter.WriteElementString("hitWallMinSpeed", hitWallMinSpeed.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("hitWallTimeToSecondSpeed", hitWallTimeToSecondSpeed.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("hitWallSecondSpeed", hitWallSecondSpeed.ToString(CultureInfo.InvariantCulture));
 
-		xmlWriter.WriteElementString("aferShipCollisionMaxLinearVelocityX", "" + aferShipCollisionMaxLinearVelocityX);
-		xmlWriter.WriteElementString("aferShipCollisionMaxAngularVelocityDeg", "" + aferShipCollisionMaxAngularVelocityDeg);
+		xmlWriter.WriteElementString("aferShipCollisionMaxLinearVelocityX", aferShipCollisionMaxLinearVelocityX.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("aferShipCollisionMaxAngularVelocityDeg", aferShipCollisionMaxAngularVelocityDeg.ToString(CultureInfo.InvariantCulture));
 
-		xmlWriter.WriteElementString("boostGivenByDrag", "" + boostGivenByDrag);
-		xmlWriter.WriteElementString("boostGivenByJump", "" + boostGivenByJump);
+		xmlWriter.WriteElementString("boostGivenByDrag", boostGivenByDrag.ToString(CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("boostGivenByJump", boostGivenByJump.ToString(CultureInfo.InvariantCulture));
 
 		xmlWriter.WriteEndElement();
 		xmlWriter.WriteEndDocument();
@@ -176,9 +177,9 @@ public class ShipParameters : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Reads values by child position, not by name, so the file must have the layout write()
-	/// produces. Too few children, or a value that does not parse, throws partway through. Fields
-	/// already assigned keep their new values.
+	/// Reads values by child position, counting only the steer pairs by name, so the file must have
+	/// the layout write() produces. Too few children, or a value that does not parse, throws
+	/// partway through. Fields already assigned keep their new values.
 	/// </summary>
 	public void read(string fileName) {
 
@@ -191,83 +192,77 @@ public class ShipParameters : MonoBehaviour {
 		XmlElement root = doc.DocumentElement;
 		Debug.Log("xml read number of elems ="+root.ChildNodes.Count );
 
-		accelerationFactor 		= 		float.Parse(root.ChildNodes[0].InnerText);
-		boostFactorBooster 		= 		float.Parse(root.ChildNodes[1].InnerText);
-		boostFactorNitro 		= 		float.Parse(root.ChildNodes[2].InnerText);
-		boostDecreaseFactor 	= 		float.Parse(root.ChildNodes[3].InnerText);
-		dragGivenToLinear 		= 		float.Parse(root.ChildNodes[4].InnerText);
-		dragLinearFactor 		= 		float.Parse(root.ChildNodes[5].InnerText);
-		dragAngularFactor 		= 		float.Parse(root.ChildNodes[6].InnerText);
-		speedFactor 			= 		float.Parse(root.ChildNodes[7].InnerText);
-		steerFactorFlying 		= 		float.Parse(root.ChildNodes[8].InnerText);
-		steerAccumulatorStepsMax = 		float.Parse(root.ChildNodes[9].InnerText);
-		steerAccumulatorGiveRatioOnOne 	= 		float.Parse(root.ChildNodes[10].InnerText);
+		accelerationFactor 		= 		float.Parse(root.ChildNodes[0].InnerText, CultureInfo.InvariantCulture);
+		boostFactorBooster 		= 		float.Parse(root.ChildNodes[1].InnerText, CultureInfo.InvariantCulture);
+		boostFactorNitro 		= 		float.Parse(root.ChildNodes[2].InnerText, CultureInfo.InvariantCulture);
+		boostDecreaseFactor 	= 		float.Parse(root.ChildNodes[3].InnerText, CultureInfo.InvariantCulture);
+		dragGivenToLinear 		= 		float.Parse(root.ChildNodes[4].InnerText, CultureInfo.InvariantCulture);
+		dragLinearFactor 		= 		float.Parse(root.ChildNodes[5].InnerText, CultureInfo.InvariantCulture);
+		dragAngularFactor 		= 		float.Parse(root.ChildNodes[6].InnerText, CultureInfo.InvariantCulture);
+		speedFactor 			= 		float.Parse(root.ChildNodes[7].InnerText, CultureInfo.InvariantCulture);
+		steerFactorFlying 		= 		float.Parse(root.ChildNodes[8].InnerText, CultureInfo.InvariantCulture);
+		steerAccumulatorStepsMax = 		float.Parse(root.ChildNodes[9].InnerText, CultureInfo.InvariantCulture);
+		steerAccumulatorGiveRatioOnOne 	= 		float.Parse(root.ChildNodes[10].InnerText, CultureInfo.InvariantCulture);
 
 
 		
-		// Always reads exactly five speed/value pairs into slots 11 to 20. Both lists must already
-		// hold five entries, and the file must have been written from five, or every later index
-		// shifts.
-		steerFactorSpeed[0] = 	int.Parse(root.ChildNodes[11].InnerText);
-		steerFactorValues[0] = 	float.Parse(root.ChildNodes[12].InnerText);
-		
-		steerFactorSpeed[1] = 	int.Parse(root.ChildNodes[13].InnerText);
-		steerFactorValues[1] = 	float.Parse(root.ChildNodes[14].InnerText);
-		
-		steerFactorSpeed[2] = 	int.Parse(root.ChildNodes[15].InnerText);
-		steerFactorValues[2] = 	float.Parse(root.ChildNodes[16].InnerText);
-		
-		steerFactorSpeed[3] = 	int.Parse(root.ChildNodes[17].InnerText);
-		steerFactorValues[3] =	float.Parse(root.ChildNodes[18].InnerText);
-		
-		steerFactorSpeed[4] = 	int.Parse(root.ChildNodes[19].InnerText);
-		steerFactorValues[4] = 	float.Parse(root.ChildNodes[20].InnerText);
+		// Reads as many speed/value pairs as write() wrote, from slot 11 on; the fields after them
+		// move by two slots for each pair more than five.
+		steerFactorSpeed = new List<int>();
+		steerFactorValues = new List<float>();
+		int pairs = 0;
+		while (root.ChildNodes[11 + 2 * pairs].Name.StartsWith("steerFactorSpeed")) {
+			steerFactorSpeed.Add(int.Parse(root.ChildNodes[11 + 2 * pairs].InnerText));
+			steerFactorValues.Add(float.Parse(root.ChildNodes[12 + 2 * pairs].InnerText, CultureInfo.InvariantCulture));
+			pairs++;
+		}
+		int o = 2 * pairs - 10;
 
-		trajectoryCorrector = 					bool.Parse(root.ChildNodes[21].InnerText);
-		trajectoryCorrectorThresholdDegrees = 	float.Parse(root.ChildNodes[22].InnerText);
-		trajectoryCorrectorForce = 				float.Parse(root.ChildNodes[23].InnerText);
+		trajectoryCorrector = 					bool.Parse(root.ChildNodes[o + 21].InnerText);
+		trajectoryCorrectorThresholdDegrees = 	float.Parse(root.ChildNodes[o + 22].InnerText, CultureInfo.InvariantCulture);
+		trajectoryCorrectorForce = 				float.Parse(root.ChildNodes[o + 23].InnerText, CultureInfo.InvariantCulture);
 
-		checkDirectionAutorized = 				bool.Parse(root.ChildNodes[24].InnerText);
-		checkDirectionAutorizedAngleMaxDeg = 	float.Parse(root.ChildNodes[25].InnerText);
-		checkDirectionAutorizedAnglePut = 		float.Parse(root.ChildNodes[26].InnerText);
+		checkDirectionAutorized = 				bool.Parse(root.ChildNodes[o + 24].InnerText);
+		checkDirectionAutorizedAngleMaxDeg = 	float.Parse(root.ChildNodes[o + 25].InnerText, CultureInfo.InvariantCulture);
+		checkDirectionAutorizedAnglePut = 		float.Parse(root.ChildNodes[o + 26].InnerText, CultureInfo.InvariantCulture);
 
-		forceDirection = 						bool.Parse(root.ChildNodes[27].InnerText);
+		forceDirection = 						bool.Parse(root.ChildNodes[o + 27].InnerText);
 
-		hitWallSpeedPenaltyPerCycle = 			float.Parse(root.ChildNodes[28].InnerText);	
-		hitWallPenaltyMinSpeed = 				float.Parse(root.ChildNodes[29].InnerText);	
-		hitWallAngleMinForForceTorque = 		float.Parse(root.ChildNodes[30].InnerText);
-		hitWallForceTorque = 					float.Parse(root.ChildNodes[31].InnerText);
+		hitWallSpeedPenaltyPerCycle = 			float.Parse(root.ChildNodes[o + 28].InnerText, CultureInfo.InvariantCulture);	
+		hitWallPenaltyMinSpeed = 				float.Parse(root.ChildNodes[o + 29].InnerText, CultureInfo.InvariantCulture);	
+		hitWallAngleMinForForceTorque = 		float.Parse(root.ChildNodes[o + 30].InnerText, CultureInfo.InvariantCulture);
+		hitWallForceTorque = 					float.Parse(root.ChildNodes[o + 31].InnerText, CultureInfo.InvariantCulture);
 		
-		angleWithNormalMiniForJump = 			float.Parse(root.ChildNodes[32].InnerText);
-		gravityFactor = 						float.Parse(root.ChildNodes[33].InnerText);
+		angleWithNormalMiniForJump = 			float.Parse(root.ChildNodes[o + 32].InnerText, CultureInfo.InvariantCulture);
+		gravityFactor = 						float.Parse(root.ChildNodes[o + 33].InnerText, CultureInfo.InvariantCulture);
 
-		FAKEBOOST = 							bool.Parse(root.ChildNodes[34].InnerText);
-		amountOfBoostAtStart = 					float.Parse(root.ChildNodes[35].InnerText);
-		
-		
-		springsStiffness = 						float.Parse(root.ChildNodes[36].InnerText);
-		springsDamping = 						float.Parse(root.ChildNodes[37].InnerText);
-		springsMass = 							float.Parse(root.ChildNodes[38].InnerText);
-
-		maxAngularVelocityWhenFlying = 			float.Parse(root.ChildNodes[39].InnerText);
-		maxAngularVelocityOnRoad =				float.Parse(root.ChildNodes[40].InnerText);
-
-		visual_maxRoll  =						float.Parse(root.ChildNodes[41].InnerText);
-		
-		steerAddWhenColliding = float.Parse(root.ChildNodes[42].InnerText);	
-		steerAddWhenCollidingFront = float.Parse(root.ChildNodes[43].InnerText);	
+		FAKEBOOST = 							bool.Parse(root.ChildNodes[o + 34].InnerText);
+		amountOfBoostAtStart = 					float.Parse(root.ChildNodes[o + 35].InnerText, CultureInfo.InvariantCulture);
 		
 		
+		springsStiffness = 						float.Parse(root.ChildNodes[o + 36].InnerText, CultureInfo.InvariantCulture);
+		springsDamping = 						float.Parse(root.ChildNodes[o + 37].InnerText, CultureInfo.InvariantCulture);
+		springsMass = 							float.Parse(root.ChildNodes[o + 38].InnerText, CultureInfo.InvariantCulture);
+
+		maxAngularVelocityWhenFlying = 			float.Parse(root.ChildNodes[o + 39].InnerText, CultureInfo.InvariantCulture);
+		maxAngularVelocityOnRoad =				float.Parse(root.ChildNodes[o + 40].InnerText, CultureInfo.InvariantCulture);
+
+		visual_maxRoll  =						float.Parse(root.ChildNodes[o + 41].InnerText, CultureInfo.InvariantCulture);
 		
-		hitWallMinSpeed = 						float.Parse(root.ChildNodes[44].InnerText);	
-		hitWallTimeToSecondSpeed = 				float.Parse(root.ChildNodes[45].InnerText);	
-		hitWallSecondSpeed = 					float.Parse(root.ChildNodes[46].InnerText);	
+		steerAddWhenColliding = float.Parse(root.ChildNodes[o + 42].InnerText, CultureInfo.InvariantCulture);	
+		steerAddWhenCollidingFront = float.Parse(root.ChildNodes[o + 43].InnerText, CultureInfo.InvariantCulture);	
+		
+		
+		
+		hitWallMinSpeed = 						float.Parse(root.ChildNodes[o + 44].InnerText, CultureInfo.InvariantCulture);	
+		hitWallTimeToSecondSpeed = 				float.Parse(root.ChildNodes[o + 45].InnerText, CultureInfo.InvariantCulture);	
+		hitWallSecondSpeed = 					float.Parse(root.ChildNodes[o + 46].InnerText, CultureInfo.InvariantCulture);	
 
-		aferShipCollisionMaxLinearVelocityX = 			float.Parse(root.ChildNodes[47].InnerText);	
-		aferShipCollisionMaxAngularVelocityDeg = 				float.Parse(root.ChildNodes[48].InnerText);	
+		aferShipCollisionMaxLinearVelocityX = 			float.Parse(root.ChildNodes[o + 47].InnerText, CultureInfo.InvariantCulture);	
+		aferShipCollisionMaxAngularVelocityDeg = 				float.Parse(root.ChildNodes[o + 48].InnerText, CultureInfo.InvariantCulture);	
 
-		boostGivenByDrag = 						float.Parse(root.ChildNodes[49].InnerText);	
-		boostGivenByJump = 						float.Parse(root.ChildNodes[50].InnerText);	
+		boostGivenByDrag = 						float.Parse(root.ChildNodes[o + 49].InnerText, CultureInfo.InvariantCulture);	
+		boostGivenByJump = 						float.Parse(root.ChildNodes[o + 50].InnerText, CultureInfo.InvariantCulture);	
 	}
 
 

@@ -14,6 +14,11 @@ using UnityEngine;
 		private float force; // Spring force
 		private float k = 0.2f; // Spring constant -  0.2f : default - Springyness of the spring
 
+		// The engine creates the component through this one: a unit mass, no damping, the default
+		// constant, at rest at 0.
+		SimpleSpring() : this(0, 0, 1f, 1f, 0.2f) {
+		}
+
 		SimpleSpring(float x, int s, float d, float m, float k_in) {
 			xpos = tempxpos = x;
 			rest_posx = x;

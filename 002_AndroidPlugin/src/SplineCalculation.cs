@@ -54,7 +54,8 @@ public class SplineCalculation
 	}
     /// <summary>
     /// Same as the overload above, but the point count per segment comes from its straight-line
-    /// length. Example: a 10 unit segment with distanceForASlice 2 gives 5 points.
+    /// length, at least one so that the end node is emitted. Example: a 10 unit segment with
+    /// distanceForASlice 2 gives 5 points.
     /// </summary>
     public static List<Vector3> NewCatmullRom(List<AIWaypointKine> nodes, bool loop, float distanceForASlice,  bool right = false, bool left = false) 
 	{
@@ -70,11 +71,10 @@ public class SplineCalculation
 				int endIndex = (i == max) ? ((loop) ? 0 : i) : i + 1;
 				int nextIndex = (endIndex == max) ? ((loop) ? 0 : endIndex) : endIndex + 1;
 
-                // Truncates, so a segment shorter than distanceForASlice gives 0 points and its
-                // end node never appears in the output. A distanceForASlice of 0 divides by zero:
-                // the float result is infinity or NaN, and the int cast does not give a usable
-                // count.
-                int numberOfSides = (int)(( GetPosition(nodes[endIndex]) - GetPosition(nodes[startIndex]) ).magnitude / distanceForASlice);
+                // Truncates, so a segment shorter than distanceForASlice gives just its end node. A
+                // distanceForASlice of 0 divides by zero: the float result is infinity or NaN,
+                // and the int cast does not give a usable count.
+                int numberOfSides = Mathf.Max(1, (int)(( GetPosition(nodes[endIndex]) - GetPosition(nodes[startIndex]) ).magnitude / distanceForASlice));
 				for (int j = 1; j <= numberOfSides; j++)
                 {
                     if (right == false && left == false)

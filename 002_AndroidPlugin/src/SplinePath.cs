@@ -32,12 +32,12 @@ public class SplinePath : MonoBehaviour
 
 	/// <summary>
 	/// The spline is recomputed on every gizmo pass. AIWayPointPrecision is only set through
-	/// FillSequence; until then it is 0, which makes every segment's point count come from a
-	/// division by zero.
+	/// FillSequence; until then it is 0, and the sequence is drawn as it stands.
 	/// </summary>
 	public void OnDrawGizmos()
 	{
-        FillSequence(AIWayPointPrecision);
+        if (AIWayPointPrecision > 0)
+            FillSequence(AIWayPointPrecision);
 		DrawGizmos();
 	}
 	
@@ -51,6 +51,7 @@ public class SplinePath : MonoBehaviour
     {
         if (sequence != null)
         {
+            distanceRight = distanceCenter = distanceLeft = 0;
             // i holds the count and j the index. Only the last index takes the loop branch that
             // closes the circuit.
             for (int i = sequence.Count, j = 0; j < i; j++)
@@ -65,8 +66,8 @@ public class SplinePath : MonoBehaviour
                     DrawGizmoLine(sequenceRight[j], sequenceRight[j + 1], colorRight);
                     DrawGizmoLine(sequenceLeft[j], sequenceLeft[j + 1], colorLeft);
 
-                    // These distances build up in the serialized fields on every call and are
-                    // never reset here. Only x and z count, so height changes add nothing.
+                    // These distances are summed afresh on every call. Only x and z count, so
+                    // height changes add nothing.
                     distanceRight += Vector2.Distance(new Vector2(sequenceRight[j + 1].x, sequenceRight[j + 1].z), new Vector2(sequenceRight[j].x, sequenceRight[j].z));
                     distanceLeft += Vector2.Distance(new Vector2(sequenceLeft[j + 1].x, sequenceLeft[j + 1].z), new Vector2(sequenceLeft[j].x, sequenceLeft[j].z));
                     distanceCenter += Vector2.Distance(new Vector2(sequence[j + 1].x, sequence[j + 1].z), new Vector2(sequence[j].x, sequence[j].z));

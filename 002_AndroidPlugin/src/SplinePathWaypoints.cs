@@ -48,15 +48,14 @@ public class SplinePathWaypoints : MonoBehaviour
             if (Application.isPlaying == false || show == true)
             {
 
-                // realtimeSinceStartup is compared against Time.time, a different clock. In edit
-                // mode they drift apart, so the 5 second throttle is only approximate.
+                // realtimeSinceStartup runs in edit mode too, where Time.time stands still.
                 if (Time.realtimeSinceStartup - lastTimeDrawGizmo > 5)
                 {
                     GetWaypointNames();
                     FillPath();
                     FillSequence();
 
-                    lastTimeDrawGizmo = Time.time; 
+                    lastTimeDrawGizmo = Time.realtimeSinceStartup;
 
                     if (box != null)
                     {

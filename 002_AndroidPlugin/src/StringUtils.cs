@@ -16,11 +16,11 @@ public class StringUtils
         {
 
             int i = s.IndexOf(separator);
-            if (i != -1)
+            if (i != -1 && i < s.Length)
             {
                 res.Add(s.Substring(0, i));
                 // With an empty separator IndexOf returns 0, and skipping at least one character
-                // keeps the loop moving.
+                // keeps the loop moving until s is empty.
                 s = s.Substring(i + Mathf.Max(separator.Length, 1));
             }
             else

@@ -174,6 +174,10 @@ public class TextManager : MonoBehaviour
 				}
 			}
         }
+		// The last entry may have no line after it.
+		if (msgid != null && msgstr != null && !textTable.Contains(msgid)) {
+			textTable.Add(msgid, msgstr);
+		}
 		
         input.Close();
     }

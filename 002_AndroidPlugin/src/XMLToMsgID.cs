@@ -22,8 +22,9 @@ translate(mylang);
     xmlDoc.LoadXml(asset.text); // load the file.
     XmlElement root = xmlDoc.DocumentElement;
 string path = "Assets/Resources/Languages/string-"+lang+".txt";
-StreamWriter sw=File.CreateText(path);
+using StreamWriter sw=File.CreateText(path);
 		 foreach(XmlNode oneNode in root.ChildNodes){
+				if (oneNode.NodeType != XmlNodeType.Element) continue; // comments and the like
 		  		Debug.Log (oneNode.Attributes.GetNamedItem("name").Value);
 				Debug.Log (oneNode.ChildNodes[0].Value);
 				sw.WriteLine("msgid \""+oneNode.Attributes.GetNamedItem("name").Value+"\"");

@@ -84,6 +84,23 @@ public class HelpersTests : GameTest
 	}
 
 	[Fact]
+	public void AQuadCornerPulledAlongItsEdgeStaysOnThatEdge()
+	{
+		var quad = new Quad(new Vector3(100, 0, 0), new Vector3(110, 0, 0), new Vector3(110, 0, 20), new Vector3(100, 0, 20));
+		Assert.Equal(new Vector3(102, 0, 0), quad.getPLess(0, 2));
+		Assert.Equal(new Vector3(108, 0, 20), quad.getPLess(2, 2));
+	}
+
+	[Fact]
+	public void ASpringTheEngineMakesPullsBackTowardItsRest()
+	{
+		SimpleSpring spring = null;
+		Loop.Build(() => spring = new GameObject("spring").AddComponent<SimpleSpring>());
+		spring.Updatee(1f);
+		Assert.InRange(spring.tempxpos, 0f, 0.9f);
+	}
+
+	[Fact]
 	public void TimesAndSplitsFormatAsTheHudShowsThem()
 	{
 		Assert.Equal("02:05", MathUtils.timerMinutes(125));

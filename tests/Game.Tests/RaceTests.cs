@@ -117,6 +117,80 @@ public class RaceTests : GameTest
 		Assert.True(Loop.RunUntil(() => ai.getAIDriverControllerKine().steerInput < -0.5f, 0.2f));
 	}
 
+	// A computer ship ahead that waits for the player drives on once the player passes it; one that
+	// gives up a bonus steers for its path again, not for the bonus.
+	[Fact]
+	public void AComputerShipStopsWaitingOnceBehindAndLeavesABonusItGaveUp()
+	{
+		Game(2);
+		Assert.True(Loop.RunUntil(() => world.isRacePhase(), 5f));
+		player.getParameters().accelerationFactor = 0;
+		AIDriverControllerKine ai = world.ships[0].getAIDriverControllerKine();
+		ai.getParameters().waitForPlayerPercentChances = new System.Collections.Generic.List<float> { 1f, 1f };
+		Assert.True(Loop.RunUntil(() => ai.waitForPlayer && world.ships[0].getControls().brake, 1f));
+		player.putTo(world.ships[0].getPosition() + world.ships[0].getRotation() * Vector3.forward * 30, world.ships[0].getRotation());
+		Assert.True(Loop.RunUntil(() => !ai.waitForPlayer && world.ships[0].getControls().accel == 1, 1f));
+
+		ai.getParameters().waitForPlayer = false;
+		Assert.True(Loop.RunUntil(() => ai.bonusGoTo, 20f));
+		Vector3 spot = ai.pathWaypointActual;
+		ai.bonus.transform.position += Vector3.up * 500;
+		Assert.True(Loop.RunUntil(() => !ai.bonusGoTo, 1f));
+		Assert.NotEqual(spot, ai.pathWaypointActual);
+		Assert.Equal(Track.instance.wayPointCurves[0].GetComponents<SplinePath>()[ai.pathChoosen].sequence[ai.pathWaypointActualNumber], ai.pathWaypointActual);
+	}
+
+	// Touching a wall turns a ship that is not steered 40 degrees off it; touching a ship keeps its
+	// contact effects going while the contact lasts.
+	[Fact]
+	public void AWallTurnsTheShipOffItAndAShipContactLasts()
+	{
+		Game(2);
+		player.getParameters().accelerationFactor = 0;
+		Ship ai = world.ships[2];
+		ai.getParameters().accelerationFactor = 0;
+		int vibrations = Handheld.vibrateCount;
+		player.putTo(ai.getPosition() + ai.getRotation() * new Vector3(1f, 0, 1f), ai.getRotation());
+		Loop.RunSeconds(0.2f);
+		Assert.True(Handheld.vibrateCount - vibrations > 3);
+
+		player.putTo(ai.getPosition() + ai.getRotation() * new Vector3(-20f, 0, 0), ai.getRotation());
+		Loop.Step(2);
+		var wall = new GameObject("wallright", typeof(BoxCollider));
+		wall.GetComponent<BoxCollider>().size = new Vector3(1, 10, 60);
+		wall.transform.position = player.getPosition() + new Vector3(1.2f, 0, 0);
+		Loop.RunSeconds(0.1f);
+		Vector3 forward = player.getRotation() * Vector3.forward;
+		Assert.InRange(Mathf.Acos(Mathf.Abs(forward.normalized.z)) * Mathf.Rad2Deg, 35f, 45f);
+	}
+
+	// The spline of a path keeps every waypoint, even one closer to the last than a slice, and its
+	// drawn length stays the same from one draw to the next.
+	[Fact]
+	public void TheSplineKeepsEveryWaypointAndItsLengthFromDrawToDraw()
+	{
+		SplinePath spline = null;
+		var wps = new System.Collections.Generic.List<AIWaypointKine>();
+		Loop.Build(() =>
+		{
+			foreach (Vector3 at in new[] { Vector3.zero, new Vector3(0, 0, 10), new Vector3(0, 0, 11), new Vector3(10, 0, 20) })
+			{
+				var wp = new GameObject("WP", typeof(AIWaypointKine));
+				wp.transform.position = at;
+				wps.Add(wp.GetComponent<AIWaypointKine>());
+			}
+			spline = new GameObject("Waypoints").AddComponent<SplinePath>();
+		});
+		spline.loop = false;
+		spline.path = wps;
+		spline.FillSequence(2f);
+		Assert.Equal(new[] { 0, 5, 6, 12 }, spline.pathPositionInSpLine);
+		spline.OnDrawGizmos();
+		float length = spline.distanceCenter;
+		spline.OnDrawGizmos();
+		Assert.Equal(length, spline.distanceCenter);
+	}
+
 	[Fact]
 	public void AQualificationIsOneTimedLapWithItsRankAndCoinsOnThePanel()
 	{

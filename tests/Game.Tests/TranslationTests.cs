@@ -38,7 +38,7 @@ public class TranslationTests : GameTest
 		inLanguage(SystemLanguage.French, folder =>
 		{
 			File.WriteAllText(Path.Combine(folder, "Languages", "string-fr.txt"),
-				"msgid \"Race\"\nmsgstr \"Course\"\n\nmsgid \"reverse\"\nmsgstr \"Sens\n inverse\\nde la piste\"\n\n");
+				"msgid \"Race\"\nmsgstr \"Course\"\n\nmsgid \"reverse\"\nmsgstr \"Sens\n inverse\\nde la piste\"\n\nmsgid \"Shop\"\nmsgstr \"Boutique\"");
 			Loop.Reset();
 			UILabel label = null;
 			Loop.Build(() => { label = new GameObject("label").AddComponent<UILabel>(); label.text = "Race"; label.gameObject.AddComponent<TranslationCCText>(); });
@@ -46,6 +46,8 @@ public class TranslationTests : GameTest
 			Assert.Equal("fr", TextManager.GetLang());
 			Assert.Equal("Course", label.text);
 			Assert.Equal("Sens inverse\nde la piste", TextManager.GetText("reverse"));
+			// The last entry, with no line after it.
+			Assert.Equal("Boutique", TextManager.GetText("Shop"));
 			Assert.Equal("Qualification", TextManager.GetText("Qualif"));
 			Assert.Equal("Racer", TextManager.GetText("app_name"));
 		});
@@ -60,7 +62,7 @@ public class TranslationTests : GameTest
 			string work = Path.GetFullPath(Path.Combine(folder, "..", "..")), cwd = Directory.GetCurrentDirectory();
 			Directory.CreateDirectory(Path.Combine(folder, "Languages", "XML"));
 			File.WriteAllText(Path.Combine(folder, "Languages", "XML", "string-de.xml"),
-				"<resources>\n <string name=\"Race\">Rennen</string>\n <string name=\"Qualif\">Qualifikation</string>\n</resources>");
+				"<resources>\n <!-- menu -->\n <string name=\"Race\">Rennen</string>\n <string name=\"Qualif\">Qualifikation</string>\n</resources>");
 			try
 			{
 				Directory.SetCurrentDirectory(work);

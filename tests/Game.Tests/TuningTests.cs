@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -54,5 +55,27 @@ public class TuningTests : GameTest
 		shipRead.write(again);
 		Assert.Equal(File.ReadAllText(first), File.ReadAllText(again));
 		Assert.Equal(27.5f, shipRead.getMaxSteerAngle(25f));
+
+		// Lists of two pairs, as the race scene gives them, written under a comma-decimal culture
+		// and read back under a dot-decimal one.
+		ship.steerFactorSpeed = new List<int> { 0, 100 };
+		ship.steerFactorValues = new List<float> { 3f, 2.5f };
+		ai.waitForPlayerDistance = new List<int> { 50, 100 };
+		ai.waitForPlayerPercentChances = new List<float> { 0f, 0.3f };
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+			ship.write(first);
+			ai.write(again);
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			shipRead.read(first);
+			aiRead.read(again);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
+		Assert.Equal(ship.steerFactorValues, shipRead.steerFactorValues);
+		Assert.Equal((ship.trajectoryCorrector, ship.boostGivenByJump), (shipRead.trajectoryCorrector, shipRead.boostGivenByJump));
+		Assert.Equal(ai.waitForPlayerPercentChances, aiRead.waitForPlayerPercentChances);
+		Assert.Equal(ai.bonusDistance, aiRead.bonusDistance);
 	}
 }
