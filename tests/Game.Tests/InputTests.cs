@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// Player input (job 11): keys, touch buttons and tilt reach the player's ShipControl, then its
+/// Player input: keys, touch buttons and tilt reach the player's ShipControl, then its
 /// heading. A positive steer turns left.
 public class InputTests : GameTest
 {

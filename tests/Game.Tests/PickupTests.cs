@@ -32,7 +32,7 @@ static class RaceScene
 	}
 }
 
-/// Track pickups (job 12): boost pads, nitro, boost obstacles, coins, ramps and tunnels act on the
+/// Track pickups: boost pads, nitro, boost obstacles, coins, ramps and tunnels act on the
 /// ship that meets them.
 public class PickupTests : GameTest
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// Portals (job 13): a ship fast enough (or with the portal bonus) is taken through to the other
+/// Portals: a ship fast enough (or with the portal bonus) is taken through to the other
 /// portal; the HUD shows it; portals open and close.
 public class PortalTests : GameTest
 {
