@@ -75,22 +75,22 @@ public class AIDriverControllerKine : NavigationSystem {
 		switch ( wantedDiff )
 		{
 		case Difficulty.QUALIF :
-			_AIParameters = Instantiate(World.instance.AIParams[0]) as GameObject;
+			_AIParameters = Instantiate(World.instance.AIParams[0]);
 			break;
 		case Difficulty.EASY :
-			_AIParameters = Instantiate(World.instance.AIParams[1]) as GameObject;
+			_AIParameters = Instantiate(World.instance.AIParams[1]);
 			break;
 		case Difficulty.MEDIUM :
-			_AIParameters = Instantiate(World.instance.AIParams[2]) as GameObject;
+			_AIParameters = Instantiate(World.instance.AIParams[2]);
 			break;
 		case Difficulty.HARD :
-			_AIParameters = Instantiate(World.instance.AIParams[3]) as GameObject;
+			_AIParameters = Instantiate(World.instance.AIParams[3]);
 			break;
 		case Difficulty.NIGHTMARE :
-			_AIParameters = Instantiate(World.instance.AIParams[4]) as GameObject;
+			_AIParameters = Instantiate(World.instance.AIParams[4]);
 			break;
 		case Difficulty.AUTOPILOTE :
-			_AIParameters = Instantiate(World.instance.AIParams[5]) as GameObject;
+			_AIParameters = Instantiate(World.instance.AIParams[5]);
 			break;
 		}
 
@@ -191,7 +191,7 @@ public class AIDriverControllerKine : NavigationSystem {
 		AI ();
 
 		// fast respawn in "track" in qualif
-		if (ship.qualif && ship.getNavigationSystem().distanceFromStart() < World.instance.player.getNavigationSystem().distanceFromStart() - ((World.instance.track as Component).GetComponent<QualifParameters>() as QualifParameters).distanceAfterPlayerForRespawn) {
+		if (ship.qualif && ship.getNavigationSystem().distanceFromStart() < World.instance.player.getNavigationSystem().distanceFromStart() - World.instance.track.GetComponent<QualifParameters>().distanceAfterPlayerForRespawn) {
 			teleportToNextPosition();
 		}
 
@@ -212,7 +212,7 @@ public class AIDriverControllerKine : NavigationSystem {
 		
 		// Respawn distances are turned into waypoint counts, e.g. 50 / precision 5 = 10 waypoints
 		// ahead of the player's next waypoint.
-		chooseRandomPos(World.instance.player.getNavigationSystem().nextWP, (int)( ( World.instance.track as Component ).GetComponent<QualifParameters>().distanceRespawnInFrontOfPlayerMin / (Track.instance.wayPointCurves[0] as Component).GetComponent<SplinePathWaypoints>().AIWayPointPrecision), (int)( ( World.instance.track as Component ).GetComponent<QualifParameters>().distanceRespawnInFrontOfPlayerMax / (Track.instance.wayPointCurves[0] as Component).GetComponent<SplinePathWaypoints>().AIWayPointPrecision));
+		chooseRandomPos(World.instance.player.getNavigationSystem().nextWP, (int)( World.instance.track.GetComponent<QualifParameters>().distanceRespawnInFrontOfPlayerMin / Track.instance.wayPointCurves[0].GetComponent<SplinePathWaypoints>().AIWayPointPrecision), (int)( World.instance.track.GetComponent<QualifParameters>().distanceRespawnInFrontOfPlayerMax / Track.instance.wayPointCurves[0].GetComponent<SplinePathWaypoints>().AIWayPointPrecision));
 
 		pathWaypointActualNumber = pathWaypointActualNumber % pathActual.sequence.Count;
 		// The ship faces a waypoint 10 steps ahead, wrapping at the end of the sequence, and is
@@ -433,7 +433,7 @@ public class AIDriverControllerKine : NavigationSystem {
 		Vector2 previous = new Vector2();
 
 		while ( sum < getParameters().useBoostStraightLineDistance ) {
-			Vector3 localWaypoint = ((physicShip.GetComponent<Rigidbody>() as Rigidbody) as Rigidbody).transform.InverseTransformPoint(pathActual.sequence[waypoint]);
+			Vector3 localWaypoint = physicShip.GetComponent<Rigidbody>().transform.InverseTransformPoint(pathActual.sequence[waypoint]);
 			float angle = Mathf.Atan2(-localWaypoint.x, localWaypoint.z);
 			angle *= Mathf.Rad2Deg;
 
@@ -473,10 +473,10 @@ public class AIDriverControllerKine : NavigationSystem {
 		// Each call alternates between scanning boosters and nitros. When several match, the last
 		// one wins.
 		if ( ! bonusNear && getParameters().takeBoosters && isThereABonusLast == 0 ) {
-			foreach ( Booster _bonus in World.instance.track.boosters ) {
-				if ( 	_bonus.activated && checkIfNear(_bonus.gameObject) != null  ) {
+			foreach ( Booster booster in World.instance.track.boosters ) {
+				if ( 	booster.activated && checkIfNear(booster.gameObject) != null  ) {
 					bonusNear = true;
-					bonus = _bonus.gameObject;
+					bonus = booster.gameObject;
 				}
 			}
 			isThereABonusLast = 1;
@@ -680,7 +680,7 @@ public class AIDriverControllerKine : NavigationSystem {
 	/// True when the point is less than about 84 degrees off the ship's forward (dot &gt; 0.1).
 	/// </summary>
 	private bool isIncorrectSemiSpace(Vector3 point) {
-		return Vector3.Dot(( point - ( ( physicShip.GetComponent<Rigidbody>() as Rigidbody ) as Rigidbody ).transform.position).normalized, ( ( physicShip.GetComponent<Rigidbody>() as Rigidbody ) as Rigidbody ).transform.forward.normalized) > 0.1f;
+		return Vector3.Dot(( point - physicShip.GetComponent<Rigidbody>().transform.position).normalized, physicShip.GetComponent<Rigidbody>().transform.forward.normalized) > 0.1f;
 	}
 
 
@@ -761,7 +761,7 @@ public class AIDriverControllerKine : NavigationSystem {
 	/// distance measured yet" value.
 	/// </summary>
 	void choosePath() {
-		SplinePath[] paths = Track.instance.wayPointCurves[0].GetComponents<SplinePath>() as SplinePath[];
+		SplinePath[] paths = Track.instance.wayPointCurves[0].GetComponents<SplinePath>();
 
 		pathChoosen = Random.Range(0, paths.Length);
 		pathActual = paths[pathChoosen];
@@ -772,7 +772,7 @@ public class AIDriverControllerKine : NavigationSystem {
 	}
 		
 	public void chooseRandomPos(int playerWP, int distanceMin, int distanceMax) {
-		SplinePath[] paths = Track.instance.wayPointCurves[0].GetComponents<SplinePath>() as SplinePath[];
+		SplinePath[] paths = Track.instance.wayPointCurves[0].GetComponents<SplinePath>();
 
 		pathChoosen = Random.Range(0, paths.Length);
 		pathActual = paths[pathChoosen];

@@ -55,8 +55,7 @@ public class AIParameters : MonoBehaviour
 	/// Returns true with the probability given by getWaitforPlayer for this distance.
 	/// </summary>
 	public bool getWaitForPlayerPercentChances(float distance){
-		float result = UnityEngine.Random.value;
-		if (result < getWaitforPlayer(distance))
+		if (UnityEngine.Random.value < getWaitforPlayer(distance))
 			return true;
 		else
 			return false;
@@ -70,17 +69,17 @@ public class AIParameters : MonoBehaviour
 			return waitForPlayerPercentChances[0];
 		} else {
 
-			int count = waitForPlayerDistance.Count-1;
-			if(distance >= waitForPlayerDistance[count]){
-				return waitForPlayerPercentChances[count];
+			int lastIndex = waitForPlayerDistance.Count-1;
+			if(distance >= waitForPlayerDistance[lastIndex]){
+				return waitForPlayerPercentChances[lastIndex];
 			}else{
-				for(int i = 1; i <= count; i++){
+				for(int i = 1; i <= lastIndex; i++){
 					if(distance <= waitForPlayerDistance[i]){
 						// Fraction of the way between the two bracketing distances, e.g. distance
 						// 30 between 20 and 60 gives 0.25, so the chance is a quarter of the way
 						// from entry i-1 to entry i.
-						float result = (distance - waitForPlayerDistance[i-1])/(waitForPlayerDistance[i] - waitForPlayerDistance[i-1]);
-						return Mathf.Lerp(waitForPlayerPercentChances[i-1], waitForPlayerPercentChances[i], result);
+						float fraction = (distance - waitForPlayerDistance[i-1])/(waitForPlayerDistance[i] - waitForPlayerDistance[i-1]);
+						return Mathf.Lerp(waitForPlayerPercentChances[i-1], waitForPlayerPercentChances[i], fraction);
 
 					}
 

@@ -29,9 +29,6 @@ public class AIWaypointKine : WayPointGraphNode
 	public int positionInSpLine;
 
 	
-	public AIWaypointKine ()
-	{
-	}
 
 	private void Awake(){
 		GetComponent<Renderer>().enabled=false;

@@ -26,42 +26,41 @@ public class GyroDevice : InputDevice
 		Debug.Log("Input.acceleration.x="+Input.acceleration.x+ 
 		          "Input.acceleration.y="+Input.acceleration.y +
 		          "Input.acceleration.z="+Input.acceleration.z);
-		float iA = Input.acceleration.x;
 
 		// Scales the tilt so the dead band below works in whole steps; a tilt of 0.1 gives 300.
-		int gyroSensibility = (int) (iA * 3000);
+		int tilt = (int) (Input.acceleration.x * 3000);
 
-		ManagerHUD.instance.setGyroValue(gyroSensibility);
+		ManagerHUD.instance.setGyroValue(tilt);
 
 		//turn right
-        if (gyroSensibility > gyroValue)
+        if (tilt > gyroValue)
         {
             //on fait tourner de droite qu'à partir d'un petit passage a droite d'où le 5f
-			if(gyroSensibility > gyroValue + 5)
+			if(tilt > gyroValue + 5)
 			{
 				pA = PlayerAction.PA_STEER_RIGHT;
-				int value = (int) ((gyroSensibility - (int)gyroValue) * ManagerVars.instance.gyroSensibility);
+				int value = (int) ((tilt - (int)gyroValue) * ManagerVars.instance.gyroSensibility);
 				((PlayerController)ship.getController()).action(pA, value);
 
 				//oublier l'ancien et fixer le nouveau
-				gyroValue = gyroSensibility;
+				gyroValue = tilt;
 			}
 			else
 			{
 				((PlayerController)ship.getController()).action(pA, 0);
 			}
         }
-        else if (gyroSensibility < gyroValue)
+        else if (tilt < gyroValue)
         {
-			if(gyroSensibility < gyroValue - 5)
+			if(tilt < gyroValue - 5)
 			{
 				pA =  PlayerAction.PA_STEER_LEFT;
 				// The difference is negative here, so left steering carries a negative amount.
-				int value = (int) ((gyroSensibility - (int)gyroValue) * ManagerVars.instance.gyroSensibility);
+				int value = (int) ((tilt - (int)gyroValue) * ManagerVars.instance.gyroSensibility);
 				((PlayerController)ship.getController()).action(pA, value);
 
         	    //oublier l'ancien et fixer le nouveau
-				gyroValue = gyroSensibility;
+				gyroValue = tilt;
 			}
 			else
 			{

@@ -240,7 +240,7 @@ public class RayCastedShip : MonoBehaviour {
 
             // Lateral speed and yaw rate are capped after ship contact; the cap is given in
             // degrees and converted with π/180.
-            float dampingAngular = Mathf.Min(Mathf.Abs(getAngularVelocityLocal().y), ship.getParameters().aferShipCollisionMaxAngularVelocityDeg * 0.01745329251f);
+            float dampingAngular = Mathf.Min(Mathf.Abs(getAngularVelocityLocal().y), ship.getParameters().aferShipCollisionMaxAngularVelocityDeg * Mathf.Deg2Rad);
             setAngularVelocityFromLocal(new Vector3(0, dampingAngular * Mathf.Sign(getAngularVelocityLocal().y), 0));
 
             if (collidingWithShipAndJustLeavingCollision)
@@ -275,9 +275,9 @@ public class RayCastedShip : MonoBehaviour {
             // Touching a wall while airborne cancels yaw completely.
             if (collidingWithBorders)
                 localAngularVelocity.y = 0.0f;
-			else if (Mathf.Abs(localAngularVelocity.y) > ship.getParameters().maxAngularVelocityWhenFlying * 0.01745329251f)
+			else if (Mathf.Abs(localAngularVelocity.y) > ship.getParameters().maxAngularVelocityWhenFlying * Mathf.Deg2Rad)
             {
-				localAngularVelocity.y = ship.getParameters().maxAngularVelocityWhenFlying * 0.01745329251f * Mathf.Sign(localAngularVelocity.y);
+				localAngularVelocity.y = ship.getParameters().maxAngularVelocityWhenFlying * Mathf.Deg2Rad * Mathf.Sign(localAngularVelocity.y);
             }
 
             
@@ -307,28 +307,28 @@ public class RayCastedShip : MonoBehaviour {
             if (onTremplins)
                 localVelocity.z += Mathf.Abs(localVelocity.y);
             
-			float forceX = localVelocity.x;
+			float lateralVelocity = localVelocity.x;
 
 
             // increase boost on drag
 			if (!collidingWithBorders && ship.bo != null && ship.boWillGainBoost) {
-				ship.addBoost (Mathf.Abs (forceX) * ship.getParameters ().boostGivenByDrag * 0.0002f);
+				ship.addBoost (Mathf.Abs (lateralVelocity) * ship.getParameters ().boostGivenByDrag * 0.0002f);
 			}
 
-            // Sideways slide adds forward speed quadratically: forceX 1000 gives 1e6/1e7 = 0.1 ×
+            // Sideways slide adds forward speed quadratically: lateralVelocity 1000 gives 1e6/1e7 = 0.1 ×
             // dragGivenToLinear.
-            float accelerateOutTurn = Mathf.Abs(forceX) * Mathf.Abs(forceX) / 10000000f * ship.getParameters().dragGivenToLinear;
+            float accelerateOutTurn = Mathf.Abs(lateralVelocity) * Mathf.Abs(lateralVelocity) / 10000000f * ship.getParameters().dragGivenToLinear;
             localVelocity.z += accelerateOutTurn;
 
             // Sign is captured before drag so overshooting past zero clamps to 0 instead of
             // flipping direction.
-            bool isOverGetMaximalSpeedX = (localVelocity.x > 0);
+            bool lateralWasPositive = (localVelocity.x > 0);
 
             // apply drags
             localVelocity.x -= localVelocity.x * ship.physicShip.GetComponent<Rigidbody>().velocity.magnitude / 45000f * ship.getParameters().dragLinearFactor;
-            if (isOverGetMaximalSpeedX && localVelocity.x < 0)
+            if (lateralWasPositive && localVelocity.x < 0)
                 localVelocity.x = 0;
-            if (!isOverGetMaximalSpeedX && localVelocity.x > 0)
+            if (!lateralWasPositive && localVelocity.x > 0)
                 localVelocity.x = 0;
 
             localVelocity.y = 0;
@@ -346,7 +346,7 @@ public class RayCastedShip : MonoBehaviour {
 			if (Mathf.Abs(localAngularVelocity.y) > ship.getParameters().maxAngularVelocityOnRoad)
                 localAngularVelocity.y = ship.getParameters().maxAngularVelocityOnRoad * Mathf.Sign(localAngularVelocity.y);
 
-			bool isOverAngularSpeedMaximal = (localAngularVelocity.y > 0);
+			bool yawWasPositive = (localAngularVelocity.y > 0);
 			// Both branches are identical; yaw decays by y/max(speed,1)/1200·dragAngularFactor, so
 			// at higher speed it damps less.
 			if(localAngularVelocity.y > 0)
@@ -354,9 +354,9 @@ public class RayCastedShip : MonoBehaviour {
 			else
 				localAngularVelocity.y -= localAngularVelocity.y / (ship.physicShip.GetComponent<Rigidbody>().velocity.magnitude < 1.0f ? 1.0f : ship.physicShip.GetComponent<Rigidbody>().velocity.magnitude) / 1200.0f * ship.getParameters().dragAngularFactor;
 
-            if (isOverAngularSpeedMaximal && localAngularVelocity.y < 0)
+            if (yawWasPositive && localAngularVelocity.y < 0)
                 localAngularVelocity.y = 0;
-            if (!isOverAngularSpeedMaximal && localAngularVelocity.y > 0)
+            if (!yawWasPositive && localAngularVelocity.y > 0)
                 localAngularVelocity.y = 0;
 
             setAngularVelocityFromLocal(localAngularVelocity);
@@ -750,8 +750,7 @@ public class RayCastedShip : MonoBehaviour {
                 // Target point moves the repulsor toward hoverHeight by a fraction of the gap.
                 // With fixedDeltaTime 0.02, the factor is 0.0004/0.02*50 = 1, giving a full
                 // correction; a smaller timestep gives a larger factor.
-                Vector3 nR = position[i] + -ship.physicShip.GetComponent<Rigidbody>().transform.up * (distance - hoverHeight) * (0.0004f / Time.fixedDeltaTime * 50);
-                newPosition[i] = nR;
+                newPosition[i] = position[i] + -ship.physicShip.GetComponent<Rigidbody>().transform.up * (distance - hoverHeight) * (0.0004f / Time.fixedDeltaTime * 50);
 
                 hitNormal[i] = hit.normal;
             }
@@ -787,13 +786,11 @@ public class RayCastedShip : MonoBehaviour {
         {
             if ((layers[2] == LayerMask.NameToLayer("tremplins") && layers[0] == LayerMask.NameToLayer("tremplins")) || (layers[1] == LayerMask.NameToLayer("tremplins") && layers[0] != LayerMask.NameToLayer("tremplins")))
             {
-                Vector3 nR = position[1] + -ship.physicShip.GetComponent<Rigidbody>().transform.up * (oldDistance[2] - hoverHeight) * (0.0004f / Time.fixedDeltaTime * 50);
-                newPosition[1] = nR;
+                newPosition[1] = position[1] + -ship.physicShip.GetComponent<Rigidbody>().transform.up * (oldDistance[2] - hoverHeight) * (0.0004f / Time.fixedDeltaTime * 50);
             }
             else if ((layers[1] == LayerMask.NameToLayer("tremplins") && layers[0] == LayerMask.NameToLayer("tremplins")) || (layers[2] == LayerMask.NameToLayer("tremplins") && layers[0] != LayerMask.NameToLayer("tremplins")))
             {
-                Vector3 nR = position[2] + -ship.physicShip.GetComponent<Rigidbody>().transform.up * (oldDistance[1] - hoverHeight) * (0.0004f / Time.fixedDeltaTime * 50);
-                newPosition[2] = nR;
+                newPosition[2] = position[2] + -ship.physicShip.GetComponent<Rigidbody>().transform.up * (oldDistance[1] - hoverHeight) * (0.0004f / Time.fixedDeltaTime * 50);
             }
         }
 
@@ -977,9 +974,9 @@ public class RayCastedShip : MonoBehaviour {
 
 		if (World.instance.shipToFollow == ship.worldShipId)
 		{
-			foreach (ContactPoint test in collision.contacts)
+			foreach (ContactPoint contact in collision.contacts)
 			{
-				Debug.DrawRay(test.point, test.normal, Color.red, 4.0f);
+				Debug.DrawRay(contact.point, contact.normal, Color.red, 4.0f);
 			}
 		}
 

@@ -195,7 +195,7 @@ public class Ship : MonoBehaviour
 
 
 	public void addDebugCubeTo(Vector3 position) {
-		GameObject debugCube = (GameObject)Instantiate (SpawnerInstantiate.instance.debugCube);
+		GameObject debugCube = Instantiate (SpawnerInstantiate.instance.debugCube);
 		debugCube.transform.position = position;
 	}
 
@@ -341,18 +341,18 @@ public class Ship : MonoBehaviour
 				if (ManagerGame.instance.mode == Mode.QUALIFICATION) {
                     if (time <= World.instance.raceDifficulty.timesForQualif[2])
                     {
-                            int w = 3;
+                            int rank = 3;
                             if (time <= World.instance.raceDifficulty.timesForQualif[1])
                             {
-                                w = 2;
+                                rank = 2;
                             }
                             if (time <= World.instance.raceDifficulty.timesForQualif[0])
                             {
-                                w = 1;
+                                rank = 1;
                             }
 
 							coinsPosition = 0;
-							qualifShowed = ManagerUI.instance.showPanelOQualif (w, coinsPosition,coinsFound,coinsPosition+coinsFound, time,lapBestTime);
+							qualifShowed = ManagerUI.instance.showPanelOQualif (rank, coinsPosition,coinsFound,coinsPosition+coinsFound, time,lapBestTime);
 
 					} else {
 							coinsPosition = 0;
@@ -784,8 +784,8 @@ public class Ship : MonoBehaviour
 				ManagerSound.instance.playMotor (SHIP_ASSOCIATED, 1);
 			} else {
 				if (SaveManager.instance.sound) {
-					SoundFadeIn ldScr = ((Component)soundMotorOpponent).gameObject.AddComponent<SoundFadeIn>();
-					ldScr.Init (1);
+					SoundFadeIn fadeIn = soundMotorOpponent.gameObject.AddComponent<SoundFadeIn>();
+					fadeIn.Init (1);
 				}
 			}
 			firstUpdate = false;

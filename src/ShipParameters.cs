@@ -216,53 +216,53 @@ public class ShipParameters : MonoBehaviour {
 			steerFactorValues.Add(float.Parse(root.ChildNodes[12 + 2 * pairs].InnerText, CultureInfo.InvariantCulture));
 			pairs++;
 		}
-		int o = 2 * pairs - 10;
+		int shift = 2 * pairs - 10;
 
-		trajectoryCorrector = 					bool.Parse(root.ChildNodes[o + 21].InnerText);
-		trajectoryCorrectorThresholdDegrees = 	float.Parse(root.ChildNodes[o + 22].InnerText, CultureInfo.InvariantCulture);
-		trajectoryCorrectorForce = 				float.Parse(root.ChildNodes[o + 23].InnerText, CultureInfo.InvariantCulture);
+		trajectoryCorrector = 					bool.Parse(root.ChildNodes[shift + 21].InnerText);
+		trajectoryCorrectorThresholdDegrees = 	float.Parse(root.ChildNodes[shift + 22].InnerText, CultureInfo.InvariantCulture);
+		trajectoryCorrectorForce = 				float.Parse(root.ChildNodes[shift + 23].InnerText, CultureInfo.InvariantCulture);
 
-		checkDirectionAutorized = 				bool.Parse(root.ChildNodes[o + 24].InnerText);
-		checkDirectionAutorizedAngleMaxDeg = 	float.Parse(root.ChildNodes[o + 25].InnerText, CultureInfo.InvariantCulture);
-		checkDirectionAutorizedAnglePut = 		float.Parse(root.ChildNodes[o + 26].InnerText, CultureInfo.InvariantCulture);
+		checkDirectionAutorized = 				bool.Parse(root.ChildNodes[shift + 24].InnerText);
+		checkDirectionAutorizedAngleMaxDeg = 	float.Parse(root.ChildNodes[shift + 25].InnerText, CultureInfo.InvariantCulture);
+		checkDirectionAutorizedAnglePut = 		float.Parse(root.ChildNodes[shift + 26].InnerText, CultureInfo.InvariantCulture);
 
-		forceDirection = 						bool.Parse(root.ChildNodes[o + 27].InnerText);
+		forceDirection = 						bool.Parse(root.ChildNodes[shift + 27].InnerText);
 
-		hitWallSpeedPenaltyPerCycle = 			float.Parse(root.ChildNodes[o + 28].InnerText, CultureInfo.InvariantCulture);	
-		hitWallPenaltyMinSpeed = 				float.Parse(root.ChildNodes[o + 29].InnerText, CultureInfo.InvariantCulture);	
-		hitWallAngleMinForForceTorque = 		float.Parse(root.ChildNodes[o + 30].InnerText, CultureInfo.InvariantCulture);
-		hitWallForceTorque = 					float.Parse(root.ChildNodes[o + 31].InnerText, CultureInfo.InvariantCulture);
+		hitWallSpeedPenaltyPerCycle = 			float.Parse(root.ChildNodes[shift + 28].InnerText, CultureInfo.InvariantCulture);	
+		hitWallPenaltyMinSpeed = 				float.Parse(root.ChildNodes[shift + 29].InnerText, CultureInfo.InvariantCulture);	
+		hitWallAngleMinForForceTorque = 		float.Parse(root.ChildNodes[shift + 30].InnerText, CultureInfo.InvariantCulture);
+		hitWallForceTorque = 					float.Parse(root.ChildNodes[shift + 31].InnerText, CultureInfo.InvariantCulture);
 		
-		angleWithNormalMiniForJump = 			float.Parse(root.ChildNodes[o + 32].InnerText, CultureInfo.InvariantCulture);
-		gravityFactor = 						float.Parse(root.ChildNodes[o + 33].InnerText, CultureInfo.InvariantCulture);
+		angleWithNormalMiniForJump = 			float.Parse(root.ChildNodes[shift + 32].InnerText, CultureInfo.InvariantCulture);
+		gravityFactor = 						float.Parse(root.ChildNodes[shift + 33].InnerText, CultureInfo.InvariantCulture);
 
-		FAKEBOOST = 							bool.Parse(root.ChildNodes[o + 34].InnerText);
-		amountOfBoostAtStart = 					float.Parse(root.ChildNodes[o + 35].InnerText, CultureInfo.InvariantCulture);
-		
-		
-		springsStiffness = 						float.Parse(root.ChildNodes[o + 36].InnerText, CultureInfo.InvariantCulture);
-		springsDamping = 						float.Parse(root.ChildNodes[o + 37].InnerText, CultureInfo.InvariantCulture);
-		springsMass = 							float.Parse(root.ChildNodes[o + 38].InnerText, CultureInfo.InvariantCulture);
-
-		maxAngularVelocityWhenFlying = 			float.Parse(root.ChildNodes[o + 39].InnerText, CultureInfo.InvariantCulture);
-		maxAngularVelocityOnRoad =				float.Parse(root.ChildNodes[o + 40].InnerText, CultureInfo.InvariantCulture);
-
-		visual_maxRoll  =						float.Parse(root.ChildNodes[o + 41].InnerText, CultureInfo.InvariantCulture);
-		
-		steerAddWhenColliding = float.Parse(root.ChildNodes[o + 42].InnerText, CultureInfo.InvariantCulture);	
-		steerAddWhenCollidingFront = float.Parse(root.ChildNodes[o + 43].InnerText, CultureInfo.InvariantCulture);	
+		FAKEBOOST = 							bool.Parse(root.ChildNodes[shift + 34].InnerText);
+		amountOfBoostAtStart = 					float.Parse(root.ChildNodes[shift + 35].InnerText, CultureInfo.InvariantCulture);
 		
 		
+		springsStiffness = 						float.Parse(root.ChildNodes[shift + 36].InnerText, CultureInfo.InvariantCulture);
+		springsDamping = 						float.Parse(root.ChildNodes[shift + 37].InnerText, CultureInfo.InvariantCulture);
+		springsMass = 							float.Parse(root.ChildNodes[shift + 38].InnerText, CultureInfo.InvariantCulture);
+
+		maxAngularVelocityWhenFlying = 			float.Parse(root.ChildNodes[shift + 39].InnerText, CultureInfo.InvariantCulture);
+		maxAngularVelocityOnRoad =				float.Parse(root.ChildNodes[shift + 40].InnerText, CultureInfo.InvariantCulture);
+
+		visual_maxRoll  =						float.Parse(root.ChildNodes[shift + 41].InnerText, CultureInfo.InvariantCulture);
 		
-		hitWallMinSpeed = 						float.Parse(root.ChildNodes[o + 44].InnerText, CultureInfo.InvariantCulture);	
-		hitWallTimeToSecondSpeed = 				float.Parse(root.ChildNodes[o + 45].InnerText, CultureInfo.InvariantCulture);	
-		hitWallSecondSpeed = 					float.Parse(root.ChildNodes[o + 46].InnerText, CultureInfo.InvariantCulture);	
+		steerAddWhenColliding = float.Parse(root.ChildNodes[shift + 42].InnerText, CultureInfo.InvariantCulture);	
+		steerAddWhenCollidingFront = float.Parse(root.ChildNodes[shift + 43].InnerText, CultureInfo.InvariantCulture);	
+		
+		
+		
+		hitWallMinSpeed = 						float.Parse(root.ChildNodes[shift + 44].InnerText, CultureInfo.InvariantCulture);	
+		hitWallTimeToSecondSpeed = 				float.Parse(root.ChildNodes[shift + 45].InnerText, CultureInfo.InvariantCulture);	
+		hitWallSecondSpeed = 					float.Parse(root.ChildNodes[shift + 46].InnerText, CultureInfo.InvariantCulture);	
 
-		aferShipCollisionMaxLinearVelocityX = 			float.Parse(root.ChildNodes[o + 47].InnerText, CultureInfo.InvariantCulture);	
-		aferShipCollisionMaxAngularVelocityDeg = 				float.Parse(root.ChildNodes[o + 48].InnerText, CultureInfo.InvariantCulture);	
+		aferShipCollisionMaxLinearVelocityX = 			float.Parse(root.ChildNodes[shift + 47].InnerText, CultureInfo.InvariantCulture);	
+		aferShipCollisionMaxAngularVelocityDeg = 				float.Parse(root.ChildNodes[shift + 48].InnerText, CultureInfo.InvariantCulture);	
 
-		boostGivenByDrag = 						float.Parse(root.ChildNodes[o + 49].InnerText, CultureInfo.InvariantCulture);	
-		boostGivenByJump = 						float.Parse(root.ChildNodes[o + 50].InnerText, CultureInfo.InvariantCulture);	
+		boostGivenByDrag = 						float.Parse(root.ChildNodes[shift + 49].InnerText, CultureInfo.InvariantCulture);	
+		boostGivenByJump = 						float.Parse(root.ChildNodes[shift + 50].InnerText, CultureInfo.InvariantCulture);	
 	}
 
 
