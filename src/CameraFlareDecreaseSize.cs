@@ -20,7 +20,7 @@ public class CameraFlareDecreaseSize : MonoBehaviour {
         a.Normalize();
         // Acos of x in degrees minus 90 gives the angle from the camera's forward plane; 0 means
         // straight ahead.
-        float result = Mathf.Acos(a.x) * 57.29578f - 90;
+        float result = Mathf.Acos(a.x) * Mathf.Rad2Deg - 90;
 
         
         if (Mathf.Abs(result) < threshold && a.z < 0)
@@ -28,7 +28,7 @@ public class CameraFlareDecreaseSize : MonoBehaviour {
             // Scale falls linearly from 1 when dead ahead to 0 at the threshold angle, e.g. a
             // threshold of 20 and an angle of 5 give 0.75.
             float alpha = threshold - Mathf.Abs(result);
-            alpha /= (float) threshold;
+            alpha /= threshold;
             transform.localScale = new Vector3(alpha, alpha, alpha);//taille en ligne droite est 1 !!!
         }
         else

@@ -6,14 +6,14 @@ public class CameramotionBlur : MonoBehaviour {
     public ParticleSystem ps;
     public ParticleSystem psVictory;
 
-    bool activatedd;
+    bool isActive;
 
 	// Use this for initialization
 	void Start () {
 	    
         ps.gameObject.SetActive(false);
         psVictory.gameObject.SetActive(false);
-        activatedd = false;
+        isActive = false;
         GetComponent<Camera>().enabled = false;
 	}
 
@@ -42,10 +42,10 @@ public class CameramotionBlur : MonoBehaviour {
     private void actived(bool activated)
     {
         // Skips repeated requests so the camera and particles toggle only on a change of state.
-        if (activatedd == activated)
+        if (isActive == activated)
             return;
         
-        activatedd = activated;
+        isActive = activated;
         GetComponent<Camera>().enabled = activated;
         ps.gameObject.SetActive(activated);
     }
@@ -57,8 +57,8 @@ public class CameramotionBlur : MonoBehaviour {
     public void activateVictory(bool activate)
     {
         // Enables the camera even when turning victory particles off, and does not update
-        // activatedd.
-        psVictory.gameObject.gameObject.SetActive(activate);
+        // isActive.
+        psVictory.gameObject.SetActive(activate);
 
         GetComponent<Camera>().enabled = true;
     }

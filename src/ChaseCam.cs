@@ -31,7 +31,7 @@ public class ChaseCam : MonoBehaviour
 
     private Vector3 shipModelUP = new Vector3(),
     shipUP = new Vector3(),
-    fin = new Vector3();
+    cameraUp = new Vector3();
 
     private Quaternion targetRot = new Quaternion();
 
@@ -167,10 +167,10 @@ public class ChaseCam : MonoBehaviour
        shipUP = ship.modelWithoutRoll.transform.up;
        // Camera up vector is blended between the roll-free and the rolled ship up; 0 ignores roll
        // and 1 follows it fully.
-       fin = Vector3.Lerp(shipUP, shipModelUP, percentRollWithTheShip); // pourcentage de l'angle de roulis que l'on souhaite donner à la camera
+       cameraUp = Vector3.Lerp(shipUP, shipModelUP, percentRollWithTheShip); // pourcentage de l'angle de roulis que l'on souhaite donner à la camera
 
        //to look at target with good angle
-       Camera.main.transform.LookAt(targetLookAt, fin);
+       Camera.main.transform.LookAt(targetLookAt, cameraUp);
        
        if (DEBUG360ONZFORBLOOM)
        {
@@ -194,9 +194,9 @@ public class ChaseCam : MonoBehaviour
     {
 
         Vector3 result =  Quaternion.Inverse(shipRotation) * (camPos - shipPosition); //local
-        Vector3 nule = Quaternion.Inverse(shipRotation) * (offsetPos - shipPosition);//local
+        Vector3 localOffsetPos = Quaternion.Inverse(shipRotation) * (offsetPos - shipPosition);//local
 
-        mDesiredPosition = nule;
+        mDesiredPosition = localOffsetPos;
         mCameraPos = result;
 
 

@@ -22,7 +22,7 @@ public class Chennilard : MonoBehaviour {
     public Material matRed;
     public Material matYellow;
 
-    bool c1;
+    bool color2Shown;
 
     private bool initialized;
 
@@ -52,21 +52,21 @@ public class Chennilard : MonoBehaviour {
 
         // Switches only on a crossing, so materials and volumes change once per threshold pass
         // rather than every frame.
-        if (percentFinal > minPercentForColor2 && !c1)
+        if (percentFinal > minPercentForColor2 && !color2Shown)
         {
             // Sets the shared material, so every object using this renderer's material is
             // affected.
             gameObject.GetComponent<Renderer>().sharedMaterial = matYellow;
             volumetriqueVert.SetActive(true);
             volumetriqueRouge.SetActive(false);
-            c1 = true;
+            color2Shown = true;
         }
-        else if(percentFinal < minPercentForColor2 && c1)
+        else if(percentFinal < minPercentForColor2 && color2Shown)
         {
             gameObject.GetComponent<Renderer>().sharedMaterial = matRed;
             volumetriqueVert.SetActive(false);
             volumetriqueRouge.SetActive(true);
-            c1 = false;
+            color2Shown = false;
         }
 
         if (percent > 1f)

@@ -84,7 +84,7 @@ public class FXAndLodShip : MonoBehaviour {
 			if(ManagerVars.instance.useParticlesOnCar){
 				// A new instance is spawned each time LOD 0 is applied. It is parented to the main
 				// camera 5 units ahead, and 346 degrees on X is the same as -14.
-				particlesCar=Instantiate(LODManager.instance.particlesCar) as GameObject;
+				particlesCar=Instantiate(LODManager.instance.particlesCar);
 				particlesCar.transform.parent=Camera.main.transform;
 				particlesCar.transform.localRotation= Quaternion.Euler( new Vector3(346,0,0));
 				particlesCar.transform.localPosition= new Vector3(0,0,5);
@@ -185,7 +185,7 @@ public class FXAndLodShip : MonoBehaviour {
 	void makeFlares(){ 
 		foreach( GameObject f in flaresRear){
 			if(f==null) continue;
-			GameObject flare=Spawner.Instantiate(SpawnerInstantiate.instance.flareCarBehind) as GameObject; 
+			GameObject flare=Spawner.Instantiate(SpawnerInstantiate.instance.flareCarBehind); 
 			flare.transform.parent=f.transform; 
 			
 			flare.transform.localScale= new Vector3( 1.0f, 1.0f, 1.0f);
@@ -338,7 +338,7 @@ public class FXAndLodShip : MonoBehaviour {
 	/// </summary>
 	public void initParticlesDisappear(){
 		
-		GameObject particlesDisappear =Spawner.Instantiate(SpawnerInstantiate.instance.particlesCarDisappearPortal) as GameObject;
+		GameObject particlesDisappear =Spawner.Instantiate(SpawnerInstantiate.instance.particlesCarDisappearPortal);
 		
 		particleDisappears=  new ParticleSystem[2];
 		particleDisappears[0]= particlesDisappear.transform.GetChild(0).GetComponent<ParticleSystem>();
@@ -352,7 +352,7 @@ public class FXAndLodShip : MonoBehaviour {
 
 		Destroy(particlesDisappear);
 		
-		GameObject particlesAppear =Spawner.Instantiate(SpawnerInstantiate.instance.particlesCarAppearPortal) as GameObject;
+		GameObject particlesAppear =Spawner.Instantiate(SpawnerInstantiate.instance.particlesCarAppearPortal);
 		
 		particleAppears=  new ParticleSystem[2];
 		particleAppears[0]= particlesAppear.transform.GetChild(0).GetComponent<ParticleSystem>();
@@ -379,7 +379,7 @@ public class FXAndLodShip : MonoBehaviour {
 
 		// Two separate instances let the left and right sides play independently. The prefab needs
 		// at least two children that carry a ParticleSystem.
-		GameObject particles=Spawner.Instantiate(SpawnerInstantiate.instance.particlesCollisionBorder) as GameObject;
+		GameObject particles=Spawner.Instantiate(SpawnerInstantiate.instance.particlesCollisionBorder);
 		
 		collisionRight= new ParticleSystem[2];
 		collisionRight[0]= particles.transform.GetChild(0).GetComponent<ParticleSystem>();
@@ -391,7 +391,7 @@ public class FXAndLodShip : MonoBehaviour {
 			collisionRight[i].transform.localPosition= new Vector3(  0, 0, 0);
 		}
 
-		GameObject particles2=Spawner.Instantiate(SpawnerInstantiate.instance.particlesCollisionBorder) as GameObject;
+		GameObject particles2=Spawner.Instantiate(SpawnerInstantiate.instance.particlesCollisionBorder);
 		
 		collisionLeft= new ParticleSystem[2];
 		collisionLeft[0]= particles2.transform.GetChild(0).GetComponent<ParticleSystem>();
@@ -408,7 +408,7 @@ public class FXAndLodShip : MonoBehaviour {
 
 		// Ground sparks are created only for the player ship.
 		if(ship.isPlayer){
-			GameObject particlesDown=Spawner.Instantiate(SpawnerInstantiate.instance.particlesCollisionDown) as GameObject;
+			GameObject particlesDown=Spawner.Instantiate(SpawnerInstantiate.instance.particlesCollisionDown);
 			
 			collisionDown= new ParticleSystem();
 			collisionDown= particlesDown.transform.GetChild(0).GetComponent<ParticleSystem>();
@@ -455,13 +455,13 @@ public class FXAndLodShip : MonoBehaviour {
 
 	}
 	
-	public void playParticlesAppear(Transform particleDisappearTransform){
+	public void playParticlesAppear(Transform particleAppearTransform){
 		if(LODManager.instance.LODLEVEL>0) return;
 
 
 		// Only position is copied, so the emitters keep the ship-relative rotation set at init.
-		particleAppears[0].transform.position=particleDisappearTransform.position;
-		particleAppears[1].transform.position=particleDisappearTransform.position;
+		particleAppears[0].transform.position=particleAppearTransform.position;
+		particleAppears[1].transform.position=particleAppearTransform.position;
 		
 		particleAppears[0].Stop();
 		particleAppears[1].Stop();

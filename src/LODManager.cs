@@ -156,9 +156,9 @@ public class LODManager : MonoBehaviour
 					if(go==null)continue;
 					go.SetActive(false);
 				}
-				foreach (ParticleSystem go in s.getFxAndLodShip().reactors){
-					if(go==null)continue;
-					go.gameObject.SetActive(false);
+				foreach (ParticleSystem reactor in s.getFxAndLodShip().reactors){
+					if(reactor==null)continue;
+					reactor.gameObject.SetActive(false);
 				}
 				if(s.getFxAndLodShip().particleTransformLeft!=null)
 					s.getFxAndLodShip().particleTransformLeft.gameObject.SetActive(false);
@@ -542,22 +542,21 @@ public class LODManager : MonoBehaviour
 	public void mountainTrigger(GameObject go)
 	{
 		TriggerMountain tm = go.GetComponent<TriggerMountain>();
-		bool UUUP = false;
+		bool lightsOn = false;
 		if (tm.entrance)
 		{
-			if (ManagerGame.instance.order == 0) UUUP = false;
-			else UUUP = true;
+			if (ManagerGame.instance.order == 0) lightsOn = false;
+			else lightsOn = true;
 		}
 		else 
 		{
 			if (!tm.onlyForFlares) World.instance.player.getFxAndLodShip().cameraFadeFromWhiteExitTunnel();
-			if (ManagerGame.instance.order == 0) UUUP = true;
-			else UUUP = false;
+			if (ManagerGame.instance.order == 0) lightsOn = true;
+			else lightsOn = false;
 		}
-		bool DOWN = !UUUP;
 
-		enableFlares(UUUP);
-		if (!tm.onlyForFlares) fadeMainLight(!DOWN);
+		enableFlares(lightsOn);
+		if (!tm.onlyForFlares) fadeMainLight(lightsOn);
 
 	}
 
@@ -566,7 +565,7 @@ public class LODManager : MonoBehaviour
 		
 		// The component is looked up by type name and may be missing, in which case nothing
 		// changes.
-		Behaviour halo = (Behaviour)Camera.main.GetComponent("FlareLayer");
-		if (halo != null) halo.enabled = flaresEnabled;
+		Behaviour flareLayer = (Behaviour)Camera.main.GetComponent("FlareLayer");
+		if (flareLayer != null) flareLayer.enabled = flaresEnabled;
 	}
 }

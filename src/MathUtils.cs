@@ -2,9 +2,6 @@ using System.Globalization;
 using UnityEngine;
 
 	public class MathUtils {
-		public MathUtils() {
-		}
-
 		public static double DBL_EPSILON = 2.220446049250313E-16; /* smallest such that 1.0+DBL_EPSILON != 1.0 */
 		public static float FLT_EPSILON = 1.192092896e-07F; /* smallest such that 1.0f+FLT_EPSILON != 1.0f */
 		public static float ZERO_TOLERANCE = 0.0001f;

@@ -110,14 +110,14 @@ public class Portal : MonoBehaviour
 		if(t < 1) {
 			if(growing )
 			{
-				float a = Interpolate.EaseOutCubic(0.0001f,finalScale,t,1);
-				float b = Interpolate.EaseOutCubic(0.0001f,finalScalParticles,t,1);
-				float c = Interpolate.EaseOutCubic(0.0001f,finalScalParticlesOff,tOff,1);
+				float visualScale = Interpolate.EaseOutCubic(0.0001f,finalScale,t,1);
+				float particlesScale = Interpolate.EaseOutCubic(0.0001f,finalScalParticles,t,1);
+				float offShrink = Interpolate.EaseOutCubic(0.0001f,finalScalParticlesOff,tOff,1);
 
 
-				visual.transform.localScale = new Vector3(a,a,1);
-				visualParticles.transform.localScale = new Vector3(b,b,1);
-				visualParticlesOff.transform.localScale = new Vector3((finalScalParticlesOff-c),(finalScalParticlesOff-c),1);
+				visual.transform.localScale = new Vector3(visualScale,visualScale,1);
+				visualParticles.transform.localScale = new Vector3(particlesScale,particlesScale,1);
+				visualParticlesOff.transform.localScale = new Vector3((finalScalParticlesOff-offShrink),(finalScalParticlesOff-offShrink),1);
 
 
 			}else {
@@ -127,14 +127,14 @@ public class Portal : MonoBehaviour
 				float ti = ( 1-t );
 				float tiOff = ( 1-t );
 
-				float a = Interpolate.EaseOutCubic(0.0001f,finalScale,ti,1);
-				float b = Interpolate.EaseOutCubic(0.0001f,finalScalParticles,ti,1);
-				float c = Interpolate.EaseOutCubic(0.0001f,finalScalParticlesOff,tiOff,1);
+				float visualScale = Interpolate.EaseOutCubic(0.0001f,finalScale,ti,1);
+				float particlesScale = Interpolate.EaseOutCubic(0.0001f,finalScalParticles,ti,1);
+				float offShrink = Interpolate.EaseOutCubic(0.0001f,finalScalParticlesOff,tiOff,1);
 
 
-				visual.transform.localScale = new Vector3(a,a,1);
-				visualParticles.transform.localScale = new Vector3(b,b,1);
-				visualParticlesOff.transform.localScale = new Vector3(finalScalParticlesOff-c,finalScalParticlesOff-c,1);
+				visual.transform.localScale = new Vector3(visualScale,visualScale,1);
+				visualParticles.transform.localScale = new Vector3(particlesScale,particlesScale,1);
+				visualParticlesOff.transform.localScale = new Vector3(finalScalParticlesOff-offShrink,finalScalParticlesOff-offShrink,1);
 
 
 

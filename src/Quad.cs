@@ -18,7 +18,7 @@ public class Quad
 
 	// The minimum height of the 4 points
 	private float minHeight;
-	public static bool normalNumber1 = true;
+	public static bool firstQuad = true;
 	
 	/// <summary>
 	/// Shared scratch objects reused by every Quad to avoid allocating per test; pointInQuad and
@@ -49,9 +49,9 @@ public class Quad
 		computeRotation();
 
 		// Static flag, so DisplayDebugQuad runs only for the first Quad built in the process.
-		if (normalNumber1) {
+		if (firstQuad) {
 			DisplayDebugQuad();
-			normalNumber1= false;
+			firstQuad= false;
 		}
     }
 	
@@ -398,7 +398,7 @@ public class Ray2 {
 			// t is the ray parameter, so store is origin + direction*t; it equals a world distance
 			// only when direction is unit length. With doPlanar, store holds (t, u, v) instead of
 			// a point.
-			float inv = ((float)1 )/ DdN;
+			float inv = 1f / DdN;
 			float t = QdN * inv;
 			
 			if (!doPlanar) {
@@ -429,7 +429,7 @@ public class Ray2 {
 				return true;
 			}
 			
-			float inv = ((float)1 )/ DdN;
+			float inv = 1f / DdN;
 			float t = QdN * inv;
 			
 			if (!doPlanar) {

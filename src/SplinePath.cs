@@ -52,11 +52,10 @@ public class SplinePath : MonoBehaviour
         if (sequence != null)
         {
             distanceRight = distanceCenter = distanceLeft = 0;
-            // i holds the count and j the index. Only the last index takes the loop branch that
-            // closes the circuit.
-            for (int i = sequence.Count, j = 0; j < i; j++)
+            // Only the last index takes the loop branch that closes the circuit.
+            for (int count = sequence.Count, j = 0; j < count; j++)
             {                
-                if (j < i - 1)
+                if (j < count - 1)
                 {
                     Gizmos.color = color;
                     DrawGizmoLine(sequence[j], sequence[j + 1], color);
@@ -74,16 +73,16 @@ public class SplinePath : MonoBehaviour
                 }
                 else if (loop == true)
                 {
-                    distanceRight += Vector2.Distance(new Vector2(sequenceRight[0].x, sequenceRight[0].z), new Vector2(sequenceRight[i - 1].x, sequenceRight[i - 1].z));
-                    distanceLeft += Vector2.Distance(new Vector2(sequenceLeft[0].x, sequenceLeft[0].z), new Vector2(sequenceLeft[i - 1].x, sequenceLeft[i - 1].z));
-                    distanceCenter += Vector2.Distance(new Vector2(sequence[0].x, sequence[0].z), new Vector2(sequence[i - 1].x, sequence[i - 1].z));
+                    distanceRight += Vector2.Distance(new Vector2(sequenceRight[0].x, sequenceRight[0].z), new Vector2(sequenceRight[count - 1].x, sequenceRight[count - 1].z));
+                    distanceLeft += Vector2.Distance(new Vector2(sequenceLeft[0].x, sequenceLeft[0].z), new Vector2(sequenceLeft[count - 1].x, sequenceLeft[count - 1].z));
+                    distanceCenter += Vector2.Distance(new Vector2(sequence[0].x, sequence[0].z), new Vector2(sequence[count - 1].x, sequence[count - 1].z));
 
                     Gizmos.color = color;
                     // The closing centre segment is lifted 1 unit at its start so it can be told
                     // apart.
-                    DrawGizmoLine(sequence[i - 1] + new Vector3(0,1,0), sequence[0], color);
-                    DrawGizmoLine(sequenceRight[i - 1], sequenceRight[0], colorRight);
-                    DrawGizmoLine(sequenceLeft[i - 1], sequenceLeft[0], colorLeft);
+                    DrawGizmoLine(sequence[count - 1] + new Vector3(0,1,0), sequence[0], color);
+                    DrawGizmoLine(sequenceRight[count - 1], sequenceRight[0], colorRight);
+                    DrawGizmoLine(sequenceLeft[count - 1], sequenceLeft[0], colorLeft);
                 }
             }
         }

@@ -183,7 +183,7 @@ public class SplinePathWaypoints : MonoBehaviour
     /// its own copy of the prefix. A cycle that never reaches a last node recurses until the stack
     /// overflows. A node keeps the number of the first route that reached it.
     /// </summary>
-    public void printPathsRecur(AIWaypointKine node, List<AIWaypointKine> path, int pathNodeNumber)
+    public void collectPathsRecur(AIWaypointKine node, List<AIWaypointKine> path, int pathNodeNumber)
     {
         // Remember last visited node in the path 
         path.Add(node);
@@ -207,7 +207,7 @@ public class SplinePathWaypoints : MonoBehaviour
                 if (node.GetComponent<WayPointGraphNode>().next[i] != null)
                 {
                     List<AIWaypointKine> newPath = path.GetRange(0, path.Count);
-                    printPathsRecur(node.GetComponent<AIWaypointKine>().next[i].GetComponent<AIWaypointKine>(), newPath, pathNodeNumber);
+                    collectPathsRecur(node.GetComponent<AIWaypointKine>().next[i].GetComponent<AIWaypointKine>(), newPath, pathNodeNumber);
                 }
             }
 
@@ -266,7 +266,7 @@ public class SplinePathWaypoints : MonoBehaviour
 	private void FillPath()
 	{
         // The order matters: repositioning and binding come before the path walk, and numbers and
-        // previous links are reset before printPathsRecur reads them.
+        // previous links are reset before collectPathsRecur reads them.
         pathNumber = 1;
 
         repositionWPs();
@@ -282,7 +282,7 @@ public class SplinePathWaypoints : MonoBehaviour
         // A scene object named "lapLine" is required; calculateDistances uses it.
         lapLine = GameObject.Find("lapLine");
 
-        printPathsRecur(first.GetComponent<AIWaypointKine>(), new List<AIWaypointKine>(), 0);
+        collectPathsRecur(first.GetComponent<AIWaypointKine>(), new List<AIWaypointKine>(), 0);
 
         calculateDistances();
         autoRename();
@@ -323,10 +323,10 @@ public class SplinePathWaypoints : MonoBehaviour
         // the same waypoints.
         for (int i = 0; i < GameObject.Find("Waypoints").transform.childCount; ++i)
         {
-            var v = GameObject.Find("Waypoints").transform.GetChild(i);
-            if (v.GetComponent<AIWaypointKine>() != null)
+            var child = GameObject.Find("Waypoints").transform.GetChild(i);
+            if (child.GetComponent<AIWaypointKine>() != null)
             {
-                AIWaypointKine w = v.GetComponent<AIWaypointKine>();
+                AIWaypointKine w = child.GetComponent<AIWaypointKine>();
                 w.calculateAverageDistance();
             }
         }

@@ -11,12 +11,12 @@ public class Util : MonoBehaviour
             float dpi = Screen.dpi;
 			// Unknown DPI means phone.
 			if (dpi <= 0f) return false;
-			float num = width / dpi;
-			float num2 = Screen.height;
-			num2 /= dpi;
+			float widthInches = width / dpi;
+			float heightInches = Screen.height;
+			heightInches /= dpi;
 			// Diagonal in inches; six or more means tablet.
-			double num3 = Mathf.Sqrt(num * num + num2 * num2);
-			return num3 >= 6.0;
+			double diagonalInches = Mathf.Sqrt(widthInches * widthInches + heightInches * heightInches);
+			return diagonalInches >= 6.0;
 		}
 		catch (Exception)
 		{
