@@ -19,8 +19,8 @@ public class AndroidEventHandler : AndroidPlugin.EventHandler {
 	
 	public override void Zalrivia_AppOfTheDayReady(string key){
 		try{
-		GameObject oj = GameObject.Find("NGUIButtonAppOfTheDayAndroid");
-		oj.GetComponent<AppOfTheDay>().AppOfTheDayReady(key);
+		GameObject appOfTheDayButton = GameObject.Find("NGUIButtonAppOfTheDayAndroid");
+		appOfTheDayButton.GetComponent<AppOfTheDay>().AppOfTheDayReady(key);
 		}catch(System.Exception e){Debug.LogError(e.ToString());}
 	}
     public override void GameServices_onSignInFailed() {

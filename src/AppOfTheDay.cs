@@ -58,7 +58,7 @@ public GameObject target;
 			return;
 		}
 		
-		string[] split = AppOfDayParams.Split("§".ToCharArray ()) as string[];
+		string[] split = AppOfDayParams.Split("§".ToCharArray ());
 		for (int i = 0; i < split.Length; i++) {
 			Debug.Log("param "+i+" = "+split[i]);
 		}

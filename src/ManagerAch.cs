@@ -74,7 +74,7 @@ public class ManagerAch : MonoBehaviour
 		for(int i=0;i<System.Enum.GetNames(typeof(ACH)).Length;i++){
             // Index 36 is the all-achievements entry itself, submitted below, so it is left out of
             // the check.
-            if (i == 36)
+            if (i == (int)ACH._37)
             {
                 continue;
             }
@@ -87,7 +87,7 @@ public class ManagerAch : MonoBehaviour
 			if(ManagerVars.isAmazon()){
 				return;
 			}
-			PluginScript.Instance.submitAchievement(36, 100);
+			PluginScript.Instance.submitAchievement((int)ACH._37, 100);
 		}
 	}
 
@@ -103,7 +103,7 @@ public class ManagerAch : MonoBehaviour
 
 					// Best race rewards are compared as ints: every track needs a best reward of 2
 					// or lower.
-					if((int)ti.getBestRaceReward() > 2){
+					if(ti.getBestRaceReward() > Reward.BRONZE){
 						ok = false;
 					}
 				}
@@ -114,7 +114,7 @@ public class ManagerAch : MonoBehaviour
 			case ACH._07_Finir_premier_à_toutes_les_courses_et_qualifications:	
 				foreach(TrackItem ti in ManagerInApp.instance.trackItems){
 					// Every track needs a best reward of 0, meaning first place.
-					if((int)ti.getBestRaceReward() > 0){
+					if(ti.getBestRaceReward() > Reward.GOLD){
 						ok = false;
 					}
 				}
@@ -139,12 +139,12 @@ public class ManagerAch : MonoBehaviour
 				foreach(TrackItem ti in ManagerInApp.instance.trackItems){
 					// Tracks of mode 0 are skipped; every reward on the remaining tracks must be
 					// 0.
-					if((int)ti.mode == 0){
+					if(ti.mode == Mode.QUALIF){
 						continue;
 					}
 
 					foreach(Reward r in ti.raceRewards){
-						if((int)r > 0){
+						if(r > Reward.GOLD){
 							ok = false;
 						}
 					}
@@ -165,12 +165,12 @@ public class ManagerAch : MonoBehaviour
 					if(ti.track != 4){
 						continue;
 					}
-                    if ((int)ti.mode == 0)
+                    if (ti.mode == Mode.QUALIF)
                     {
                         continue;
                     }
 
-					if((int)ti.raceRewards[0] == 0){
+					if(ti.raceRewards[0] == Reward.GOLD){
 						ok = true;
 					}
 				}

@@ -71,9 +71,9 @@ public class ManagerShop : MonoBehaviour {
 			Debug.Log("SHOP: cannot buy " + item.ID);
 			return;
 		}
-		bool b = ManagerInApp.instance.buy(item.ID);
+		bool needToReloadTrackItem = ManagerInApp.instance.buy(item.ID);
 		ManagerSound.instance.playSound(SoundType.SFX_MENU_BUY);
 		ManagerMenus2.instance.money.text = "" + ManagerInApp.instance.getMoney();
-		reloadListAfterBuy(b);
+		reloadListAfterBuy(needToReloadTrackItem);
 	}
 }

@@ -273,26 +273,26 @@ namespace AndroidPlugin{
 		/// GameServices.resolveState with the same stateKey and resolvedVersion.
 		/// </summary>
 		public abstract void GameServices_onStateConflict(int stateKey, string resolvedVersion, byte[] localData, byte[] serverData);
-		public abstract void GameServices_onStateLoaded(int /*statusCode*/ statusCode, int /*stateKey*/ stateKey, byte[] /*localData*/ data);
-		public abstract void GameServices_onAchievementsLoaded(int /*statusCode*/ statusCode, System.Collections.Generic.List<GameServices.Achievement> /*data*/ data);
+		public abstract void GameServices_onStateLoaded(int statusCode, int stateKey, byte[] /*localData*/ data);
+		public abstract void GameServices_onAchievementsLoaded(int statusCode, System.Collections.Generic.List<GameServices.Achievement> data);
 		
 		//Inapp_onBillingSupported is called with the result of the billing support request.
-		public abstract void Inapp_onBillingSupported(string /*yesNo*/ yesNo);
+		public abstract void Inapp_onBillingSupported(string yesNo);
 		
 		//Inapp_onEmptyOrder is called when there is no order to be processed.
 		public abstract void Inapp_onEmptyOrder();
 		
 		//Inapp_On*Purchase* is called when a purchase service is called or restored.
-		public abstract void Inapp_onPurchaseOK(string /*itemId*/ itemId);
-		public abstract void Inapp_onPurchaseNOK(string /*itemId*/ itemId);
-		public abstract void Inapp_onPurchaseRefunded(string /*itemId*/ itemId);
+		public abstract void Inapp_onPurchaseOK(string itemId);
+		public abstract void Inapp_onPurchaseNOK(string itemId);
+		public abstract void Inapp_onPurchaseRefunded(string itemId);
 
 		//Inapp_onProductDetails is called with the products and their prices asked by loadProductDetails.
-		public abstract void Inapp_onProductDetails(System.Collections.Generic.List<Inapp.ProductDetails> /*data*/ data);
+		public abstract void Inapp_onProductDetails(System.Collections.Generic.List<Inapp.ProductDetails> data);
 
 		//Inapp_onPurchaseDetails is called with the purchases (bought or restored), Inapp_onPurchase with one.
-		public abstract void Inapp_onPurchaseDetails(System.Collections.Generic.List<Inapp.PurchaseDetails> /*data*/ data);
-		public abstract void Inapp_onPurchase(Inapp.PurchaseDetails /*data*/ data);
+		public abstract void Inapp_onPurchaseDetails(System.Collections.Generic.List<Inapp.PurchaseDetails> data);
+		public abstract void Inapp_onPurchase(Inapp.PurchaseDetails data);
 
 	}
 
